@@ -1,0 +1,8 @@
+/// <summary>
+/// Property type paired with its raw stored value.
+/// </summary>
+public class AttributeInfo
+{
+    public PropertyType type;
+    public int value;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// 技能条件分组项
+/// </summary>
+public class SkillConditionItemUI : BetterScrollObject
+{
+
+}

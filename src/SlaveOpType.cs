@@ -1,0 +1,10 @@
+public enum SlaveOpType
+{
+    /// <summary>
+    /// drop is 0, so an unassigned operation reads as drop.
+    /// </summary>
+    drop,
+    levelup,
+    up,
+    eatbook,
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds no behaviour over PaveFloor.
+/// </summary>
+public class YuanSu : PaveFloor {
+}
