@@ -1,5 +1,3 @@
-using Ball;
-using UnityEngine.UI;
 
 public class AbilityImpactGet
 {

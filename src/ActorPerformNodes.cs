@@ -10,7 +10,6 @@ using System.Linq;
 
 using UnityEngine;
 
-using garletor.Log;
 
 /// <summary>
 /// 攻击节点

@@ -1,6 +1,4 @@
-using Assets.Scripts.GameSystem;
 using UnityEngine;
-using Zxscript;
 
 /// <summary>
 /// Behaviour-tree node that plays an actor animation, can run a parallel child once it is

@@ -1,4 +1,3 @@
-using FairyGUI;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using GF.Resource;
-using GF.Table.Data;
 
 [System.Serializable]
 public class SlaveLevelData

@@ -1,4 +1,3 @@
-using HotfixCore;
 using System;
 using UnityEngine;
 

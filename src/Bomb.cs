@@ -1,4 +1,3 @@
-using FogSystem;
 using UnityEngine;
 using tk2dRuntime.TileMap;
 

@@ -1,4 +1,3 @@
-using FogSystem;
 using System;
 using UnityEngine;
 

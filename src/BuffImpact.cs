@@ -1,8 +1,5 @@
 using System;
 using UnityEngine;
-using Debuger = GF.GameDebuger;
-using GF.Table.Data;
-using GF.Resource;
 
 public class BuffImpact
 {

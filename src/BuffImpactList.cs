@@ -1,7 +1,5 @@
 using UnityEngine;
-using CustomAI;
 using System;
-using LogicExpression;
 
 /// <summary>
 /// 流血

@@ -1,4 +1,3 @@
-using HotfixCore.UI;
 using System;
 using UnityEngine;
 

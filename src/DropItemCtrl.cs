@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using UnityEngine.UI;
 
 /// <summary>
 /// Grants one reward at once and then flies its item icons in turn. Live controllers are kept in

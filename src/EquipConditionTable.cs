@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.Networking.PlayerConnection;
 
 /// <summary>
 /// Equip condition rows are stored in itemList.

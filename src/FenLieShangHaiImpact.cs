@@ -1,4 +1,3 @@
-using Ball;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using GameConfig;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,11 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using UnityEngine.Networking;
 using System.Security.Cryptography;
 using System.Net.Sockets;
-using Logic;
 
 public class GameUtils
 {

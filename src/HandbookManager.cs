@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using NFClientApp.Protocol;
 /// <summary>
 /// Keeps the unlocked collection-book entries and saves each one's unread flag with them.
 /// </summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using NFClientApp.Protocol;
 using System.Collections.Generic;
 
 /// <summary>

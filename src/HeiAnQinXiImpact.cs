@@ -1,8 +1,5 @@
-using Ball;
-using PathologicalGames;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Once the actor's buff stack equals intParam, breaks up to countParam breakable floor tiles in a

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 /// <summary>
 /// 生命值低于一定百分比对自己添加状态，若当前血量高于此百分比，则移除buff

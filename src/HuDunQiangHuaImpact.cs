@@ -1,4 +1,3 @@
-using Ball;
 using UnityEngine;
 public class HuDunQiangHuaImpact : AbilityImpact
 {

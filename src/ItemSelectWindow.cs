@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Shared;
 
 /// <summary>
 /// Lists items for one of several selection flows (forging, absorption, quest delivery, material

@@ -1,6 +1,4 @@
-using Ball;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class JueDuiHeiAnImpact : AbilityImpact
 {

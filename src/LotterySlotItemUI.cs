@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Shared;
 
 /// <summary>
 /// Pairs a pooled reel sprite with the index of the reward it currently shows.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using Debuger;
 
 /// <summary>
 /// A map tile that can be drunk from once and then stays spent, with the used state held in

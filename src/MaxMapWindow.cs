@@ -1,6 +1,4 @@
-using Framework;
 using UnityEngine;
-using Framework.Manager;
 
 
 public class MaxMapWindow : MyWindow

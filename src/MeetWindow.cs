@@ -1,6 +1,4 @@
 using System;
-using Framework;
-using Framework.Manager;
 using System.Collections.Generic;
 using UnityEngine;
 

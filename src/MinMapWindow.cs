@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
-using Framework.Manager;
-using Framework;
 using DG.Tweening;
-using SimpleJSON;
 
 public class MinMapWindow : MyWindow
 {

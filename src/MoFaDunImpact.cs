@@ -1,4 +1,3 @@
-using Ball;
 
 public class MoFaDunImpact : AbilityImpact
 {

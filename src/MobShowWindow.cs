@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Framework;
-using Framework.Manager;
 
 public class MobShowWindow : MyWindow
 {

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Framework.Manager;
-using Framework;
 using DG.Tweening;
-using SimpleJSON;
 
 public class ModelChooseWindow : MyWindow
 {

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Framework.Manager;
-using Framework;
 
 public class ModelItemUI : BetterScrollObject
 {

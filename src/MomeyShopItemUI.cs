@@ -1,8 +1,5 @@
 using UnityEngine;
-using Framework.Manager;
-using Framework;
 using DG.Tweening;
-using SimpleJSON;
 
 public class MomeyShopItemUI : BetterScrollObject
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using Debuger;
 
 /// <summary>
 /// A map character that may swap to a clicked sprite once and may float up and down.

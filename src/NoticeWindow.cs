@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 /// <summary>
 /// Shows queued notices: normal ones stack as fading rows, the others play one at a time as a
 /// single pop-up. The window closes itself once nothing is queued or on screen.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using Debuger;
 
 /// <summary>
 /// A tile with no behaviour beyond TileAssembly.

@@ -1,6 +1,4 @@
-using com.zalvevo.Loader;
 using System.Collections.Generic;
-using Debuger;
 using UnityEngine;
 
 public class OppositeRound : RoundBase

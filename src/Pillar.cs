@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using Debuger;
 
 public class Pillar : TileAssembly
 {

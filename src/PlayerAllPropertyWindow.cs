@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Configs;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Full-stats window: a mastery row for each weapon type the player has, plus every listed

@@ -2,7 +2,6 @@ using System;
 using fsm;
 using UnityEngine;
 using System.Collections.Generic;
-using UnityEngine.Assertions;
 using DraviLix;
 using Event = fsm.Event;
 

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
-using Configs;
 using System;
 using UnityEngine;
-using UnityEngine.EventSystems;
-using RedDot;
 
 /// <summary>
 /// Hero tab: stats, equipment slots, the model preview that bobs up and down, and the bag with its

@@ -1,6 +1,4 @@
-using Configs;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// One row in the weapon mastery list. It is not a MonoBehaviour; it wraps an instantiated prefab

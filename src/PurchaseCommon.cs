@@ -1,15 +1,5 @@
 using UnityEngine.Networking;
 /// <summary>
-/// 购买平台类型
-/// </summary>
-public enum PurchasePlatform
-{
-    apple,
-    wechat,
-    ali,
-}
-
-/// <summary>
 /// 平台信息
 /// </summary>
 public class PurchaseProduct

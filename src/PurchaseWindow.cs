@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using NFSdk;
 
 /// <summary>
 /// Currency shop: one row per purchase config entry, bought through IapManager.

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using NFSdk;
 using UnityEngine;
 /// <summary>
 /// Pull-out quick item bar with a scrollable selection panel that refreshes when the bag changes.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameCore.ConfigData;
 using NFMsg;
 
 /// <summary>

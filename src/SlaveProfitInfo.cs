@@ -1,4 +1,3 @@
-using GameCore.ConfigData;
 using UnityEngine;
 
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Logic;
-using EventSystem;
 
 public class SlaveTab : UITabBase
 {

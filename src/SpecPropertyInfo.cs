@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameCore.ConfigData;
 
 /// <summary>
 /// Special equipment property whose numeric parameters are rolled within configured ranges and

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using fsm;
 
 /// <summary>
 /// Base stage state machine with three states: start, then mainloop, then changeStage, which leads

@@ -1,4 +1,3 @@
-using Ball;
 using System;
 using UnityEngine;
 

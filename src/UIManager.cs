@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine.Events;
 using System.Collections;
 using System;
 using UnityEngine;

@@ -4,7 +4,6 @@ using System.Text;
 using System.Collections.Generic;
 using System;
 using CdKeyGen;
-using Zxscript;
 
 public class UploadData {
 

@@ -1,8 +1,5 @@
 using UnityEngine;
-using Zealot.Common;
-using OutputLogHelper;
 using UnityEngine.Networking;
-using FairyGUI;
 
 public class Downloader
 {

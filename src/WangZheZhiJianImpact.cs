@@ -1,7 +1,5 @@
-using Ball;
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class WangZheZhiJianImpact : AbilityImpact
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GameDatas;
 using UnityEngine;
 
 namespace tk2dRuntime.TileMap
