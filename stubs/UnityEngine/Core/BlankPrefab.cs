@@ -1,0 +1,60 @@
+// Stand-in for the Unity engine (UnityEngine): the blank prefab for missing art, a GameObject with one script whose serialized Component and GameObject fields hold blank children.
+using System;
+using System.Collections;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    internal static class BlankPrefab
+    {
+        const int kDepth = 3;
+
+        internal static GameObject Make(Type script)
+        {
+            bool making = GameObject.sMakingTemplate;
+            GameObject.sMakingTemplate = true;
+            try
+            {
+                GameObject go = new GameObject(script.Name);
+                Fill(go.AddComponent(script), go.transform, 1);
+                return go;
+            }
+            finally { GameObject.sMakingTemplate = making; }
+        }
+
+        // As a loaded prefab has them: each empty field of a component or GameObject type gets a child named
+        // after the field, strings are empty, arrays and lists empty, serializable classes made.
+        internal static void Fill(object target, Transform owner, int depth)
+        {
+            foreach (FieldInfo f in Serialization.Fields(target.GetType()))
+            {
+                Type t = f.FieldType;
+                object v = f.GetValue(target);
+                bool plain = !typeof(Object).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(IEnumerable).IsAssignableFrom(t);
+                if (v != null)
+                {
+                    if (plain && depth < kDepth) Fill(v, owner, depth + 1);
+                    continue;
+                }
+                if (t == typeof(string)) f.SetValue(target, "");
+                else if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>)) f.SetValue(target, Activator.CreateInstance(t));
+                else if (plain && depth < kDepth)
+                {
+                    object obj = Serialization.Create(t);
+                    Fill(obj, owner, depth + 1);
+                    f.SetValue(target, obj);
+                }
+                else if (t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract))
+                {
+                    GameObject child = new GameObject(f.Name);
+                    child.transform.SetParent(owner, false);
+                    if (t == typeof(GameObject)) { f.SetValue(target, child); continue; }
+                    Component part = child.AddComponent(t);
+                    f.SetValue(target, part);
+                    if (depth < kDepth && part is MonoBehaviour) Fill(part, child.transform, depth + 1);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,112 @@
+// Stand-in for the Unity engine (UnityEngine): Resources, loading from assets/Resources; a prefab path naming a script gives a blank prefab.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        static readonly Dictionary<string, Object> sLoaded = new Dictionary<string, Object>();
+        static Dictionary<string, Type> sScripts;
+
+        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            string key = path + "|" + systemTypeInstance.FullName;
+            if (sLoaded.TryGetValue(key, out Object found) && found) return found;
+            Object asset = LoadFile(path, systemTypeInstance) ?? LoadPrefab(path, systemTypeInstance);
+            if (asset == null && (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject)))
+            {
+                Type script = ScriptNamed(path.Substring(path.LastIndexOf('/') + 1));
+                if (script != null) asset = BlankPrefab.Make(script);
+            }
+            if (asset != null) sLoaded[key] = asset;
+            return asset;
+        }
+
+        // A data asset: assets/Resources/<path>.json holding the asset's serialized fields.
+        static Object LoadFile(string path, Type type)
+        {
+            if (!typeof(ScriptableObject).IsAssignableFrom(type)) return null;
+            string file = Path.Combine(Application.dataPath, "assets", "Resources", path + ".json");
+            if (!File.Exists(file)) return null;
+            using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
+            {
+                ScriptableObject so = (ScriptableObject)Serialization.Create(type);
+                Serialization.Populate(so, doc.RootElement);
+                so.name = path.Substring(path.LastIndexOf('/') + 1);
+                so.Created();
+                return so;
+            }
+        }
+
+        // A prefab: assets/Resources/<path>.prefab.json, a tree of {"name", "components": {type: fields}, "children": [...]};
+        // the scripts' serialized fields that the file leaves empty are filled as in a blank prefab.
+        static Object LoadPrefab(string path, Type type)
+        {
+            string file = Path.Combine(Application.dataPath, "assets", "Resources", path + ".prefab.json");
+            if (!type.IsAssignableFrom(typeof(GameObject)) || !File.Exists(file)) return null;
+            bool making = GameObject.sMakingTemplate;
+            GameObject.sMakingTemplate = true;
+            try
+            {
+                using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
+                {
+                    var scripts = new List<(MonoBehaviour, Transform)>();
+                    GameObject go = MakeNode(doc.RootElement, null, scripts);
+                    foreach ((MonoBehaviour mb, Transform owner) in scripts) BlankPrefab.Fill(mb, owner, 1);
+                    return go;
+                }
+            }
+            finally { GameObject.sMakingTemplate = making; }
+        }
+
+        static GameObject MakeNode(JsonElement node, Transform parent, List<(MonoBehaviour, Transform)> scripts)
+        {
+            GameObject go = new GameObject(node.TryGetProperty("name", out JsonElement n) ? n.GetString() : "GameObject");
+            if (parent != null) go.transform.SetParent(parent, false);
+            if (node.TryGetProperty("active", out JsonElement a) && !a.GetBoolean()) go.SetActive(false);
+            if (node.TryGetProperty("components", out JsonElement cs))
+                foreach (JsonProperty c in cs.EnumerateObject())
+                {
+                    Type t = ComponentNamed(c.Name);
+                    Component part = t == typeof(Transform) ? go.transform : go.GetComponent(t) ?? go.AddComponent(t);
+                    Serialization.Populate(part, c.Value);
+                    if (part is MonoBehaviour mb) scripts.Add((mb, go.transform));
+                }
+            if (node.TryGetProperty("children", out JsonElement children))
+                foreach (JsonElement child in children.EnumerateArray()) MakeNode(child, go.transform, scripts);
+            return go;
+        }
+
+        // A MonoBehaviour type of that name in the game's assembly.
+        static Type ScriptNamed(string name)
+        {
+            Type type = ComponentNamed(name);
+            return type != null && typeof(MonoBehaviour).IsAssignableFrom(type) ? type : null;
+        }
+
+        // A component type of that name in the game's assembly (scripts and the engine's own).
+        static Type ComponentNamed(string name)
+        {
+            if (sScripts == null)
+            {
+                sScripts = new Dictionary<string, Type>();
+                foreach (Type t in typeof(Resources).Assembly.GetTypes())
+                    if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition) sScripts[t.Name] = t;
+            }
+            return sScripts.TryGetValue(name, out Type type) ? type : null;
+        }
+
+        public static AsyncOperation UnloadUnusedAssets()
+        {
+            GC.Collect();
+            return new AsyncOperation { m_Done = true };
+        }
+    }
+}
