@@ -247,7 +247,7 @@ public class AbilityUpWindow : MyWindow
                 // its flag shows whether the bag holds an item that can satisfy it.
                 trFlag.SetActive(BagManager.GetInst().HasItem((ItemInfo a) =>
                 {
-                    return a.IsConditionItem(mAbilityInfo.upLevel, mEquipConditionData);
+                    return GameUtils.IsConditionItem(a, mAbilityInfo.upLevel, mEquipConditionData);
                 }, true));
             }
         }
@@ -296,7 +296,7 @@ public class AbilityUpWindow : MyWindow
                 UIManager.Instance.OpenWindow<ItemSelectWindow>().SumbitTask(ItemSelectType.matUse, str, strType,
                     (ItemInfo a) =>
                     {
-                        return a.IsConditionItem(mAbilityInfo.upLevel, mEquipConditionData);
+                        return GameUtils.IsConditionItem(a, mAbilityInfo.upLevel, mEquipConditionData);
                     },
                     (ItemInfo a) =>
                     {

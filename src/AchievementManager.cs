@@ -104,7 +104,7 @@ public class AchievementManager : GameDataBase, IGameData
 		// updates 51005 with param 5 and 51007 with param 7.
 		WebLoader.Instance.DownLoad("games_appointment.php?", true, null, delegate (WWWFormResult r, UnityWebRequest www, string _text)
 		{
-			if (r == WWWFormResult.SuccessFulResult)
+			if (r == WWWFormResult.Success)
 			{
 				int backMask = 0;
 				if (int.TryParse(_text, out backMask))
@@ -634,12 +634,12 @@ public class ActorInfo : GameDataBase
 		int result = 0;
 		// PropertyPart is used as bit flags, so "all" must include both the base bit and the
 		// ability bit.
-		if ((_part & PropertyPart.baseProperty) > 0)
+		if ((_part & PropertyPart.basics) > 0)
 		{
 			result += mBaseProperty.GetAttributeValue(_propertyType);
 			result += mAbilityFixedProperty.GetAttributeValue(_propertyType);
 		}
-		if ((_part & PropertyPart.abilityProperty) > 0)
+		if ((_part & PropertyPart.additional) > 0)
 		{
 			var abiIter = actorAbilityInfos.GetEnumerator();
 			while (abiIter.MoveNext())

@@ -1074,7 +1074,7 @@ public class BreakerNode : PerformNode
             {
                 // Range(0, 100) for ints returns 0 to 99, so <= 25 gives a 26 in 100 chance that a
                 // wood breaker triggers.
-                bool trigger = breaker.breakType == BreakType.Wood && UnityEngine.Random.Range(0, 100) <= 25;
+                bool trigger = breaker.breakType == BreakType.Crock && UnityEngine.Random.Range(0, 100) <= 25;
                 breaker.OpenBreak(trigger);
                 if (trigger)
                 {
@@ -1100,7 +1100,7 @@ public class BreakerNode : PerformNode
                             EventGenerator.FireEvent<AchievementType, int, AchievementUpdateType, int>(GeneratorType.AchievementUpdate, AchievementType.youmingbreak, 1, AchievementUpdateType.add, 0);
                         }
                     }
-                    else if (breaker.breakType == BreakType.Wood)
+                    else if (breaker.breakType == BreakType.Crock)
                     {
                         EventGenerator.FireEvent<AchievementType, int, AchievementUpdateType, int>(GeneratorType.AchievementUpdate, AchievementType.opencrock, 1, AchievementUpdateType.add, 0);
                     }
@@ -1226,7 +1226,7 @@ public class BreakerOpen : PerformNode
     {
         if (!breaker.isBreak)
         {
-            bool __trigger = breaker.breakType == BreakType.Wood && UnityEngine.Random.Range(0, 100) <= 25;
+            bool __trigger = breaker.breakType == BreakType.Crock && UnityEngine.Random.Range(0, 100) <= 25;
             breaker.OpenBreak(__trigger);
         }
         return ActionResult.Success;
@@ -1295,7 +1295,7 @@ public class DialogToNPCNode : PerformNode
             NpcType type = npcinfo.npcType;
             switch (type)
             {
-                case NpcType.npc_talk:
+                case NpcType.normal:
                     int talkId = npc.npcInfo.dialogID;
                     // -1 means no dialog. In that case, and for other npc types, actionResult is
                     // never set by this node.

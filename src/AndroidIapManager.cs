@@ -136,7 +136,7 @@ public class AndroidIapManager
     protected void OnIapBuyResult(string pid, PurchaseProductBuyResult _result)
     {
         if(_result != PurchaseProductBuyResult.success)
-            EventGenerator.FireEvent(EventGenerator.GeneratorType.IapBuyResult, pid, _result);
+            EventGenerator.FireEvent(GeneratorType.IapBuyResult, pid, _result);
     }
 
     protected void OnActionRestoreResult(bool _success)

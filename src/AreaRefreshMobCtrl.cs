@@ -92,12 +92,12 @@ public class AreaRefreshMobCtrl
             int point = positionMobs[random];
             int px = DraviLix.GridMap.GetX(point);
             int py = DraviLix.GridMap.GetY(point);
-            if (PlayerStage.Instance.GetSceneObj(px, py, ScenePriority.Floor) == null)
+            if (PlayerStage.Instance.GetSceneObj(px, py, (int)TileMapLayer.Background) == null)
             {
                 positionMobs.RemoveAt(random);
                 continue;
             }
-            if (PlayerStage.Instance.GetSceneObj(px, py, ScenePriority.Actor) != null)
+            if (PlayerStage.Instance.GetSceneObj(px, py, (int)TileMapLayer.Obscured) != null)
             {
                 positionMobs.RemoveAt(random);
                 continue;
@@ -107,7 +107,7 @@ public class AreaRefreshMobCtrl
             // kept.
             if (_data == null) break;
             PlayerStage.Instance.CreateMob(px, py, _data.spriteName, _data.id);
-            Mob _mob = PlayerStage.Instance.GetSceneObj(px, py, ScenePriority.Actor, SceneObjType.Mob) as Mob;
+            Mob _mob = PlayerStage.Instance.GetSceneObj(px, py, (int)TileMapLayer.Obscured, SceneObjType.Mob) as Mob;
             if (_mob != null)
             {
                 createMob.Add(_mob);

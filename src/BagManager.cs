@@ -149,8 +149,8 @@ public class BagManager : GameDataBase
         {
             while (enumerator.MoveNext())
             {
-                // ItemType.Unknown acts as a wildcard and returns every bag item.
-                if (_itemType == ItemType.Unknown)
+                // ItemType.All acts as a wildcard and returns every bag item.
+                if (_itemType == ItemType.All)
                 {
                     list.Add(enumerator.Current.Value);
                 }

@@ -240,7 +240,7 @@ public class BuffImpact
     //回合变更时
     private void RoundTypeChange(RoundType _roundType)
     {
-        if (_roundType == RoundType.Player)
+        if (_roundType == RoundType.OneselfRound)
         {
             // Counts only the start of player rounds, so a buff lasts roundCount player turns.
             curRound++;

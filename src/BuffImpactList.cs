@@ -175,7 +175,7 @@ public class ShuXingImpact : BuffImpact
 
         actor.HideEffect(mParticle);
 
-        if (buffInfo.buffStatus == BuffStatus.Buff && hpDamage > 0 && actor.actorCanvas != null)
+        if (buffInfo.buffStatus == BuffStatus.BodySize && hpDamage > 0 && actor.actorCanvas != null)
         {
             actor.actorCanvas.scale = 1f;
         }

@@ -86,7 +86,7 @@ public class Carrying : TileAssembly
                 sceneObjDynamic.desY = sceneObjData.nextY;
             }
             Vector3 v = (desPos - position).normalized;
-            moveDir = v.ToSpriteDirection();
+            moveDir = Utils.ToSpriteDirection(v);
             sceneObjDynamic.direction = (int)moveDir;
         }
         _player.SetCurveDirection(moveDir);

@@ -11,9 +11,9 @@ public class ChallengeLevelCtrl
     public ChallengeLevelCtrl(ChallengeLevelInfo _challengeLevelInfo)
     {
         challengeLevelInfo = _challengeLevelInfo;
-        // Only KillAllMonster gets KillAllMob. Any other target type falls back to reaching the
+        // Only KillAllMob gets the KillAllMob goal. Any other target type falls back to reaching the
         // exit.
-        if ((ChallengeTarget)(_challengeLevelInfo.challengeTargetType) == ChallengeTarget.KillAllMonster)
+        if (_challengeLevelInfo.challengeTargetType == ChallengeTargetType.KillAllMob)
         {
             challengeGoal = new KillAllMob();
         }

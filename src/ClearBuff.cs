@@ -90,7 +90,7 @@ public class ClearBuff : FloorBase
         {
             return;
         }
-        if (arg.param1 == RoundType.BegainPlayerRound)
+        if (arg.param1 == RoundType.OneselfRound)
         {
             var player = PlayerStage.Instance.player;
             if (player == null)

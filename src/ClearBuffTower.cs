@@ -98,7 +98,7 @@ public class ClearBuffTower : TileAssembly
         {
             return;
         }
-        if (arg.param1 == RoundType.BegainPlayerRound)
+        if (arg.param1 == RoundType.OneselfRound)
         {
             // Counts down every player round; the setter clamps at zero.
             this.buffRound--;

@@ -182,7 +182,7 @@ public class CurveNode
                     if (_reset)
                     {
                         if (animationRestore != null)
-                            animationRestore(_reverse ? CurveRestore.Start : CurveRestore.End);
+                            animationRestore(_reverse ? CurveRestore.ToStar : CurveRestore.ToEnd);
                     }
                     else
                     {

@@ -230,8 +230,8 @@ public class DialogWindow : MyWindow
     {
         if (mDialogInfo != null)
         {
-            // Only Normal lines advance on a close click; other dialog types wait for a choice.
-            if (mDialogInfo.dialogType == DialogType.Normal)
+            // Only ao (normal) lines advance on a close click; other dialog types wait for a choice.
+            if (mDialogInfo.dialogType == DialogType.ao)
             {
                 OnNextDialog(mDialogInfo.nextDialogID);
             }

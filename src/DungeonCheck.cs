@@ -18,7 +18,7 @@ public class DungeonCheck : RoundCheck
     {
         // The call is passed false before any window is shown.
         IapManager.GetInst().OnCheckRobot (false);
-        Stage.CurStageType curStageType=    Stage.GetCurStageType();
+        StageType curStageType=    Stage.GetCurStageType();
         // With all revives used, only the return to town is offered, and it keeps the drop flag.
         if (PlayerInfo.instance.nowRevivedCount >= PlayerInfo.instance.maxRevivedCount)
         {

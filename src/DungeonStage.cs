@@ -30,7 +30,7 @@ public class StageParam : EventArgs
             TileMapTable tileMapTable = Resources.Load<TileMapTable>("TileMap/" + lastTileMapName);
             if (tileMapTable != null)
             {
-                return tileMapTable.sceneType != Entrance.SceneType.Normal;
+                return tileMapTable.sceneType != SceneType.Town;
             }
             return false;
         }

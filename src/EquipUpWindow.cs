@@ -71,7 +71,7 @@ public class EquipUpItemUI : BetterScrollObject
             // The flag marks an unfinished slot for which the bag already holds a matching item.
             Utils.SetActive(this.trFlag, BagManager.GetInst().HasItem((a) =>
             {
-                return GameUtils.IsConditionItem(a, (int)PlayerPack.PackType.bag, configdata);
+                return GameUtils.IsConditionItem(a, (int)BagType.item, configdata);
             }, true));
         }
     }
@@ -135,7 +135,7 @@ public class EquipUpItemUI : BetterScrollObject
 
         var tipStr = LanguageManager.Instance.GetLanguage(156, name, GameUtils.GetConditionName(configdata.type), value, LanguageManager.Instance.GetLanguage(itemconfig.nameLid));
         var nextStr = "";
-        var itemconfig1 = LoaderManager.Instance.GetConfigData<BagItemData>((int)GameUtils.abilityUpItemID[(int)PlayerPack.PackType.bag]);
+        var itemconfig1 = LoaderManager.Instance.GetConfigData<BagItemData>((int)GameUtils.abilityUpItemID[(int)BagType.item]);
 
         if (itemconfig1 != null)
         {
@@ -144,7 +144,7 @@ public class EquipUpItemUI : BetterScrollObject
 
         UIManager.Instance.OpenWindow<ItemSelectWindow>().SumbitTask(ItemSelectType.matUse, tipStr, nextStr, (a) =>
          {
-             return GameUtils.IsConditionItem(a, (int)PlayerPack.PackType.bag, configdata);
+             return GameUtils.IsConditionItem(a, (int)BagType.item, configdata);
          }, (a) =>
          {
              // Completion is recorded only when removing one unit of the chosen item succeeds.

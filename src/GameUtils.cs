@@ -598,7 +598,7 @@ public class GameUtils
     {
         string des = GetColorFormatString(_info.name, Utils.GetQualityColor(_info.quality));
         // Item-type entries always show the count, even x1. Other kinds show it only above 1.
-        if (_info.commonType == ComonIconType.Item || _count > 1)
+        if (_info.commonType == ComonIconInfoType.item || _count > 1)
         {
             des += "x" + _count;
         }
@@ -767,7 +767,7 @@ public class GameUtils
                     value["name"] = name;
                     WebLoader.Instance.DownLoad("register.php?", true, value, (_ret, _www, _text) =>
                     {
-                        if (_ret == WWWFormResult.success)
+                        if (_ret == WWWFormResult.Success)
                         {
                             // Only "failed" and "success" are handled. Any other reply text leaves
                             // the window open with no notice.

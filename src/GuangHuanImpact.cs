@@ -38,7 +38,7 @@ public class GuangHuanImpact : AbilityImpact
             {
                 for (int j = actor.yPos - range; j <= actor.yPos + range; j++)
                 {
-                    Actor _actor = PlayerStage.Instance.GetSceneObj(i, j, SceneCenterLayer.Actor, SceneObjType.Mob) as Actor;
+                    Actor _actor = PlayerStage.Instance.GetSceneObj(i, j, (int)TileMapLayer.Obscured, SceneObjType.Mob) as Actor;
                     if (_actor != null)
                     {
                         BuffImpact _buffImpact = _actor.AddBuff(_actor, abilityInfo.buffId);
@@ -109,7 +109,7 @@ public class GuangHuanImpact : AbilityImpact
             {
                 for (int j = actor.yPos - range; j <= actor.yPos + range; j++)
                 {
-                    Actor _actor = PlayerStage.Instance.GetSceneObj(i, j, SceneCenterLayer.Actor, SceneObjType.Mob) as Actor;
+                    Actor _actor = PlayerStage.Instance.GetSceneObj(i, j, (int)TileMapLayer.Obscured, SceneObjType.Mob) as Actor;
                     // The ContainsKey check stops a second copy of the buff on a mob that stayed
                     // in range.
                     if (_actor != null&& !areaActorBuff.ContainsKey(_actor))

@@ -241,7 +241,7 @@ public class GuideBreakerAttack : GuideBase
         }
         // When the tile holds a Breaker, it is stored for OnShow. Without one, the step can still
         // show as long as MainWindow is open and on top.
-        SceneObj sceneObj = PlayerStage.Instance.GetSceneObj(mLx, mLy, MapProperty.EFFECT);
+        SceneObj sceneObj = PlayerStage.Instance.GetSceneObj(mLx, mLy, (int)TileMapLayer.Obscured);
         if (sceneObj != null && sceneObj is Breaker)
         {
             mBreaker = (Breaker)sceneObj;
@@ -352,7 +352,7 @@ public class GuideMobAttack : GuideBase
         {
             return false;
         }
-        SceneObj sceneObj = PlayerStage.Instance.GetSceneObj(mLx, mLy, MapProperty.EFFECT);
+        SceneObj sceneObj = PlayerStage.Instance.GetSceneObj(mLx, mLy, (int)TileMapLayer.Obscured);
         if (sceneObj != null && sceneObj is Mob)
         {
             mMob = (Mob)sceneObj;
@@ -754,7 +754,7 @@ public class NormalBtnClick : GuideNormalClick
     public override bool CanShow()
     {
         ShopWindow wnd = UIManager.Instance.FindWindow<ShopWindow>();
-        if (wnd == null || wnd.shopType != ShopType.SHOP_COMMON || UIManager.Instance.HasTopperWnd(wnd) || !targetTarns.gameObject.activeInHierarchy || wnd.openState != GuiOpenState.Opened)
+        if (wnd == null || wnd.shopType != ShopType.goldShop || UIManager.Instance.HasTopperWnd(wnd) || !targetTarns.gameObject.activeInHierarchy || wnd.openState != GuiOpenState.Opened)
         {
             return false;
         }
@@ -770,7 +770,7 @@ public class NormalBtnClick : GuideNormalClick
         var wnd = UIManager.Instance.FindWindow<ShopWindow>();
         // Also completes when the shop closes or switches away from the common shop, so the step
         // cannot hang on a missing button.
-        return wnd == null || wnd.shopType != ShopType.SHOP_COMMON;
+        return wnd == null || wnd.shopType != ShopType.goldShop;
     }
 }
 
@@ -831,7 +831,7 @@ public  class GuideNpcTalk : GuideBase
         {
             return false;
         }
-        SceneObj sceneObj = PlayerStage.Instance.GetSceneObj(mLx, mLy, MapProperty.EFFECT);
+        SceneObj sceneObj = PlayerStage.Instance.GetSceneObj(mLx, mLy, (int)TileMapLayer.Obscured);
         if (sceneObj != null && sceneObj is NPC)
         {
             mNpc = (NPC)sceneObj;

@@ -637,7 +637,7 @@ public class HangUpManager : GameDataBase
         }
         if (_ok)
         {
-            if (mMeetInfo.needType == MeetNeedType.coin)
+            if (mMeetInfo.needType == (int)ShopPriceType.gold)
             {
                 if (PlayerInfo.instance.gold < mMeetInfo.needCount)
                 {
@@ -646,7 +646,7 @@ public class HangUpManager : GameDataBase
                 else
                 {
                     PlayerInfo.instance.gold -= mMeetInfo.needCount;
-                    if (mMeetInfo.meetType == MeetType.award)
+                    if (mMeetInfo.meetType == MeetType.exchange)
                     {
                         RewardInfo rewardinfo = Utils.HarvestReward(mMeetInfo.rewardId,1);
                         UIManager.Instance.OpenWindowByParamList<ShowAwardWindow>(new List<object>() { rewardinfo.GetFinalComonIconInfoList(), mMeetInfo.GetNoticeString(_ok) });
@@ -657,7 +657,7 @@ public class HangUpManager : GameDataBase
                     }
                 }
             }
-            else if (mMeetInfo.needType == MeetNeedType.money)
+            else if (mMeetInfo.needType == (int)ShopPriceType.money)
             {
                 if (IapManager.GetInst().money < mMeetInfo.needCount)
                 {
@@ -666,7 +666,7 @@ public class HangUpManager : GameDataBase
                 else
                 {
                     IapManager.GetInst().money -= mMeetInfo.needCount;
-                    if (mMeetInfo.meetType == MeetType.award)
+                    if (mMeetInfo.meetType == MeetType.exchange)
                     {
                         RewardInfo rewardinfo = Utils.HarvestReward(mMeetInfo.rewardId,1);
                         UIManager.Instance.OpenWindowByParamList<ShowAwardWindow>(new List<object>() { rewardinfo.GetFinalComonIconInfoList(), mMeetInfo.GetNoticeString(_ok) });
@@ -688,7 +688,7 @@ public class HangUpManager : GameDataBase
                     // The reward is only given when the item removal succeeds.
                     if (BagManager.GetInst().RemoveItemByConfigId(mMeetInfo.needValue, (int)mMeetInfo.needCount))
                     {
-                        if (mMeetInfo.meetType == MeetType.award)
+                        if (mMeetInfo.meetType == MeetType.exchange)
                         {
                             RewardInfo rewardinfo = Utils.HarvestReward(mMeetInfo.rewardId,1);
                             UIManager.Instance.OpenWindowByParamList<ShowAwardWindow>(new List<object>() { rewardinfo.GetFinalComonIconInfoList(), mMeetInfo.GetNoticeString(_ok) });
@@ -704,7 +704,7 @@ public class HangUpManager : GameDataBase
         else
         {
             // Declining costs nothing. Only award encounters show a notice.
-            if (mMeetInfo.meetType == MeetType.award)
+            if (mMeetInfo.meetType == MeetType.exchange)
             {
                 mMeetInfo.ShowNotice(_ok);
             }

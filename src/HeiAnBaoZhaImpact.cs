@@ -13,7 +13,7 @@ public class HeiAnBaoZhaImpact : AbilityImpact
             {
                 if(a.sceneObjType == SceneObjType.Floor)
                 {
-                    if (PlayerStage.tileMapMng.GetRealSceneObj((int)SceneObjType.Actor, a.xPos, a.yPos) == null)
+                    if (PlayerStage.tileMapMng.GetRealSceneObj((int)TileMapLayer.Obscured, a.xPos, a.yPos) == null)
                     {
                         if ((a as Floor).canbreak)
                         {

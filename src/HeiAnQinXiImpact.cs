@@ -22,9 +22,9 @@ public class HeiAnQinXiImpact : AbilityImpact
                 var yPos = actor.yPos + FindPath.dY[(int)actor.moveDir]*i;
                 // A tile that holds an interaction object is skipped, but the tiles beyond it are
                 // still checked.
-                if(PlayerStage.tileMapMng.GetRealSceneObj(SceneObjLevel.Interaction, xPos, yPos) == null)
+                if(PlayerStage.tileMapMng.GetRealSceneObj((int)TileMapLayer.Obscured, xPos, yPos) == null)
                 {
-                    var sceneObj = PlayerStage.tileMapMng.GetRealSceneObj(SceneObjLevel.Map, xPos, yPos);
+                    var sceneObj = PlayerStage.tileMapMng.GetRealSceneObj((int)TileMapLayer.Background, xPos, yPos);
                     if (sceneObj != null && sceneObj.sceneObjType == SceneObjType.Floor && (sceneObj as Floor).canbreak)
                     {
                         var node = NodePool.GetNode<SceneObjExplodeNode>();

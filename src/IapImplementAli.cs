@@ -184,7 +184,7 @@ public class IapImplementAli : IapImplementBase
         // 第二个参数代表是否加TOKEN
         WebLoader.Instance.DownLoad("alipay_order.php?", true, post, (WWWFormResult code, UnityWebRequest request, string _text) =>
         {
-            if (WWWFormResult.success == code)
+            if (WWWFormResult.Success == code)
             {
                 // A reply without FAILED must have at least three '|' fields, or indexing throws.
                 // Reply fields are used as product, trade and sign.

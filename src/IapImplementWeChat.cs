@@ -73,7 +73,7 @@ public class IapImplementWeChat : IapImplementBase
     void LoadWechatPurchase()
     {
         // If nothing stored can be read, start from an empty pending list.
-        if (!GameDataBase.PBDeSerialize<NFMsg.WechatList>(PurchaseType.wechat.ToString(),
+        if (!GameDataBase.PBDeSerialize<NFMsg.WechatList>(PurchasePlatform.wechat.ToString(),
                     (NFMsg.WechatList data) =>
                     {
                         mSaveProto = data;
@@ -101,7 +101,7 @@ public class IapImplementWeChat : IapImplementBase
             mSaveProto = new NFMsg.WechatList();
         mSaveProto.info.Clear();
         mSaveProto.info.AddRange(mWechatPurchase);
-        GameDataBase.PBSerialize<NFMsg.WechatList>(PurchaseType.wechat.ToString(), mSaveProto);
+        GameDataBase.PBSerialize<NFMsg.WechatList>(PurchasePlatform.wechat.ToString(), mSaveProto);
     }
 
     /// <summary>
@@ -232,7 +232,7 @@ public class IapImplementWeChat : IapImplementBase
 
         WebLoader.Instance.DownLoad("we_chat_pay.php?", true, fields, (result, request, _text) =>
         {
-            if (result == WWWFormResult.Ok)
+            if (result == WWWFormResult.Success)
             {
                 // The expected reply is
                 // "SUCCESS|tid|appId|partnerId|prepayId|package|nonceStr|timeStamp|sign", nine

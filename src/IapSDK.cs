@@ -186,7 +186,7 @@ public class IapSDK : MonoBehaviour
         //prase wether use server
         WebLoader.Instance.DownLoad("isiap.php?", true, null, delegate (WWWFormResult _wwwResult, UnityWebRequest www, string _text)
         {
-            if (_wwwResult == WWWFormResult.Sucess)
+            if (_wwwResult == WWWFormResult.Success)
             {
                 mbUseServer = (_text == "yes");
             }
@@ -211,7 +211,7 @@ public class IapSDK : MonoBehaviour
             formdata["transactionreceipt"] = _transactionReceipt;
             WebLoader.Instance.DownLoad("iap2.php?", true, formdata, delegate (WWWFormResult _wwwResult, UnityWebRequest www, string _text)
             {
-                if (_wwwResult == WWWFormResult.Sucess && _text != "failed")
+                if (_wwwResult == WWWFormResult.Success && _text != "failed")
                 {
                     OnVerifyPruchaseSuccess(_text);
                 }

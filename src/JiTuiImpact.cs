@@ -30,9 +30,9 @@ public class JiTuiImpact : AbilityImpact
                 _hurter.tallyBook.curXpos = xPos;
                 _hurter.tallyBook.curYpos = yPos;
                 _hurter.tallyBook.UpdataWalkable();
-                // If no Coin-layer object is on the tile, the target falls: a player drops and a
+                // If no floor-layer object is on the tile, the target falls: a player drops and a
                 // mob or slave dies.
-                SceneObj _sceneObj = PlayerStage.Instance.GetSceneObj(xPos, yPos, SceneCenterLayer.Coin);
+                SceneObj _sceneObj = PlayerStage.Instance.GetSceneObj(xPos, yPos, (int)TileMapLayer.Background);
                 if (_sceneObj == null)
                 {
                     if (_hurter.sceneObjType == SceneObjType.Player)
@@ -57,7 +57,7 @@ public class JiTuiImpact : AbilityImpact
 
     bool GetBarrier(int _x, int _y)
     {
-        var sceneObjs = PlayerStage.Instance.GetSceneObjs(_x, _y, SceneCenterLayer.Actor);
+        var sceneObjs = PlayerStage.Instance.GetSceneObjs(_x, _y, (int)TileMapLayer.Obscured);
         if (sceneObjs == null || sceneObjs.Count == 0)
         {
             return false;

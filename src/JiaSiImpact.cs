@@ -34,7 +34,7 @@ public class JiaSiImpact : AbilityImpact {
 
     private void RoundChange(RoundType _roundType)
     {
-        if (_roundType == RoundType.Enemy && actor.spuriousDeath)
+        if (_roundType == RoundType.OppositeRound && actor.spuriousDeath)
         {
             roundCount += 1;
             // The counter resets so a later feign again waits three enemy rounds.

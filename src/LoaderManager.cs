@@ -641,7 +641,7 @@ public class LoaderManager : MonoBehaviour {
 			// Add throws if this table was already indexed since the last ClearTable.
 			mDicTableData.Add (typeof (Table).Name, new Dictionary<int, object> ());
 			mDicTableName[typeof (Value).Name] = typeof (Table).Name;
-			foreach (object _o in _tab) {
+			foreach (object _o in _tab.GetEnumerator()) {
 				// Rows that are null or not of type Value are skipped without notice.
 				if (_o != null && _o is Value) {
 					Value _value = _o as Value;
@@ -677,7 +677,7 @@ public class LoaderManager : MonoBehaviour {
 
 			mDicStringTableData.Add (typeof (Table).Name, new Dictionary<string, object> ());
 			mDicTableName[typeof (Value).Name] = typeof (Table).Name;
-			foreach (object _o in _tab) {
+			foreach (object _o in _tab.GetEnumerator()) {
 				if (_o != null && _o is Value) {
 					Value _value = _o as Value;
 					if (_getKeyFunc != null) {
@@ -721,7 +721,7 @@ public class LoaderManager : MonoBehaviour {
 			mDownloadPendings++;
 			mDownLoadMaxCount++;
 			AssetLoader.Instance.DownLoad (_path, (_www, _result) => {
-				if (_result == AssetLoader.EResult.OK) {
+				if (_result == AssetLoader.EResult.Success) {
 					Table t = _www.assetBundle.LoadAsset (typeof (Table).Name) as Table;
 					LoadIntConfig<Table, Value> (t, _getKeyFunc, _init);
 					float end = Time.realtimeSinceStartup;
@@ -788,7 +788,7 @@ public class LoaderManager : MonoBehaviour {
 			mDownloadPendings++;
 			mDownLoadMaxCount++;
 			AssetLoader.Instance.DownLoad (_path, (_www, _result) => {
-				if (_result == AssetLoader.EResult.OK) {
+				if (_result == AssetLoader.EResult.Success) {
 					Table t = _www.assetBundle.LoadAsset (typeof (Table).Name) as Table;
 					LoadStringConfig<Table, Value> (t, _getKeyFunc, _init);
 					float end = Time.realtimeSinceStartup;
@@ -846,7 +846,7 @@ public class LoaderManager : MonoBehaviour {
 		string _path = string.Format ("Language/{0}.unity3d", _language.ToLower ());
 		loadLanguageProgress = 0;
 		AssetLoader.Instance.DownLoad (_path, (_www, _result) => {
-			if (_result == AssetLoader.EResult.OK && _www != null && _www.assetBundle != null) {
+			if (_result == AssetLoader.EResult.Success && _www != null && _www.assetBundle != null) {
 				UnityEngine.Object[] soArray = _www.assetBundle.LoadAllAssets (typeof (ScriptableObject));
 				for (int i = 0; i < soArray.Length; i++) {
 					switch (soArray[i].name) {
@@ -899,7 +899,7 @@ public class LoaderManager : MonoBehaviour {
 		mDicLanguageData.Add (_path, new Dictionary<int, object> ());
 		mDicTableName[typeof (Value).ToString ()] = typeof (Table).ToString ();
 
-		foreach (object _o in ((_obj as Table) as IDataList)) {
+		foreach (object _o in ((_obj as Table) as IDataList).GetEnumerator()) {
 			if (_o != null && _o is Value) {
 				Value _value = _o as Value;
 				if (_getKeyFunc != null) {

@@ -130,9 +130,9 @@ public class MeetInfo
 		case "needValue":
 			switch(needType)
 			{
-			case (int)CostPropertyType.gold:
+			case (int)ShopPriceType.gold:
 				return Utils.GetPropertyCnName(PropertyName.Gold);
-			case (int)CostPropertyType.vipMoney:
+			case (int)ShopPriceType.money:
 				return Utils.GetPropertyCnName(PropertyName.Money);
 			default:
 				// Any need type other than gold or vip money is treated as an item config id.
@@ -155,9 +155,9 @@ public class MeetInfo
 		//消耗不足
 		switch (needType)
 		{
-		case (int)CostPropertyType.gold:
+		case (int)ShopPriceType.gold:
 			return PlayerInfo.instance.gold >= (int)needCount;
-		case (int)CostPropertyType.vipMoney:
+		case (int)ShopPriceType.money:
 			return IapManager.GetInst().money >= (int)needCount;
 		default:
 			return BagManager.GetInst().GetItemCount(needValue) >= (int)needCount;

@@ -304,7 +304,7 @@ public class Mob : Actor
     /// <returns></returns>
     public bool CanAttak(int _xPos, int _yPos, Actor _enemy)
     {
-        if (attackType == AttackType.Melee)
+        if (attackType == AttackType.Common)
         {
             // Melee needs the target on the same row or column; with range 1 this means the four
             // orthogonal neighbours, with range 2 a target at (x+2, y) but not (x+1, y+1).
@@ -1010,7 +1010,7 @@ public class Mob : Actor
         {
             return;
         }
-        if (attackType == AttackType.Bullet || attackType == AttackType.Melee)
+        if (attackType == AttackType.Bullet || attackType == AttackType.Common)
         {
             // The hash code serves as the warning key, so HideAttackRange must be called on the
             // same instance to clear it.
@@ -1055,8 +1055,8 @@ public class Mob : Actor
                     ResetLevelValue();
                     break;
                 }            
-            case PropertyName.STR:
-            case PropertyName.DEX:
+            case PropertyName.Hp:
+            case PropertyName.MaxHp:
                 {
                     ResetCurveValue();
                     break;

@@ -484,10 +484,10 @@ public class MobInfo : ActorInfo
         int selfDamage = GameUtils.GetBuildIngDamage(_type);
 
         //仙晶减伤
-        if (_type == BuildingSkillType.arrow
-            || _type == BuildingSkillType.zhongChui
-            || _type == BuildingSkillType.boltXiao
-            || _type == BuildingSkillType.boltBig
+        if (_type == BuildingSkillType.nuChe
+            || _type == BuildingSkillType.xianJin
+            || _type == BuildingSkillType.dianTa
+            || _type == BuildingSkillType.touShiQi
             )
         {
             int xianjingJS = GetProperty(PropertyType.XianJingDefense);
@@ -503,8 +503,8 @@ public class MobInfo : ActorInfo
     {
         int baseValue = base.GetPropertyValue(_propertyType, _part);
 
-        // The growth bonus is added only when the requested part includes mod.
-        if ((_part & PropertyPart.mod) > 0)
+        // The growth bonus is added only when the requested part includes basics.
+        if ((_part & PropertyPart.basics) > 0)
         {
             int additionValue;
             increaseProperty.TryGetValue((int)_propertyType, out additionValue);

@@ -84,7 +84,7 @@ public class ModelChooseWindow : MyWindow
         PropertyName name = _real.param2.propertyName;
         switch (name)
         {
-            case PropertyName.HeroId:
+            case PropertyName.HeroID:
             // Hero and stone changes can alter the owned, current and cost state of every item,
             // and the stone count.
             case PropertyName.FashionStone:

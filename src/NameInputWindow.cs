@@ -16,7 +16,7 @@ public class NameInputWindow : MyWindow
         mNameInputType = _type;
         actionCallBack = _callback;
         mInputNum.value = _initName;
-        if (mNameInputType == NameInputType.GuildCreat)
+        if (mNameInputType == NameInputType.player)
         {
             if(Application.internetReachability == NetworkReachability.NotReachable)
             {
@@ -24,7 +24,7 @@ public class NameInputWindow : MyWindow
             }
             mLabInfo.text = LanguageManager.Instance.GetLanguage(854);
         }
-        else if (mNameInputType == NameInputType.CardUpGrade)
+        else if (mNameInputType == NameInputType.slave)
         {
             mLabInfo.text = LanguageManager.Instance.GetLanguage(855);
         }

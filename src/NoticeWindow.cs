@@ -56,7 +56,7 @@ public class NoticeWindow : MyWindow {
     public void ShowNotcie(GameNoticeData _data, string _str)
     {
         NoticeStData noticeStData = new NoticeStData(_data, _str);
-        if (noticeStData.mData.noticeType == NoticeType.normal)
+        if (noticeStData.mData.noticeType == GameNoticeType.notice)
         {
             mQu.Enqueue(noticeStData);
             // Keeps the newest notices; on overflow the oldest queued ones are never shown.

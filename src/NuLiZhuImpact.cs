@@ -57,7 +57,7 @@ public class NuLiZhuImpact : AbilityImpact
         {
             for (int j = actor.yPos - range; j <= actor.yPos + range; j++)
             {
-                if (PlayerStage.Instance.GetSceneObj(i, j, SceneCenterLayer.Actor, SceneObjType.Mob) != null)
+                if (PlayerStage.Instance.GetSceneObj(i, j, (int)TileMapLayer.Obscured, SceneObjType.Mob) != null)
                 {
                     attackValue += intParam;
                 }

@@ -26,7 +26,7 @@ public class PlatformLoginManager
     ShareSDK.EventHandler aCallback;
     public PlatformLoginState.LoginPlatformType LastLoginPlatform
     {
-        get { return (PlatformLoginState.LoginPlatformType)PlayerPrefs.GetInt("Castle3LastPlatform", (int)(PlatformLoginState.LoginPlatformType.None)); }
+        get { return (PlatformLoginState.LoginPlatformType)PlayerPrefs.GetInt("Castle3LastPlatform", (int)(PlatformLoginState.LoginPlatformType.Unkown)); }
         set { PlayerPrefs.SetInt("Castle3LastPlatform", (int)value); }
     }
     const string PathEncryptStr = "YOUR_PATH_ENCRYPT_KEY";
@@ -150,7 +150,7 @@ public class PlatformLoginManager
 
     public bool UpdatePlatformLogin(Action<PlatformLoginState> _callback)
     {
-        if (LastLoginPlatform == PlatformLoginState.LoginPlatformType.None)
+        if (LastLoginPlatform == PlatformLoginState.LoginPlatformType.Unkown)
         {
             return false;
         }

@@ -855,7 +855,7 @@ public class PlayerInfo : ActorInfo
         }
 
         // The secret-area buff set applies only while the current stage is the secret area.
-        if ((_part & PropertyPart.specBuff) > 0 && Stage.GetCurStageType() == StageType.SecretAreaStage && FamManager.GetInst() != null)
+        if ((_part & PropertyPart.additional) > 0 && Stage.GetCurStageType() == StageType.SecretAreaStage && FamManager.GetInst() != null)
         {
             _value += FamManager.GetInst().buffAttributeSet.GetAttributeValue(_propertyType);
         }

@@ -264,8 +264,8 @@ public partial class PlayerStage : Stage
         {
             listCamera[i].filterEvent = false;
         }
-        // Every scene type other than Normal gets the Bgm_Battle1 track.
-        if (tileMapMng.tileMapTable.sceneType != SceneType.Normal)
+        // Every scene type other than Town gets the Bgm_Battle1 track.
+        if (tileMapMng.tileMapTable.sceneType != SceneType.Town)
         {
             AudioSourceManager.Instance.PlayBGM("Bgm_Battle1", true, true);
         }
@@ -468,8 +468,8 @@ public partial class PlayerStage : Stage
                 int index = ((int)moveDirection + i) % (int)MoveDirection.Max;
                 int xPos = player.xPos + (int)Utils.dirPoint[index].x;
                 int yPos = player.yPos + (int)Utils.dirPoint[index].y;
-                SceneObj otherObstacaleObj = GetSceneObj(xPos, yPos, (int)SceneLayer.Obstacale);
-                SceneObj otherFloorObj = GetSceneObj(xPos, yPos, (int)SceneLayer.Floor);
+                SceneObj otherObstacaleObj = GetSceneObj(xPos, yPos, (int)TileMapLayer.Obscured);
+                SceneObj otherFloorObj = GetSceneObj(xPos, yPos, (int)TileMapLayer.Background);
                 if (otherObstacaleObj == null && otherFloorObj != null)
                 {
                     // nowBattleID is set only when a free tile is found.
@@ -842,7 +842,7 @@ public partial class PlayerStage : Stage
     {
         if (tileMapMng != null)
         {
-            SceneObj floorObj = tileMapMng.GetSceneObj((int)SceneLayer.Floor, _x, _y);
+            SceneObj floorObj = tileMapMng.GetSceneObj((int)TileMapLayer.Background, _x, _y);
             return tileMapMng.IsFloor(floorObj);
         }
         return false;
@@ -869,18 +869,18 @@ public partial class PlayerStage : Stage
             {
                 return false;
             }
-            SceneObj floorObj = tileMapMng.GetSceneObj((int)SceneLayer.Floor, _x, _y);
+            SceneObj floorObj = tileMapMng.GetSceneObj((int)TileMapLayer.Background, _x, _y);
             if (floorObj != null)
             {
                 if (floorObj.sceneObjType == SceneObjType.Floor || floorObj.sceneObjType == SceneObjType.Fracture)
                 {
-                    SceneObj floor = tileMapMng.GetSceneObj((int)SceneLayer.Floor02, _x, _y);
+                    SceneObj floor = tileMapMng.GetSceneObj((int)TileMapLayer.Surface, _x, _y);
                     if (floor != null)
                     {
                         if (floor.sceneObjType != SceneObjType.Floor)
                             return false;
                     }
-                    SceneObj obstacaleObj = tileMapMng.GetSceneObj((int)SceneLayer.Obstacale, _x, _y);
+                    SceneObj obstacaleObj = tileMapMng.GetSceneObj((int)TileMapLayer.Obscured, _x, _y);
                     if (obstacaleObj == null)
                     {
                         return true;
@@ -904,7 +904,7 @@ public partial class PlayerStage : Stage
     {
         if (tileMapMng != null)
         {
-            return tileMapMng.GetSceneActor((int)SceneLayer.Obstacale, _x, _y);
+            return tileMapMng.GetSceneActor((int)TileMapLayer.Obscured, _x, _y);
         }
         return null;
     }
@@ -1168,7 +1168,7 @@ public partial class PlayerStage : Stage
 
     public bool HasWalkThrough(int _xPos, int _yPos)
     {
-        FloorBase floor = (GetSceneObj(_xPos, _yPos, (int)SceneLayer.Floor) as FloorBase);
+        FloorBase floor = (GetSceneObj(_xPos, _yPos, (int)TileMapLayer.Background) as FloorBase);
         return floor != null && floor.footprint;
     }
 
@@ -1238,7 +1238,7 @@ public partial class PlayerStage : Stage
             {
                 ChangeStage<DungeonStage>(_tileMapName, _stageArgs);
             }
-            else if (tileMapTable.sceneType == SceneType.Normal)
+            else if (tileMapTable.sceneType == SceneType.Town)
             {
                 ChangeStage<TownStage>(_tileMapName, _stageArgs);
             }

@@ -19,7 +19,7 @@ public class RoundCoundCondition : ChallengeCondition
     void EndRound(EventArgs _e)
     {
         EventArgs<RoundType> _args = _e as EventArgs<RoundType>;
-        if(_args.param1 == RoundType.PlayerRound)
+        if(_args.param1 == RoundType.OneselfRound)
         {
             curRound++;
             challengeLevelInfo.curParam = curRound;

@@ -33,7 +33,7 @@ public class ShunYiImpact : AbilityImpact
 
                     int xpos = actor.tallyBook.curXpos + i;
                     int ypos = actor.tallyBook.curYpos + j;
-                    if (null == PlayerStage.tileMapMng.GetRealSceneObj((int)SceneObjType.Actor, xpos, ypos)
+                    if (null == PlayerStage.tileMapMng.GetRealSceneObj((int)TileMapLayer.Obscured, xpos, ypos)
                         && null != PlayerStage.tileMapMng.GetRealSceneObj((int)SceneObjType.Floor, xpos, ypos))
                     {
                         unitList.Add(new XyNode(xpos, ypos));

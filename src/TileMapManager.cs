@@ -385,7 +385,7 @@ public class TileMapManager
 		{
 			return false;
 		}
-		if (_actor.moveType == MoveType.Walk)
+		if (_actor.moveType == MoveType.normal)
 		{
 			SceneObj realSceneObj = GetRealSceneObj(1, _x, _y);
 			if (realSceneObj == null || !realSceneObj.canWalk)

@@ -135,7 +135,7 @@ public class TileMapTable : ScriptableObject {
         // With no save loaded, only level tiles whose ids are in the Init lookup are reported.
         if (saveTileMap != null) {
             //非主线加存档
-            if (sceneType != SceneType.MainLine) {
+            if (sceneType != SceneType.Combat) {
                 if (!mUseSaveData) {
                     //如果当前关卡已经通过 则忽略存档 使用关卡数据
                     for (int index = 0; index < tileFixArea.fixArea.Count; index++) {
@@ -196,7 +196,7 @@ public class TileMapTable : ScriptableObject {
     /// </summary>
     public List<string> GetUserArea() {
         if (saveTileMap != null) {
-            if (sceneType != SceneType.MainLine && mUseSaveData == false) {
+            if (sceneType != SceneType.Combat && mUseSaveData == false) {
                 return new List<string>();
             } else {
                 return saveTileMap.tileUserAreas;

@@ -73,11 +73,11 @@ public class Turret : Actor {
         // Height of the send point above the line through this tile and the next tile along
         // moveDir; when the two tiles share an x the division is by zero.
         float _height = 0;
-        var point = DraviLix.Utils.CoordinationToPoint(xPos, yPos);
+        var point = Utils.CoordinationToPoint(xPos, yPos);
         int _xPos = 0;
         int _yPos = 0;
         Utils.GetNextPoint(this.moveDir, this.xPos, this.yPos, out _xPos, out _yPos, 1);
-        var otherPoint = DraviLix.Utils.CoordinationToPoint(_xPos, _yPos);
+        var otherPoint = Utils.CoordinationToPoint(_xPos, _yPos);
         // Line equation y = slope * (sx - px) + py evaluated at the send point's x.
         _height = (otherPoint.y - point.y) / (otherPoint.x - point.x) * (_sendPoint.x - point.x) + point.y;
         _height = _sendPoint.y - _height;

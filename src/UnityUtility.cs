@@ -77,6 +77,10 @@ public class FramesTimer
 public class GameNotice
 {
     public static bool showInPlayerWnd = false;
+    //提示表(GameNoticeData)的id
+    public const int notice9 = 9, notice29 = 29, notice30 = 30, notice47 = 47, notice51 = 51, notice53 = 53, notice70 = 70, notice71 = 71;
+    public const int notice72 = 72, notice73 = 73, notice94 = 94, notice108 = 108, notice119 = 119, notice128 = 128, notice130 = 130, notice139 = 139;
+    public const int notice140 = 140, notice146 = 146, notice148 = 148, notice174 = 174, notice175 = 175, notice188 = 188, notice189 = 189, notice204 = 204;
     //显示提示框
     static public void ShowNotcie(int _id, params string[] _param)
     {

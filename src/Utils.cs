@@ -1769,9 +1769,9 @@ public static class Utils
 
             switch (info.dialogMode)
             { 
-                // Normal mode uses DialogWindow. Every other mode goes to VoiceoverWindow with the
+                // dialog mode uses DialogWindow. Every other mode goes to VoiceoverWindow with the
                 // info and the callback as a parameter list.
-                case DialogMode.Normal:
+                case DialogMode.dialog:
                     UIManager.Instance.OpenWindow<DialogWindow>(false).SetDailogTab(info, _npc, openComplete);
                     break;
                 default:
@@ -2200,7 +2200,7 @@ public static class Utils
         return null;
     }
 
-    public static List<int> GetIntListByComma(string _data)
+    public static List<int> GetIntListByComma(this string _data)
     {
         List<int> list = new List<int>();
 
@@ -2222,7 +2222,7 @@ public static class Utils
         return list;
     }
 
-    public static List<string> GetStringListByComma(string _data)
+    public static List<string> GetStringListByComma(this string _data)
     {
         List<string> list = new List<string>();
 
@@ -2274,7 +2274,7 @@ public static class Utils
     /// <summary>
     /// 键值对（例：1,255;2,123） _splitchar1 = ';' _splitchar2 = ',' 
     /// </summary>
-    public static Dictionary<int, int> GetIntDic(string _data, char _splitchar1 = ';', char _splitchar2 = ',')
+    public static Dictionary<int, int> GetIntDic(this string _data, char _splitchar1 = ';', char _splitchar2 = ',')
     {
         Dictionary<int, int> dic = new Dictionary<int, int>();
         if (!string.IsNullOrEmpty(_data))

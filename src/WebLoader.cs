@@ -98,7 +98,7 @@ public class WebLoaderInfo{
                         int.TryParse(verStr, out ver);
                         if (mVerificationValue == ver)
                         {
-                            actionCallBack(WWWFormResult.success, newWWW, datas[0].Trim());
+                            actionCallBack(WWWFormResult.Success, newWWW, datas[0].Trim());
                         }
                         else
                         {
@@ -107,12 +107,12 @@ public class WebLoaderInfo{
                     }
                     else
                     {
-                        actionCallBack(WWWFormResult.success, newWWW, text.Trim());
+                        actionCallBack(WWWFormResult.Success, newWWW, text.Trim());
                     }
                 }
                 else
                 {
-                    actionCallBack(WWWFormResult.success, newWWW, text.Trim());
+                    actionCallBack(WWWFormResult.Success, newWWW, text.Trim());
                 }
             }
             else

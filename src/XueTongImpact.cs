@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Passes physical damage taken on to one random nearby unit, and can stack a Double property that
+/// Passes physical damage taken on to one random nearby unit, and can stack a Critical property that
 /// lasts until a later round boundary.
 /// </summary>
 public class XueTongImpact : AbilityImpact
@@ -44,12 +44,12 @@ public class XueTongImpact : AbilityImpact
                 _performNode = parallelNode;
                 var performNode = enemyList[UnityEngine.Random.Range(0, enemyList.Count)].PerformHp(-_damagValue.physicalDamage, Color.white, HurtText.MoveType.Middle, 30);
                 parallelNode.AddNode(performNode);
-                // Each stack adds upIntParam * 100 to Double, up to upCountParam stacks between
+                // Each stack adds upIntParam * 100 to Critical, up to upCountParam stacks between
                 // resets.
                 if (upIntParam > 0 && mAddCount < upCountParam)
                 {
                     mAddCount++;
-                    mAbilityInfo.abilityPropertys.AddAttributeValue(PropertyType.Double, upIntParam * 100);
+                    mAbilityInfo.abilityPropertys.AddAttributeValue((int)PropertyType.Critical, upIntParam * 100);
                 }
                 // The incoming damage is zeroed only when a unit took it, so with no candidates
                 // the hit lands normally.

@@ -990,6 +990,7 @@ public enum MoveDirection
 	Right = 1,
 	Backward = 2,
 	Left = 3,
+	Max = 4,
 }
 
 public enum MoveType
@@ -1110,7 +1111,8 @@ public enum PropertyName
 	TripleExpCount = 40,// 经验3倍获取时间
 	FreePoint = 41,//自由天赋点
 	GrowBook = 42, // 触发生长天赋书次数
-	CombatState = 43
+	CombatState = 43,
+	FashionStone = 44,  //时装石
 }
 
 /// <summary>

@@ -1,0 +1,7 @@
+/// <summary>
+/// Notice ids (GameNoticeData rows) of confirm windows.
+/// </summary>
+public enum ConfirmId
+{
+    confirmUnlockSolt = 251,
+}
