@@ -1317,7 +1317,7 @@ public class Actor : ActorModel
     /// <param name="_movetype"></param>
     /// <param name="_size"></param>
     /// <returns></returns>
-    public PerformNode PerformHp(int _hp, Color _color, HurtText.MoveType _movetype, int _size)
+    public PerformNode PerformHp(int _hp, Color _color, HurtText.MoveType _movetype = HurtText.MoveType.Middle, int _size = 30)
     {
         if (tallyBook.isDeath)
         {

@@ -248,7 +248,7 @@ public class HeadTextNode : PerformNode
         size = _size;
     }
 
-    public void SetHurtValue(Actor _actor, int _value, Color _color, HurtText.MoveType _movetype, int _size)
+    public void SetHurtValue(Actor _actor, int _value, Color _color, HurtText.MoveType _movetype = HurtText.MoveType.Middle, int _size = 30)
     {
         actor = _actor;
         headText = null;
@@ -258,7 +258,7 @@ public class HeadTextNode : PerformNode
         size = _size;
     }
 
-    public void SetMpValue(Actor _actor, int _mpValue, Color _color, HurtText.MoveType _movetype, int _size)
+    public void SetMpValue(Actor _actor, int _mpValue, Color _color, HurtText.MoveType _movetype = HurtText.MoveType.Middle, int _size = 30)
     {
         actor = _actor;
         headText = null;

@@ -52,7 +52,7 @@ public class AotoSellAwardNode
 		}
 	}
 
-	public void OnAward(int _id, int _count, RewardFromType _type)
+	public void OnAward(int _id, int _count, RewardFromType _type = RewardFromType.none)
 	{
 		RewardInfo rewardInfo = RewardInfo.NewRewardInfo(_id);
 		if (rewardInfo != null)

@@ -816,7 +816,7 @@ public class AssetLoader : MonoBehaviour
     /// </summary>
     /// <param name="_onComplete">On complete.</param>
     /// <param name="_progress">Progress.</param>
-    public void UploadingGamedata(Action<EResult> _onComplete, Action<float> _progress) 
+    public void UploadingGamedata(Action<EResult> _onComplete = null, Action<float> _progress = null) 
     {
         if (mbIsUploading == false) {
 			StartCoroutine (IUploadingGamedata (_onComplete, _progress));
@@ -828,7 +828,7 @@ public class AssetLoader : MonoBehaviour
     /// </summary>
     /// <param name="_onComplete">在线游戏时间;第二个参数表示多少时间比较好;</param>
     /// <param name="_progress">Progress.</param>
-    public void DownLoadingGamedata(Action<EResult, int> _onComplete, Action<float> _progress) 
+    public void DownLoadingGamedata(Action<EResult, int> _onComplete, Action<float> _progress = null) 
     {
 		StartCoroutine(IDownloadingGamedata(_onComplete, _progress));		
     }

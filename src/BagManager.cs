@@ -468,7 +468,7 @@ public class BagManager : GameDataBase
     /// Succeeds only when a single stack holds at least _count units; units are never gathered from
     /// several stacks. The bag is checked before the store.
     /// </summary>
-    public bool RemoverItemCount(int _instanceId, int _count, bool _includeStore = false)
+    public bool RemoverItemCount(int _instanceId, int _count = 1, bool _includeStore = false)
     {
         if (_count <= 0)
         {

@@ -18,7 +18,7 @@ public class BuildSkillInfo
         mBuildingSkillData = _data;
     }
 
-    public static BuildSkillInfo NewBuildSkillInfo(int _id, int _level)
+    public static BuildSkillInfo NewBuildSkillInfo(int _id, int _level = 0)
     {
         BuildingSkillData configData = LoaderManager.Instance.GetConfigData<BuildingSkillData>(_id);
         if (configData != null)

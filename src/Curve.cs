@@ -23,7 +23,7 @@ public class Curve
     public static int nowCurveCount { get { return curveList.Count; } }
 
 
-    public static void StartCurve(long _id, string _curveName, Vector3 from, Vector3 to, float duration, Action<Vector3> notify, Action endnotify, float _delay = 0)
+    public static void StartCurve(long _id, string _curveName, Vector3 from, Vector3 to, float duration, Action<Vector3> notify, Action endnotify = null, float _delay = 0)
     {
 
         StartCurve(_id, _curveName, Ease.Type.Linear, duration, (v) =>
@@ -35,7 +35,7 @@ public class Curve
         }, endnotify, _delay);
     }
 
-    public static void StartCurve(long _id, Ease.Type _type, Vector3 from, Vector3 to, float duration, Action<Vector3> notify, Action endnotify, float _delay = 0)
+    public static void StartCurve(long _id, Ease.Type _type, Vector3 from, Vector3 to, float duration, Action<Vector3> notify, Action endnotify = null, float _delay = 0)
     {
 
         StartCurve(_id, "", _type, duration, (v) =>
@@ -47,7 +47,7 @@ public class Curve
         }, endnotify, _delay);
     }
 
-    public static void StartCurve(GameObject _go, long _id, string _curveName, Vector3 from, Vector3 to, float duration, Action<Vector3> notify, Action endnotify, float _delay = 0)
+    public static void StartCurve(GameObject _go, long _id, string _curveName, Vector3 from, Vector3 to, float duration, Action<Vector3> notify, Action endnotify = null, float _delay = 0)
     {
         StartCurve(_go, _id, _curveName, Ease.Type.Linear, duration, (v) =>
         {
@@ -58,7 +58,7 @@ public class Curve
         }, endnotify, _delay);
     }
 
-    public static void StartCurve(GameObject _go, long _id, Ease.Type _type, Vector3 from, Vector3 to, float duration, Action<Vector3> notify, Action endnotify, float _delay = 0)
+    public static void StartCurve(GameObject _go, long _id, Ease.Type _type, Vector3 from, Vector3 to, float duration, Action<Vector3> notify, Action endnotify = null, float _delay = 0)
     {
 
         StartCurve(_go, _id, "", _type, duration, (v) =>
@@ -70,7 +70,7 @@ public class Curve
         }, endnotify, _delay);
     }
 
-    public static void StartCurve(string _curveName, Vector3 from, Vector3 to, float duration, Action<Vector3> notify, Action endnotify, float _delay = 0)
+    public static void StartCurve(string _curveName, Vector3 from, Vector3 to, float duration, Action<Vector3> notify, Action endnotify = null, float _delay = 0)
     {
 
         StartCurve(GenerInstanceID(), _curveName, Ease.Type.Linear, duration, (v) =>
@@ -82,7 +82,7 @@ public class Curve
         }, endnotify, _delay);
     }
 
-    public static void StartCurve(Ease.Type _type, Vector3 from, Vector3 to, float duration, Action<Vector3> notify, Action endnotify, float _delay = 0)
+    public static void StartCurve(Ease.Type _type, Vector3 from, Vector3 to, float duration, Action<Vector3> notify, Action endnotify = null, float _delay = 0)
     {
 
         StartCurve(GenerInstanceID(), "", _type, duration, (v) =>
@@ -94,7 +94,7 @@ public class Curve
         }, endnotify, _delay);
     }
 
-    public static void StartCurve(GameObject go, string _curveName, Vector3 from, Vector3 to, float duration, Action<Vector3> notify, Action endnotify, float _delay = 0)
+    public static void StartCurve(GameObject go, string _curveName, Vector3 from, Vector3 to, float duration, Action<Vector3> notify, Action endnotify = null, float _delay = 0)
     {
         long _id = GenerInstanceID();
         StartCurve(go, _id, _curveName, Ease.Type.Linear, duration, (v) =>
@@ -106,7 +106,7 @@ public class Curve
         }, endnotify, _delay);
     }
 
-    public static void StartCurve(GameObject go, Ease.Type _type, Vector3 from, Vector3 to, float duration, Action<Vector3> notify, Action endnotify, float _delay = 0)
+    public static void StartCurve(GameObject go, Ease.Type _type, Vector3 from, Vector3 to, float duration, Action<Vector3> notify, Action endnotify = null, float _delay = 0)
     {
         long _id = GenerInstanceID();
         StartCurve(go, _id, "", _type, duration, (v) =>
@@ -120,7 +120,7 @@ public class Curve
 
 
     #region Action<float>
-    public static void StartCurve(long _id, string _curveName, float from, float to, float duration, Action<float> notify, Action endnotify, float _delay = 0)
+    public static void StartCurve(long _id, string _curveName, float from, float to, float duration, Action<float> notify, Action endnotify = null, float _delay = 0)
     {
 
         StartCurve(_id, _curveName, Ease.Type.Linear, duration, (v) =>
@@ -132,7 +132,7 @@ public class Curve
         }, endnotify, _delay);
     }
 
-    public static void StartCurve(long _id, Ease.Type _type, float from, float to, float duration, Action<float> notify, Action endnotify, float _delay = 0)
+    public static void StartCurve(long _id, Ease.Type _type, float from, float to, float duration, Action<float> notify, Action endnotify = null, float _delay = 0)
     {
 
         StartCurve(_id, "", _type, duration, (v) =>
@@ -144,7 +144,7 @@ public class Curve
         }, endnotify, _delay);
     }
 
-    public static void StartCurve(GameObject _go, long _id, string _curveName, float from, float to, float duration, Action<float> notify, Action endnotify, float _delay = 0)
+    public static void StartCurve(GameObject _go, long _id, string _curveName, float from, float to, float duration, Action<float> notify, Action endnotify = null, float _delay = 0)
     {
         StartCurve(_go, _id, _curveName, Ease.Type.Linear, duration, (v) =>
         {
@@ -155,7 +155,7 @@ public class Curve
         }, endnotify, _delay);
     }
 
-    public static void StartCurve(GameObject _go, long _id, Ease.Type _type, float from, float to, float duration, Action<float> notify, Action endnotify, float _delay = 0)
+    public static void StartCurve(GameObject _go, long _id, Ease.Type _type, float from, float to, float duration, Action<float> notify, Action endnotify = null, float _delay = 0)
     {
 
         StartCurve(_go, _id, "", _type, duration, (v) =>
@@ -167,7 +167,7 @@ public class Curve
         }, endnotify, _delay);
     }
 
-    public static void StartCurve(string _curveName, float from, float to, float duration, Action<float> notify, Action endnotify, float _delay = 0)
+    public static void StartCurve(string _curveName, float from, float to, float duration, Action<float> notify, Action endnotify = null, float _delay = 0)
     {
 
         StartCurve(GenerInstanceID(), _curveName, Ease.Type.Linear, duration, (v) =>
@@ -179,7 +179,7 @@ public class Curve
         }, endnotify, _delay);
     }
 
-    public static void StartCurve(Ease.Type _type, float from, float to, float duration, Action<float> notify, Action endnotify, float _delay = 0)
+    public static void StartCurve(Ease.Type _type, float from, float to, float duration, Action<float> notify, Action endnotify = null, float _delay = 0)
     {
 
         StartCurve(GenerInstanceID(), "", _type, duration, (v) =>
@@ -191,7 +191,7 @@ public class Curve
         }, endnotify, _delay);
     }
 
-    public static void StartCurve(GameObject _go, string _curveName, float from, float to, float duration, Action<float> notify, Action endnotify, float _delay = 0)
+    public static void StartCurve(GameObject _go, string _curveName, float from, float to, float duration, Action<float> notify, Action endnotify = null, float _delay = 0)
     {
         long _id = GenerInstanceID();
         StartCurve(_go, _id, _curveName, Ease.Type.Linear, duration, (v) =>
@@ -203,7 +203,7 @@ public class Curve
         }, endnotify, _delay);
     }
 
-    public static void StartCurve(GameObject _go, Ease.Type _type, float from, float to, float duration, Action<float> notify, Action endnotify, float _delay = 0)
+    public static void StartCurve(GameObject _go, Ease.Type _type, float from, float to, float duration, Action<float> notify, Action endnotify = null, float _delay = 0)
     {
         long _id = GenerInstanceID();
         StartCurve(_go, _id, "", _type, duration, (v) =>
@@ -217,7 +217,7 @@ public class Curve
     #endregion
 
     #region color
-    public static void StartCurve(long _id, string _curveName, Color from, Color to, float duration, Action<Color> notify, Action endnotify, float _delay = 0)
+    public static void StartCurve(long _id, string _curveName, Color from, Color to, float duration, Action<Color> notify, Action endnotify = null, float _delay = 0)
     {
 
         StartCurve(_id, _curveName, Ease.Type.Linear, duration, (v) =>
@@ -229,7 +229,7 @@ public class Curve
         }, endnotify, _delay);
     }
 
-    public static void StartCurve(long _id, Ease.Type _type, Color from, Color to, float duration, Action<Color> notify, Action endnotify, float _delay = 0)
+    public static void StartCurve(long _id, Ease.Type _type, Color from, Color to, float duration, Action<Color> notify, Action endnotify = null, float _delay = 0)
     {
 
         StartCurve(_id, "", _type, duration, (v) =>
@@ -241,7 +241,7 @@ public class Curve
         }, endnotify, _delay);
     }
 
-    public static void StartCurve(GameObject _go, long _id, string _curveName, Color from, Color to, float duration, Action<Color> notify, Action endnotify, float _delay = 0)
+    public static void StartCurve(GameObject _go, long _id, string _curveName, Color from, Color to, float duration, Action<Color> notify, Action endnotify = null, float _delay = 0)
     {
         StartCurve(_go, _id, _curveName, Ease.Type.Linear, duration, (v) =>
         {
@@ -252,7 +252,7 @@ public class Curve
         }, endnotify, _delay);
     }
 
-    public static void StartCurve(GameObject _go, long _id, Ease.Type _type, Color from, Color to, float duration, Action<Color> notify, Action endnotify, float _delay = 0)
+    public static void StartCurve(GameObject _go, long _id, Ease.Type _type, Color from, Color to, float duration, Action<Color> notify, Action endnotify = null, float _delay = 0)
     {
 
         StartCurve(_go, _id, "", _type, duration, (v) =>
@@ -264,7 +264,7 @@ public class Curve
         }, endnotify, _delay);
     }
 
-    public static void StartCurve(string _curveName, Color from, Color to, float duration, Action<Color> notify, Action endnotify, float _delay = 0)
+    public static void StartCurve(string _curveName, Color from, Color to, float duration, Action<Color> notify, Action endnotify = null, float _delay = 0)
     {
 
         StartCurve(GenerInstanceID(), _curveName, Ease.Type.Linear, duration, (v) =>
@@ -276,7 +276,7 @@ public class Curve
         }, endnotify, _delay);
     }
 
-    public static void StartCurve(Ease.Type _type, Color from, Color to, float duration, Action<Color> notify, Action endnotify, float _delay = 0)
+    public static void StartCurve(Ease.Type _type, Color from, Color to, float duration, Action<Color> notify, Action endnotify = null, float _delay = 0)
     {
 
         StartCurve(GenerInstanceID(), "", _type, duration, (v) =>
@@ -288,7 +288,7 @@ public class Curve
         }, endnotify, _delay);
     }
 
-    public static void StartCurve(GameObject _go, string _curveName, Color from, Color to, float duration, Action<Color> notify, Action endnotify, float _delay = 0)
+    public static void StartCurve(GameObject _go, string _curveName, Color from, Color to, float duration, Action<Color> notify, Action endnotify = null, float _delay = 0)
     {
         long _id = GenerInstanceID();
         StartCurve(_go, _id, _curveName, Ease.Type.Linear, duration, (v) =>
@@ -300,7 +300,7 @@ public class Curve
         }, endnotify, _delay);
     }
 
-    public static void StartCurve(GameObject _go, Ease.Type _type, Color from, Color to, float duration, Action<Color> notify, Action endnotify, float _delay = 0)
+    public static void StartCurve(GameObject _go, Ease.Type _type, Color from, Color to, float duration, Action<Color> notify, Action endnotify = null, float _delay = 0)
     {
         long _id = GenerInstanceID();
         StartCurve(_go, _id, "", _type, duration, (v) =>
@@ -318,7 +318,7 @@ public class Curve
     /// a position, number or colour with Lerp. Reusing an id already in curveList restarts that
     /// entry in place (new curve, delay and callbacks) instead of adding a second one.
     /// </summary>
-    private static void StartCurve(long _id, string _curveName, Ease.Type _type, float duration, Action<float> notify, Action endnotify, float _delay = 0)
+    private static void StartCurve(long _id, string _curveName, Ease.Type _type, float duration, Action<float> notify, Action endnotify = null, float _delay = 0)
     {
         CurveValueInfo curveValueInfo = null;
         if (!curveList.TryGetValue(_id, out curveValueInfo))
@@ -345,7 +345,7 @@ public class Curve
     /// callback once _go is destroyed or inactive. A restarted existing id keeps whatever object
     /// binding it already had.
     /// </summary>
-    private static void StartCurve(GameObject _go, long _id, string _curveName, Ease.Type _type, float duration, Action<float> notify, Action endnotify, float _delay = 0)
+    private static void StartCurve(GameObject _go, long _id, string _curveName, Ease.Type _type, float duration, Action<float> notify, Action endnotify = null, float _delay = 0)
     {
         CurveValueInfo curveValueInfo = null;
         if (!curveList.TryGetValue(_id, out curveValueInfo))
@@ -545,7 +545,7 @@ public class CurveValueInfo
 
     }
 
-    public void StartCurve(string _curveName, Ease.Type _type, float duration, Action<float> notify, Action endnotify, float _delay = 0)
+    public void StartCurve(string _curveName, Ease.Type _type, float duration, Action<float> notify, Action endnotify = null, float _delay = 0)
     {
         this.floatAnimationDelegate = notify;
         this.delay = _delay;
@@ -640,7 +640,7 @@ public class CurveValueInfo
 public class CurveCtrl
 {
     List<long> allid = new List<long>();
-    public void StartCurve(long _id, string _curveName, Vector3 from, Vector3 to, float duration, Action<Vector3> notify, Action endnotify, float _delay = 0)
+    public void StartCurve(long _id, string _curveName, Vector3 from, Vector3 to, float duration, Action<Vector3> notify, Action endnotify = null, float _delay = 0)
     {
         // Reusing an id restarts the shared Curve entry; the Contains check keeps allid free of
         // duplicates.
@@ -654,7 +654,7 @@ public class CurveCtrl
          }, _delay);
     }
 
-    public void StartCurve(long _id, Ease.Type _type, Vector3 from, Vector3 to, float duration, Action<Vector3> notify, Action endnotify, float _delay = 0)
+    public void StartCurve(long _id, Ease.Type _type, Vector3 from, Vector3 to, float duration, Action<Vector3> notify, Action endnotify = null, float _delay = 0)
     {
         if (!allid.Contains(_id))
             allid.Add(_id);
@@ -667,7 +667,7 @@ public class CurveCtrl
         }, _delay);
     }
 
-    public void StartCurve(string _curveName, Vector3 from, Vector3 to, float duration, Action<Vector3> notify, Action endnotify, float _delay = 0)
+    public void StartCurve(string _curveName, Vector3 from, Vector3 to, float duration, Action<Vector3> notify, Action endnotify = null, float _delay = 0)
     {
         long _id = Curve.GenerInstanceID();
         allid.Add(_id);
@@ -680,7 +680,7 @@ public class CurveCtrl
         }, _delay);
     }
 
-    public void StartCurve(Ease.Type _type, Vector3 from, Vector3 to, float duration, Action<Vector3> notify, Action endnotify, float _delay = 0)
+    public void StartCurve(Ease.Type _type, Vector3 from, Vector3 to, float duration, Action<Vector3> notify, Action endnotify = null, float _delay = 0)
     {
         long _id = Curve.GenerInstanceID();
         allid.Add(_id);
@@ -694,7 +694,7 @@ public class CurveCtrl
     }
 
     #region float
-    public void StartCurve(long _id, string _curveName, float from, float to, float duration, Action<float> notify, Action endnotify, float _delay = 0)
+    public void StartCurve(long _id, string _curveName, float from, float to, float duration, Action<float> notify, Action endnotify = null, float _delay = 0)
     {
         if (!allid.Contains(_id))
             allid.Add(_id);
@@ -706,7 +706,7 @@ public class CurveCtrl
         }, _delay);
     }
 
-    public void StartCurve(long _id, Ease.Type _type, float from, float to, float duration, Action<float> notify, Action endnotify, float _delay = 0)
+    public void StartCurve(long _id, Ease.Type _type, float from, float to, float duration, Action<float> notify, Action endnotify = null, float _delay = 0)
     {
         if (!allid.Contains(_id))
             allid.Add(_id);
@@ -719,7 +719,7 @@ public class CurveCtrl
         }, _delay);
     }
 
-    public void StartCurve(string _curveName, float from, float to, float duration, Action<float> notify, Action endnotify, float _delay = 0)
+    public void StartCurve(string _curveName, float from, float to, float duration, Action<float> notify, Action endnotify = null, float _delay = 0)
     {
         long _id = Curve.GenerInstanceID();
         allid.Add(_id);
@@ -732,7 +732,7 @@ public class CurveCtrl
         }, _delay);
     }
 
-    public void StartCurve(Ease.Type _type, float from, float to, float duration, Action<float> notify, Action endnotify, float _delay = 0)
+    public void StartCurve(Ease.Type _type, float from, float to, float duration, Action<float> notify, Action endnotify = null, float _delay = 0)
     {
         long _id = Curve.GenerInstanceID();
         allid.Add(_id);
@@ -748,7 +748,7 @@ public class CurveCtrl
 
 
     #region color
-    public void StartCurve(long _id, string _curveName, Color from, Color to, float duration, Action<Color> notify, Action endnotify, float _delay = 0)
+    public void StartCurve(long _id, string _curveName, Color from, Color to, float duration, Action<Color> notify, Action endnotify = null, float _delay = 0)
     {
         if (!allid.Contains(_id))
             allid.Add(_id);
@@ -761,7 +761,7 @@ public class CurveCtrl
         }, _delay);
     }
 
-    public void StartCurve(long _id, Ease.Type _type, Color from, Color to, float duration, Action<Color> notify, Action endnotify, float _delay = 0)
+    public void StartCurve(long _id, Ease.Type _type, Color from, Color to, float duration, Action<Color> notify, Action endnotify = null, float _delay = 0)
     {
         if (!allid.Contains(_id))
             allid.Add(_id);
@@ -774,7 +774,7 @@ public class CurveCtrl
         }, _delay);
     }
 
-    public void StartCurve(string _curveName, Color from, Color to, float duration, Action<Color> notify, Action endnotify, float _delay = 0)
+    public void StartCurve(string _curveName, Color from, Color to, float duration, Action<Color> notify, Action endnotify = null, float _delay = 0)
     {
         long _id = Curve.GenerInstanceID();
         allid.Add(_id);
@@ -787,7 +787,7 @@ public class CurveCtrl
         }, _delay);
     }
 
-    public void StartCurve(Ease.Type _type, Color from, Color to, float duration, Action<Color> notify, Action endnotify, float _delay = 0)
+    public void StartCurve(Ease.Type _type, Color from, Color to, float duration, Action<Color> notify, Action endnotify = null, float _delay = 0)
     {
         long _id = Curve.GenerInstanceID();
         allid.Add(_id);

@@ -884,13 +884,13 @@ public class DetailWindow : MyWindow
                 }
                 else if (mItemInfo.itemSubType == ItemSubType.abilityexp)
                 {
-                    TotalWindow tw = UIManager.Instance.OpenWindow<TotalWindow>();
+                    tw = UIManager.Instance.OpenWindow<TotalWindow>();
                     AbilityTab.abilityTabType = AbilityTabType.actor;
                     tw.ChanegTab(TabType.Skill);
                 }
                 else if(mItemInfo.itemSubType == ItemSubType.abilityReset)
                 {
-                    TotalWindow tw = UIManager.Instance.OpenWindow<TotalWindow>();
+                    tw = UIManager.Instance.OpenWindow<TotalWindow>();
                     AbilityTab.abilityTabType = AbilityTabType.actor;
                     tw.ChanegTab(TabType.Skill);
                 }

@@ -404,7 +404,7 @@ public class DialogChoiceInfo
                 {
                     if (!itemslist.Contains(a.configId))
                         return false;
-                    if (needquality != 0 && a.quality < needquality)
+                    if (needquality != 0 && (int)a.quality < needquality)
                         return false;
                     return true;
                 },(a)=>{

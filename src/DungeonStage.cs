@@ -36,7 +36,7 @@ public class StageParam : EventArgs
         }
     }
 
-    public StageParam(int _x, int _y)
+    public StageParam(int _x = 0, int _y = 0)
     {
         x = _x;
         y = _y;

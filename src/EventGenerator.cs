@@ -53,7 +53,7 @@ static class EventGenerator
         return fireEvent.FireEvent<T1, T2, T3>((int)_eventType, _args1, _args2, _args3);
     }
 
-    public static bool FireEvent<T1, T2, T3, T4>(GeneratorType _eventType, T1 _args1, T2 _args2, T3 _args3, T4 _args4)
+    public static bool FireEvent<T1, T2, T3, T4>(GeneratorType _eventType, T1 _args1, T2 _args2, T3 _args3 = default(T3), T4 _args4 = default(T4))
     {
         return fireEvent.FireEvent<T1, T2, T3, T4>((int)_eventType, _args1, _args2, _args3, _args4);
     }

@@ -294,7 +294,7 @@ public class GuideBreakerAttack : GuideBase
         // flag.
         mBreaker.onBreak += OnBreak;
         mBreaker.ShowGunsight();
-        GuideWindow wnd = UIManager.Instance.OpenWindow<GuideWindow>(hide:false);
+        GuideWindow wnd = UIManager.Instance.OpenWindow<GuideWindow>(_usenode:false);
         wnd.OnRefreshGuide();
     }
 
@@ -302,7 +302,7 @@ public class GuideBreakerAttack : GuideBase
     {
         mBreaker.onBreak -= OnBreak;
         mBreaker.HideGunsight();
-        UIManager.Instance.CloseWindow<GuideWindow>(hide: false);
+        UIManager.Instance.CloseWindow<GuideWindow>(_usenode: false);
     }
     
     protected void OnBreak(Breaker _breaker)
@@ -445,12 +445,12 @@ public class GuideNormalClick : GuideBase
     protected override void OnShow()
     {
         UICamera.onClick += OnClickGameObject;
-        UIManager.Instance.OpenWindow<GuideWindow>(hide: false).OnRefreshGuide();
+        UIManager.Instance.OpenWindow<GuideWindow>(_usenode: false).OnRefreshGuide();
     }
 
     protected override void OnFinish()
     {
-        UIManager.Instance.CloseWindow<GuideWindow>(hide: false);
+        UIManager.Instance.CloseWindow<GuideWindow>(_usenode: false);
         UICamera.onClick -= OnClickGameObject;
     }
 
@@ -882,14 +882,14 @@ public  class GuideNpcTalk : GuideBase
     {
         RegisterEvent(GeneratorType.NpcTalkTriggle, OnNpcTalkTriggle);
         mNpc.ShowGunsight();
-        GuideWindow wnd = UIManager.Instance.OpenWindow<GuideWindow>(hide: false);
+        GuideWindow wnd = UIManager.Instance.OpenWindow<GuideWindow>(_usenode: false);
         wnd.OnRefreshGuide();
     }
 
     protected override void OnFinish()
     {
         mNpc.HideGunsight();
-        UIManager.Instance.CloseWindow<GuideWindow>(hide: false);
+        UIManager.Instance.CloseWindow<GuideWindow>(_usenode: false);
     }
 
     protected void OnNpcTalkTriggle(EventArgs _e)
@@ -980,7 +980,7 @@ public class GuidePortalClickClick : GuideBase
         RegisterEvent(GeneratorType.PlayerAttribute, OnPlayerAttrChange);
         PlayerStage.Instance.player.coordinateChange += OnPlayerCordinateChange;
         PlayerStage.Instance.ShowIndicator(mLx, mLy);
-        mGuideWindow = UIManager.Instance.OpenWindow<GuideWindow>(hide: false);
+        mGuideWindow = UIManager.Instance.OpenWindow<GuideWindow>(_usenode: false);
         mGuideWindow.OnRefreshGuide();
     }
 
@@ -1087,7 +1087,7 @@ public class GuidePutItemClick : GuideBase
         PaveItemNode.actioneAction += OnClickUseItem;
         RegisterEvent(GeneratorType.TurnRound, OnTurnRound);
         PlayerStage.Instance.ShowIndicator(mLx, mLy);
-        mGuideWindow = UIManager.Instance.OpenWindow<GuideWindow>(hide: false);
+        mGuideWindow = UIManager.Instance.OpenWindow<GuideWindow>(_usenode: false);
         mGuideWindow.OnRefreshGuide();
     }
 
@@ -1095,7 +1095,7 @@ public class GuidePutItemClick : GuideBase
     {
         PaveItemNode.actioneAction -= OnClickUseItem;
         PlayerStage.Instance.HideIndicator();
-        UIManager.Instance.CloseWindow<GuideWindow>(hide: false);
+        UIManager.Instance.CloseWindow<GuideWindow>(_usenode: false);
     }
 
     protected  void OnClickUseItem(bool _success)

@@ -535,7 +535,7 @@ public class ItemInfo : IComonIconInfo
 	/// Parses "id,level,rate;..." entries; entries with fewer than three numbers are skipped, and
 	/// an empty string gives an empty list.
 	/// </summary>
-	public List<CombinAbilityCount> GetCombinAbilityCount(bool _base)
+	public List<CombinAbilityCount> GetCombinAbilityCount(bool _base = false)
 	{
 		List<CombinAbilityCount> result = new List<CombinAbilityCount>();
 		string abilityStr = _base ? itemData.baseAbilitys : itemData.abilitys;

@@ -17,7 +17,7 @@ public class LueDuoImpact : AbilityImpact
                 // Random plus luck/1000, times the owner's ability count, clamped to 1..count:
                 // luck 200, roll 0.5, 4 abilities gives 2.
                 int gold = UnityEngine.Mathf.Clamp((int)((UnityEngine.Random.value + PlayerInfo.instance.GetProperty(PropertyType.Luck, PropertyPart.all) / 1000f) * actor.abilityImpacts.Count), 1, actor.abilityImpacts.Count);
-                goldNode.SetActor((SceneObj)PlayerStage.Instance.player, gold + this.intParam);
+                goldNode.SetActor((Actor)PlayerStage.Instance.player, gold + this.intParam);
                 if (null != node)
                 {
                     node.AddNode(goldNode);

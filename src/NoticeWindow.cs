@@ -46,11 +46,11 @@ public class NoticeWindow : MyWindow {
     {
         mbGuideLayerWnd = true;
         mbLockDepth = true;
-        Utils.SetActive(mGoNoticeNode.transform, _bIsActive: false);
+        Utils.SetActive(mGoNoticeNode.transform, _active: false);
         // The template node doubles as the first pooled row, so no copy is made until two rows are
         // needed at once.
         mQuNotice.Enqueue(mGoNoticeNode);
-        Utils.SetActive(mTrPop, _bIsActive: false);
+        Utils.SetActive(mTrPop, _active: false);
     }
 
     public void ShowNotcie(GameNoticeData _data, string _str)
@@ -88,7 +88,7 @@ public class NoticeWindow : MyWindow {
         if (mPopQu.Count > 0 && !mIsShowPop)
         {
             mIsShowPop = true;
-            Utils.SetActive(mTrPop, _bIsActive: true);
+            Utils.SetActive(mTrPop, _active: true);
             Utils.SetAlpa(mTrPop, 1f);
             NoticeStData noticeStData = mPopQu.Dequeue();
             mLabPopInfo.text = noticeStData.mStrInfo;
@@ -106,7 +106,7 @@ public class NoticeWindow : MyWindow {
             {
                 if (!(this == null))
                 {
-                    Utils.SetActive(mTrPop, _bIsActive: false);
+                    Utils.SetActive(mTrPop, _active: false);
                     mIsShowPop = false;
                     OnCheckState();
                 }
@@ -136,12 +136,12 @@ public class NoticeWindow : MyWindow {
             noticeNodeUI = gameObject.transform.GetComponent<NoticeNodeUI>();
         }
         noticeNodeUI.mLabInfo.text = _data.mStrInfo;
-        Utils.SetActive(noticeNodeUI.transform, _bIsActive: true);
+        Utils.SetActive(noticeNodeUI.transform, _active: true);
         // When a row's animation ends it returns to the pool, and the window may close.
         noticeNodeUI.ShowNormalAni(delegate (NoticeNodeUI a)
         {
             mListShowingNotice.Remove(a);
-            Utils.SetActive(a.transform, _bIsActive: false);
+            Utils.SetActive(a.transform, _active: false);
             mQuNotice.Enqueue(a);
             OnCheckState();
         });

@@ -25,8 +25,8 @@ public class NumberInputWindow : MyWindow
     protected override void OnInitWindow()
     {
         // Holding a button repeats the step every 0.1 s; _count is the step the helper passes in.
-        LongPressHelper.Get(mGoAdd, OnClickIncreaseBtn, _intervalfirstTime: 0.1f, _intervalStart: 0.1f);
-        LongPressHelper.Get(mGoSub, OnClickDecreaseBtn, _intervalfirstTime: 0.1f, _intervalStart: 0.1f);
+        LongPressHelper.Get(mGoAdd, OnClickIncreaseBtn, _minSpace: 0.1f, _maxSpace: 0.1f);
+        LongPressHelper.Get(mGoSub, OnClickDecreaseBtn, _minSpace: 0.1f, _maxSpace: 0.1f);
     }
 
     public void OpenNumberInput(ItemInfo _item,Action<ItemInfo,int> _callback)

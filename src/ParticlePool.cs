@@ -74,7 +74,7 @@ public class ParticlePool : ObjectPool<ParticleCtrl>
         GameObject.Destroy(_object.gameObject);
     }
 
-    public void Preload(string _path, int count)
+    public void Preload(string _path, int count = 1)
     {
         if (string.IsNullOrEmpty(_path))
             return;

@@ -197,7 +197,7 @@ public class PlayerInfo : ActorInfo
     /// </summary>
     /// <param name="_compassCount"></param>
     /// <param name="_delicacy"></param>
-    public void SetCompasCount(int _compassCount,bool _delicacy)
+    public void SetCompasCount(int _compassCount,bool _delicacy = false)
     {
         // The flag goes to bit 16 so it never overlaps a count below 65536. A larger count would
         // spill into the flag bit.

@@ -807,7 +807,7 @@ public partial class PlayerStage : Stage
         return StartPath(_actor, _sceneObj.xPos, _sceneObj.yPos, true);
     }
 
-    public bool GetWalkable(int x, int y, Actor _actor)
+    public bool GetWalkable(int x, int y, Actor _actor = null)
     {
         if (tileMapMng != null)
         {
@@ -891,7 +891,7 @@ public partial class PlayerStage : Stage
         return false;
     }
 
-    public SceneObj GetSceneObj(int _x, int _y, int layer)
+    public SceneObj GetSceneObj(int _x, int _y, int layer = (int)TileMapLayer.Obscured)
     {
         if (tileMapMng != null)
         {

@@ -16,7 +16,7 @@ public class PropertyItem
 
     private UIEffect mUIEffect;
 
-    public PropertyItem(UnityEngine.Transform _tr, int _idx)
+    public PropertyItem(UnityEngine.Transform _tr, int _idx = 1)
     {
         // The row prefab is named "Property" plus the index, e.g. index 2 loads "Property2", and
         // is attached under _tr.

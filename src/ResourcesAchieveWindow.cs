@@ -80,7 +80,7 @@ public class ResourcesAchieveWindow : MyWindow
         mQuShow.Enqueue(new SlaveProfitInfoNode(_info.icon, _info.name, _count, _qtype));
     }
 
-    public void ShowAchieve(string _icon, string _name, int _count, ItemQualityType _qtype)
+    public void ShowAchieve(string _icon, string _name, int _count, ItemQualityType _qtype = ItemQualityType.Green)
     {
         while (mQuShow.Count >= GameUtils.maxQueueWaitCount)
         {

@@ -265,12 +265,12 @@ public class SceneObj
     {
         
     }
-    public virtual void CurveCanvas(tk2dTileMap tileMap, float delta, Action<SceneObj> _complete)
+    public virtual void CurveCanvas(tk2dTileMap tileMap, float delta, Action<SceneObj> _complete = null)
     {
         
     }
 
-    public virtual void Explode(float delta, System.Action<SceneObj> _complete)
+    public virtual void Explode(float delta, System.Action<SceneObj> _complete = null)
     {
         TileMapManager mNewTileMap = PlayerStage.tileMapMng;
         if (mNewTileMap != null)

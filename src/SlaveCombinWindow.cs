@@ -36,7 +36,7 @@ public class SlaveCombinWindow : MyWindow
         RegisterEvent(GeneratorType.SlaveCombinSuccess, OnSlaveCombinSuccess);
     }
 
-    public void OpenCombin(SlaveInfo _master,SlaveInfo _helper)
+    public void OpenCombin(SlaveInfo _master,SlaveInfo _helper = null)
     {
         mMaster = _master;
         mNowSlaveShowUI.SetSlave(_master);

@@ -149,7 +149,7 @@ public class TallyBook
     /// <summary>
     /// 添加BUFF属性
     /// </summary>
-    public void AddBuffProperty(int _buffId, int _count)
+    public void AddBuffProperty(int _buffId, int _count = 1)
     {
         BuffData tmpBuff = LoaderManager.Instance.GetConfigData<BuffData>(_buffId);
         if (tmpBuff != null)

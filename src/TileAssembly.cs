@@ -361,7 +361,7 @@ public class TileAssembly : SceneObj
         });
     }
 
-    public ReplaceSprite GetReplaceSprite(TileBehaviorType tilebehaviorType, ReplaceSprite lastSprite)
+    public ReplaceSprite GetReplaceSprite(TileBehaviorType tilebehaviorType, ReplaceSprite lastSprite = null)
     {
         // With no previous replacement, the lookup starts from this tile's own sprite. Otherwise
         // it chains from the last replacement's sprite, which lets replacements be stepped through

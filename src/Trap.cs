@@ -24,7 +24,7 @@ public class Trap : TileAssembly {
     /// <summary>
     /// Without an animator, complete runs at once and triggerEvent is never called.
     /// </summary>
-    public void Play(Action _triggerEvent, Action _complete) {
+    public void Play(Action _triggerEvent = null, Action _complete = null) {
         this.complete = _complete;
         this.triggerEvent = _triggerEvent;
         SpriteAnimCanvas animCanvas = this.canvas as SpriteAnimCanvas;

@@ -1664,7 +1664,7 @@ public static class Utils
     /// <param name="_dailogId">对话ID.</param>
     /// <param name="_npc">触发对话的NPC.</param>
     /// <param name="_complete">对话结束回调.</param>
-    public static void OpenDailog(int _dailogId, NPC _npc, Action _complete = null)
+    public static void OpenDailog(int _dailogId, NPC _npc = null, Action _complete = null)
     {
         DialogInfo info = DialogInfo.NewDialogInfo(_dailogId);
         // A dialog that is missing, or already recorded, just completes immediately without
