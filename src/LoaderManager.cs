@@ -45,7 +45,7 @@ public class LoaderManager : MonoBehaviour {
 		while (!mLoadLanguageComplete) {
 			yield return new WaitForSeconds (0.1f);
 		}
-		configComplete = true;
+		languageComplete = true;
 		Debuger.Log ("Load Language Finished!!", DebugColor.Green);
 	}
 
