@@ -180,7 +180,9 @@ public static class Program
             args = new object[] { component.gameObject };
         }
         if (m == null) return false;
-        m.Invoke(component, args);
+        // As in the player, a handler's exception is logged and the game goes on.
+        try { m.Invoke(component, args); }
+        catch (TargetInvocationException e) { UnityEngine.Debug.LogException(e.InnerException); }
         return true;
     }
 

@@ -115,10 +115,18 @@ public class LoginWindow : MyWindow {
         //直接开始游戏
         //战场场景
         SceneDataManager sceneMgr = SceneDataManager.GetInst();
-        StageParam param = new StageParam(sceneMgr.curScene);
-        param.gameStart = true;
+        // A new player, with no saved scene yet, creates the character first.
+        if (sceneMgr.curScene == null)
+        {
+            Stage.ChangeStage<CreateRoleStage>();
+        }
+        else
+        {
+            StageParam param = new StageParam(sceneMgr.curScene);
+            param.gameStart = true;
 
-        PlayerStage.ChangeStage(sceneMgr.startTileMap, param);
+            PlayerStage.ChangeStage(sceneMgr.startTileMap, param);
+        }
         IapManager.GetInst().TestZuoBi();
 
         TapDB.onStart("YOUR_TAPDB_APP_ID", "TapTap", IapManager.GetInst().nowVersion.ToString());
