@@ -1,5 +1,5 @@
 // The start: does the part of the Unity player and of the game's first scene. It builds the scene's root object
-// (MainGame, ShareSDK, AssetLoader, with the values the scene holds), then runs the frame loop until quit, taking
+// (MainGame, ShareSDK, AudioSourceManager, AssetLoader, with the values the scene holds), then runs the frame loop until quit, taking
 // between frames the typed commands that stand for the player's touches: screen, click, type, wait, quit.
 using System;
 using System.Collections.Concurrent;
@@ -50,6 +50,7 @@ public static class Program
         MainGame mainGame = root.AddComponent<MainGame>();
         mainGame.totalReadConfig = true;
         root.AddComponent<ShareSDK>();
+        root.AddComponent<AudioSourceManager>();
         AssetLoader loader = root.AddComponent<AssetLoader>();
         loader.useLocalAsset = true;
         root.SetActive(true);
