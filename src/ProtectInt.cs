@@ -37,7 +37,7 @@ public struct ProtectInt
     // default(ProtectInt) has key 0 and check 0, and reads as 0.
     static int Check(int _value, int _key)
     {
-        return unchecked((_value + _key) * 16777619);
+        return unchecked(((_value ^ _key) * 16777619) ^ (_key * 374761393));
     }
 
     public int value
