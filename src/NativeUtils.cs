@@ -13,6 +13,7 @@ public class NativeUtils : MonoBehaviour
     public static bool iCloudVaild;
 
 
+#if UNITY_ANDROID
     public static bool JoinQQGroup()
     {
         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
@@ -23,6 +24,7 @@ public class NativeUtils : MonoBehaviour
             return android.CallStatic<bool>("joinQQGroup", a, "YOUR_QQ_GROUP_KEY");
         }
     }
+#endif
 
     public static bool RequestATTracking()
     {
