@@ -127,15 +127,22 @@ public static class Program
         return sb.ToString();
     }
 
+    // The window's buttons, each with the handler a click on it calls.
+    static IEnumerable<(GameObject button, string handler)> Buttons(MyWindow window)
+    {
+        foreach (UIEventListener listener in window.GetComponentsInChildren<UIEventListener>())
+            if (listener.onClick != null) yield return (listener.gameObject, listener.onClick.Method.Name);
+        foreach (UIButton button in window.GetComponentsInChildren<UIButton>())
+            foreach (EventDelegate ev in button.onClick)
+                if (ev.isValid) yield return (button.gameObject, ev.methodName);
+    }
+
     // Handlers wired to the window's buttons, and the window's own click methods that its prefab's buttons call.
     static IEnumerable<string> Handlers(MyWindow window)
     {
         var names = new List<string>();
-        foreach (UIEventListener listener in window.GetComponentsInChildren<UIEventListener>())
-            if (listener.onClick != null) names.Add(PathOf(listener.transform, window.transform) + " -> " + listener.onClick.Method.Name);
-        foreach (UIButton button in window.GetComponentsInChildren<UIButton>())
-            foreach (EventDelegate ev in button.onClick)
-                if (ev.isValid) names.Add(PathOf(button.transform, window.transform) + " -> " + ev.methodName);
+        foreach ((GameObject button, string handler) in Buttons(window))
+            names.Add(PathOf(button.transform, window.transform) + " -> " + handler);
         foreach (MethodInfo m in window.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
             if ((m.Name.StartsWith("OnClick") || m.Name.StartsWith("Click")) && m.GetParameters().Length == 0) names.Add(window.GetType().Name + "." + m.Name);
         return names;
@@ -157,10 +164,8 @@ public static class Program
             string[] wh = target.Split('.');
             MyWindow window = OpenWindows().FirstOrDefault(w => w.GetType().Name == wh[0]);
             if (window == null) return "no open window " + wh[0];
-            foreach (UIEventListener listener in window.GetComponentsInChildren<UIEventListener>())
-                if (listener.onClick != null && listener.onClick.Method.Name == wh[1]) { UICamera.Click(listener.gameObject); return "clicked " + target; }
-            foreach (UIButton button in window.GetComponentsInChildren<UIButton>())
-                if (button.onClick.Any(ev => ev.methodName == wh[1])) { UICamera.Click(button.gameObject); return "clicked " + target; }
+            GameObject pressed = Buttons(window).FirstOrDefault(b => b.handler == wh[1]).button;
+            if (pressed != null) { UICamera.Click(pressed); return "clicked " + target; }
             return Invoke(window, wh[1]) ? "clicked " + target : "no handler " + target;
         }
         GameObject go = Find(target);

@@ -64,7 +64,17 @@ public abstract class UIRect : MonoBehaviour
 	}
 
 	public abstract Vector3[] localCorners { get; }
-	public abstract Vector3[] worldCorners { get; }
+	// The local corners taken into world space.
+	public Vector3[] worldCorners
+	{
+		get
+		{
+			Vector3[] c = localCorners;
+			Transform t = cachedTransform;
+			for (int i = 0; i < 4; ++i) c[i] = t.TransformPoint(c[i]);
+			return c;
+		}
+	}
 
 	// Centres of the left, top, right and bottom sides in relativeTo's local space.
 	public virtual Vector3[] GetSides (Transform relativeTo)

@@ -136,17 +136,6 @@ public class UIWidget : UIRect
 		}
 	}
 
-	public override Vector3[] worldCorners
-	{
-		get
-		{
-			Vector3[] c = localCorners;
-			Transform t = cachedTransform;
-			for (int i = 0; i < 4; ++i) c[i] = t.TransformPoint(c[i]);
-			return c;
-		}
-	}
-
 	// x0, y0, x1, y1 of the drawn part in local space.
 	public virtual Vector4 drawingDimensions
 	{

@@ -10,7 +10,7 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<string, Object> sLoaded = new Dictionary<string, Object>();
-        static Dictionary<string, Type> sScripts;
+        static Dictionary<string, Type> sComponents;
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path) { return Load(path, typeof(Object)); }
@@ -94,13 +94,13 @@ namespace UnityEngine
         // A component type of that name in the game's assembly (scripts and the engine's own).
         static Type ComponentNamed(string name)
         {
-            if (sScripts == null)
+            if (sComponents == null)
             {
-                sScripts = new Dictionary<string, Type>();
+                sComponents = new Dictionary<string, Type>();
                 foreach (Type t in typeof(Resources).Assembly.GetTypes())
-                    if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition) sScripts[t.Name] = t;
+                    if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition) sComponents[t.Name] = t;
             }
-            return sScripts.TryGetValue(name, out Type type) ? type : null;
+            return sComponents.TryGetValue(name, out Type type) ? type : null;
         }
 
         public static AsyncOperation UnloadUnusedAssets()
