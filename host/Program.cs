@@ -1,6 +1,8 @@
-// The start: does the part of the Unity player and of the game's first scene. It builds the scene's root object
-// (MainGame, ShareSDK, AudioSourceManager, AssetLoader, with the values the scene holds), then runs the frame loop until quit, taking
-// between frames the typed commands that stand for the player's touches: screen, click, type, wait, quit.
+// The start: does the part of the Unity player and of the game's scenes. It builds the first scene's root object
+// (MainGame, ShareSDK, AudioSourceManager, AssetLoader, with the values the scene holds) and, when the game loads the map
+// scene "Scene", what that scene holds (the tile map, the mini map, the cameras); then it runs the frame loop until quit,
+// taking between frames the typed commands that stand for the player's touches: screen, click, type, tap, pause, resume,
+// wait, quit.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -10,7 +12,9 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using cn.sharesdk.unity3d;
+using tk2dRuntime.TileMap;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public static class Program
 {
@@ -45,6 +49,7 @@ public static class Program
     // The first scene: one root object, its components given the scene's values before they wake.
     public static GameObject CreateScene()
     {
+        SceneManager.sBuildScene = BuildScene;
         GameObject root = new GameObject("MainGame");
         root.SetActive(false);
         MainGame mainGame = root.AddComponent<MainGame>();
@@ -57,9 +62,65 @@ public static class Program
         return root;
     }
 
+    // The player leaves: the app is paused, then it ends.
     public static void Quit()
     {
+        PlayerLoop.ApplicationPause(true);
         PlayerLoop.Quit();
+    }
+
+    // What a loaded scene holds. The map scene "Scene": the tile map (isometric, layers Under, Background, Surface,
+    // Obscured, as large as the largest map, on the newsence sprite collection) with the Background layer's collider
+    // that touches hit, the mini map under it, and the follow, mini-map and big-map cameras. The map stands back from
+    // the UI, so that a ray from the UI camera does not reach it.
+    static void BuildScene(string name)
+    {
+        if (name != "Scene") return;
+        int width = 1, height = 1;
+        string maps = System.IO.Path.Combine(Application.dataPath, "assets", "Resources", "TileMap");
+        foreach (string file in System.IO.Directory.GetFiles(maps, "*.json"))
+        {
+            TileMapTable table = Resources.Load<TileMapTable>("TileMap/" + System.IO.Path.GetFileNameWithoutExtension(file));
+            width = Math.Max(width, table.width);
+            height = Math.Max(height, table.height);
+        }
+        tk2dTileMapData data = ScriptableObject.CreateInstance<tk2dTileMapData>();
+        data.tileType = tk2dTileMapData.TileType.Isometric;
+        data.tileSize = new Vector3(1f, 0.25f, 1f);
+        string[] layers = Enum.GetNames(typeof(TileMapLayer));
+        data.Layers = layers.Select((n, i) => new LayerInfo { name = n, hash = i, sortingOrder = i }).ToArray();
+
+        tk2dTileMap tileMap = NewTileMap("TileMap", data, width, height, 50f);
+        GameObject ground = new GameObject("Background");
+        ground.layer = LayerManager.backgroundLayer;
+        ground.transform.SetParent(tileMap.transform, false);
+        BoxCollider box = ground.AddComponent<BoxCollider>();
+        box.size = new Vector3(data.tileSize.x * (width + 1), data.tileSize.y * (height + 2), 1f);
+        box.center = box.size * 0.5f;
+        NewTileMap("MinMap", data, width, height, 60f);
+
+        Camera follow = new GameObject("FollowCamera").AddComponent<Camera>();
+        follow.gameObject.AddComponent<FollowCamera>();
+        new GameObject("MinMapCamera").AddComponent<Camera>().gameObject.AddComponent<MinMapCamera>().tileMap = tileMap;
+        GameObject big = new GameObject("MaxMapCamera");
+        big.SetActive(false);
+        big.AddComponent<Camera>();
+        big.AddComponent<MaxMapCamera>().tileMap = tileMap;
+        big.SetActive(true);
+    }
+
+    static tk2dTileMap NewTileMap(string name, tk2dTileMapData data, int width, int height, float z)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.position = new Vector3(0f, 0f, z);
+        go.SetActive(false);
+        tk2dTileMap map = go.AddComponent<tk2dTileMap>();
+        map.data = data;
+        map.width = width;
+        map.height = height;
+        map.SpriteCollectionInst = tk2dSystem.LoadResourceByName<tk2dSpriteCollectionData>("newsence");
+        go.SetActive(true);
+        return map;
     }
 
     // Runs frames for the given seconds of real time (at least one), paced at the game's frame rate.
@@ -97,22 +158,50 @@ public static class Program
             case "type":
                 output.WriteLine(parts.Length > 2 ? Type(parts[1], parts[2]) : "usage: type <path> <text>");
                 break;
+            case "tap":
+                string[] xy = command.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                output.WriteLine(xy.Length == 3 && int.TryParse(xy[1], out int x) && int.TryParse(xy[2], out int y) ? Tap(x, y) : "usage: tap <x> <y>");
+                break;
+            case "pause":
+            case "resume":
+                PlayerLoop.ApplicationPause(parts[0] == "pause");
+                output.WriteLine(parts[0] == "pause" ? "paused" : "resumed");
+                break;
             default:
-                output.WriteLine("commands: screen, click, type, wait <seconds>, quit");
+                output.WriteLine("commands: screen, click, type, tap <x> <y>, pause, resume, wait <seconds>, quit");
                 break;
         }
         return true;
     }
 
+    // A closed window keeps its object and is only moved out of view.
     static List<MyWindow> OpenWindows()
     {
-        return UnityEngine.Object.FindObjectsOfType<MyWindow>().Where(w => w.gameObject.activeInHierarchy).ToList();
+        return UnityEngine.Object.FindObjectsOfType<MyWindow>().Where(w => w.gameObject.activeInHierarchy && w.hasOpen).ToList();
     }
 
-    // The open windows, with the text of their visible labels and the handlers their buttons call.
+    // A touch on tile x,y of the current map: the finger goes down where the follow camera shows that tile.
+    public static string Tap(int x, int y)
+    {
+        if (PlayerStage.tileMapMng == null || FollowCamera.Instance == null) return "no map";
+        Vector3 point = PlayerStage.Instance.CoordinateToPostion(x, y);
+        Input.Touch(FollowCamera.Instance.followCamera.WorldToScreenPoint(point));
+        return "tapped " + x + "," + y;
+    }
+
+    // The stage, the map and the player's tile, then the open windows with the text of their visible labels and the
+    // handlers their buttons call.
     public static string Screen()
     {
         StringBuilder sb = new StringBuilder();
+        if (Stage.curstage != null)
+        {
+            sb.Append("stage " + Stage.curstage.GetType().Name);
+            PlayerStage stage = Stage.curstage as PlayerStage;
+            if (stage != null && PlayerStage.tileMapMng != null && stage.player != null)
+                sb.Append(", map " + stage.tileMapName + " (" + stage.GetTileMapName() + "), player at " + stage.player.xPos + "," + stage.player.yPos);
+            sb.AppendLine();
+        }
         foreach (MyWindow window in OpenWindows())
         {
             sb.AppendLine("[" + window.GetType().Name + "]");
@@ -192,17 +281,20 @@ public static class Program
         return true;
     }
 
-    // A path starts at an open window's name or at a root object's name.
+    // A path starts at an open window's name or at a root object's name; it may end in #N, the N-th (from 1) of the
+    // siblings with that name.
     static GameObject Find(string path)
     {
+        int nth = 1;
+        int hash = path.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth)) path = path.Substring(0, hash);
+        else nth = 1;
         string[] p = path.Split(new[] { '/' }, 2);
         MyWindow window = OpenWindows().FirstOrDefault(w => w.GetType().Name == p[0]);
-        if (window != null)
-        {
-            Transform t = p.Length > 1 ? window.transform.Find(p[1]) : window.transform;
-            return t != null ? t.gameObject : null;
-        }
-        return GameObject.Find(path);
+        Transform t = window != null ? (p.Length > 1 ? window.transform.Find(p[1]) : window.transform) : GameObject.Find(path)?.transform;
+        if (t == null || nth == 1 || t.parent == null) return t != null ? t.gameObject : null;
+        Transform[] same = Enumerable.Range(0, t.parent.childCount).Select(i => t.parent.GetChild(i)).Where(c => c.name == t.name).ToArray();
+        return nth <= same.Length ? same[nth - 1].gameObject : null;
     }
 
     // Fills the input at path with the text and submits it.

@@ -1375,8 +1375,8 @@ public partial class PlayerStage : Stage
             if (tileMapMng != null)
             {
                 tileMapMng.Destory();
+                GC.SuppressFinalize(tileMapMng);
             }
-            GC.SuppressFinalize(tileMapMng);
             tileMapMng = null;
             DestroyPlayer();
         }
@@ -1389,8 +1389,8 @@ public partial class PlayerStage : Stage
             if (tileMapMng != null)
             {
                 tileMapMng.Destory();
+                GC.SuppressFinalize(tileMapMng);
             }
-            GC.SuppressFinalize(tileMapMng);
             tileMapMng = null;
             Resources.UnloadUnusedAssets();
             UIManager.Instance.CloseAllWnd("LoadingWindow");

@@ -22,8 +22,8 @@ namespace UnityEngine
             finally { GameObject.sMakingTemplate = making; }
         }
 
-        // As a loaded prefab has them: each empty field of a component or GameObject type gets a child named
-        // after the field, strings are empty, arrays and lists empty, serializable classes made.
+        // As a loaded prefab has them: each empty field of a component or GameObject type is bound to the nearest
+        // child of that name, or gets a new child named after the field, strings are empty, arrays and lists empty, serializable classes made.
         internal static void Fill(object target, Transform owner, int depth)
         {
             foreach (FieldInfo f in Serialization.Fields(target.GetType()))
@@ -47,14 +47,33 @@ namespace UnityEngine
                 }
                 else if (t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract))
                 {
-                    GameObject child = new GameObject(f.Name);
-                    child.transform.SetParent(owner, false);
+                    Transform named = Named(owner, f.Name);
+                    GameObject child = named != null ? named.gameObject : new GameObject(f.Name);
+                    if (named == null) child.transform.SetParent(owner, false);
                     if (t == typeof(GameObject)) { f.SetValue(target, child); continue; }
-                    Component part = child.AddComponent(t);
+                    Component part = child.GetComponent(t);
+                    bool made = part == null;
+                    if (made) part = child.AddComponent(t);
                     f.SetValue(target, part);
-                    if (depth < kDepth && part is MonoBehaviour) Fill(part, child.transform, depth + 1);
+                    if (made && depth < kDepth && part is MonoBehaviour) Fill(part, child.transform, depth + 1);
                 }
             }
+        }
+
+        // The nearest object under owner with that name, as a prefab's field is bound to the child made for it.
+        static Transform Named(Transform owner, string name)
+        {
+            var queue = new System.Collections.Generic.Queue<Transform>();
+            queue.Enqueue(owner);
+            while (queue.Count > 0)
+            {
+                foreach (Transform c in queue.Dequeue().m_Children)
+                {
+                    if (c.name == name) return c;
+                    queue.Enqueue(c);
+                }
+            }
+            return null;
         }
     }
 }

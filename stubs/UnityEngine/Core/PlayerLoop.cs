@@ -55,10 +55,12 @@ namespace UnityEngine
         // Sends OnApplicationPause to the running scripts.
         public static void ApplicationPause(bool paused) { Broadcast("OnApplicationPause", paused); }
 
-        // Ends the player: OnApplicationQuit to the running scripts, and the saved preferences written out.
+        // Ends the player: OnApplicationQuit to the running scripts, every object destroyed, and the saved preferences written out.
         public static void Quit()
         {
             Broadcast("OnApplicationQuit", null);
+            foreach (GameObject go in GameObject.sLive.ToArray())
+                if (!go.m_Destroyed && go.transform.m_Parent == null) go.DestroyNow();
             PlayerPrefs.Save();
         }
 

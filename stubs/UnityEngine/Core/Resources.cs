@@ -11,13 +11,21 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Object> sLoaded = new Dictionary<string, Object>();
         static Dictionary<string, Type> sComponents;
+        static Dictionary<string, string> sFiles;
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path) { return Load(path, typeof(Object)); }
 
         public static Object Load(string path, Type systemTypeInstance)
         {
-            string key = path + "|" + systemTypeInstance.FullName;
+            // A component is asked for through its prefab, as the engine does.
+            if (typeof(Component).IsAssignableFrom(systemTypeInstance))
+            {
+                GameObject prefab = Load(path, typeof(GameObject)) as GameObject;
+                return prefab != null ? prefab.GetComponent(systemTypeInstance) : null;
+            }
+            // Paths are matched without regard to case, as on the device.
+            string key = path.ToLowerInvariant() + "|" + systemTypeInstance.FullName;
             if (sLoaded.TryGetValue(key, out Object found) && found) return found;
             Object asset = LoadFile(path, systemTypeInstance) ?? LoadPrefab(path, systemTypeInstance);
             if (asset == null && (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject)))
@@ -29,41 +37,65 @@ namespace UnityEngine
             return asset;
         }
 
-        // A data asset: assets/Resources/<path>.json holding the asset's serialized fields.
+        // The file under assets/Resources whose path, without regard to case, is the given one.
+        static string FindFile(string path)
+        {
+            if (sFiles == null)
+            {
+                sFiles = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+                string root = Path.Combine(Application.dataPath, "assets", "Resources");
+                if (Directory.Exists(root))
+                    foreach (string f in Directory.GetFiles(root, "*", SearchOption.AllDirectories))
+                        sFiles[Path.GetRelativePath(root, f).Replace('\\', '/')] = f;
+            }
+            return sFiles.TryGetValue(path, out string file) ? file : null;
+        }
+
+        // A data asset (ScriptableObject, clip, material, ...): assets/Resources/<path>.json holding its serialized fields.
         static Object LoadFile(string path, Type type)
         {
-            if (!typeof(ScriptableObject).IsAssignableFrom(type)) return null;
-            string file = Path.Combine(Application.dataPath, "assets", "Resources", path + ".json");
-            if (!File.Exists(file)) return null;
+            if (type == typeof(Object) || type == typeof(GameObject)) return null;
+            string file = FindFile(path + ".json");
+            if (file == null) return null;
             using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
             {
-                ScriptableObject so = (ScriptableObject)Serialization.Create(type);
-                Serialization.Populate(so, doc.RootElement);
-                so.name = path.Substring(path.LastIndexOf('/') + 1);
-                so.Created();
-                return so;
+                Object asset = (Object)Serialization.Create(type);
+                Serialization.Populate(asset, doc.RootElement);
+                asset.name = path.Substring(path.LastIndexOf('/') + 1);
+                if (asset is ScriptableObject so) so.Created();
+                return asset;
             }
         }
 
         // A prefab: assets/Resources/<path>.prefab.json, a tree of {"name", "components": {type: fields}, "children": [...]};
-        // the scripts' serialized fields that the file leaves empty are filled as in a blank prefab.
+        // a field may name a child of the prefab by its path or a resource by its path; the scripts' serialized
+        // fields that the file leaves empty are filled as in a blank prefab.
         static Object LoadPrefab(string path, Type type)
         {
-            string file = Path.Combine(Application.dataPath, "assets", "Resources", path + ".prefab.json");
-            if (!type.IsAssignableFrom(typeof(GameObject)) || !File.Exists(file)) return null;
+            string file = FindFile(path + ".prefab.json");
+            if (!type.IsAssignableFrom(typeof(GameObject)) || file == null) return null;
             bool making = GameObject.sMakingTemplate;
+            var pending = Serialization.sPending;
             GameObject.sMakingTemplate = true;
+            Serialization.sPending = new List<(Action<object>, string, Type)>();
             try
             {
                 using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
                 {
                     var scripts = new List<(MonoBehaviour, Transform)>();
                     GameObject go = MakeNode(doc.RootElement, null, scripts);
+                    var refs = Serialization.sPending;
+                    Serialization.sPending = null;
+                    foreach ((Action<object> set, string at, Type t) in refs) set(Serialization.Resolve(go.transform, at, t));
                     foreach ((MonoBehaviour mb, Transform owner) in scripts) BlankPrefab.Fill(mb, owner, 1);
                     return go;
                 }
             }
-            finally { GameObject.sMakingTemplate = making; }
+            finally
+            {
+                GameObject.sMakingTemplate = making;
+                Serialization.sPending = pending;
+            }
         }
 
         static GameObject MakeNode(JsonElement node, Transform parent, List<(MonoBehaviour, Transform)> scripts)

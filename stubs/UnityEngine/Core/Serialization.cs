@@ -49,11 +49,42 @@ namespace UnityEngine
             return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
         }
 
-        // Sets the target's serialized fields from a JSON object with the same names.
+        // Object references that a file names by path, resolved once the whole prefab is built: a child of the
+        // prefab by its path from the root, else a resource by its Resources path. Null outside a prefab.
+        [ThreadStatic] internal static List<(Action<object> set, string path, Type type)> sPending;
+
+        // Sets the target's serialized fields from a JSON object with the same names (a [field: SerializeField]
+        // property by the property's name).
         internal static void Populate(object target, JsonElement json)
         {
             foreach (FieldInfo f in Fields(target.GetType()))
-                if (json.TryGetProperty(f.Name, out JsonElement v)) f.SetValue(target, Read(v, f.FieldType, f.GetValue(target)));
+            {
+                string name = f.Name[0] == '<' ? f.Name.Substring(1, f.Name.IndexOf('>') - 1) : f.Name;
+                if (!json.TryGetProperty(name, out JsonElement v)) continue;
+                if (v.ValueKind == JsonValueKind.String && typeof(Object).IsAssignableFrom(f.FieldType)) Refer(x => f.SetValue(target, x), v.GetString(), f.FieldType);
+                else f.SetValue(target, Read(v, f.FieldType, f.GetValue(target)));
+            }
+        }
+
+        static void Refer(Action<object> set, string path, Type type)
+        {
+            if (sPending != null) sPending.Add((set, path, type));
+            else set(Resolve(null, path, type));
+        }
+
+        // What a path names: a child of root (a component of the field's type on it, added if the child lacks
+        // it), else the resource.
+        internal static Object Resolve(Transform root, string path, Type type)
+        {
+            Transform t = root == null ? null : path == "." ? root : root.Find(path);
+            if (t != null)
+            {
+                if (type == typeof(GameObject) || type == typeof(Object)) return t.gameObject;
+                if (typeof(Component).IsAssignableFrom(type)) return t.GetComponent(type) ?? (type.IsAbstract ? null : t.gameObject.AddComponent(type));
+            }
+            Object asset = Resources.Load(path, type);
+            if (asset == null) Debug.LogWarning("Missing reference " + path + " (" + type.Name + ")");
+            return asset;
         }
 
         // A JSON value read as the given type; a plain value goes through the type's implicit conversion when it has one.
@@ -75,10 +106,22 @@ namespace UnityEngine
                 if (elem == null) return existing;
                 IList list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(elem));
                 foreach (JsonElement x in e.EnumerateArray()) list.Add(Read(x, elem));
-                if (!t.IsArray) return list;
-                Array arr = Array.CreateInstance(elem, list.Count);
-                list.CopyTo(arr, 0);
-                return arr;
+                IList result = list;
+                if (t.IsArray)
+                {
+                    result = Array.CreateInstance(elem, list.Count);
+                    list.CopyTo((Array)result, 0);
+                }
+                if (typeof(Object).IsAssignableFrom(elem))
+                {
+                    int i = 0;
+                    foreach (JsonElement x in e.EnumerateArray())
+                    {
+                        int at = i++;
+                        if (x.ValueKind == JsonValueKind.String) Refer(v => result[at] = v, x.GetString(), elem);
+                    }
+                }
+                return result;
             }
             if (e.ValueKind == JsonValueKind.Object)
             {

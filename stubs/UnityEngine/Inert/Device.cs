@@ -1,15 +1,24 @@
-// Stand-in for the Unity engine (UnityEngine): Input, Screen, SystemInfo and QualitySettings of a device with no touches or keys pressed.
+// Stand-in for the Unity engine (UnityEngine): Input, Screen, SystemInfo and QualitySettings of a device with no keys pressed; a touch that the start makes is down for one frame and up the next.
 using System;
 
 namespace UnityEngine
 {
     public static class Input
     {
+        static int sDownFrame = -1;
+
         public static Vector3 mousePosition { get; set; }
 
+        // A touch at a screen point: the button is down in the next frame and up in the one after.
+        internal static void Touch(Vector3 position)
+        {
+            mousePosition = position;
+            sDownFrame = Time.frameCount + 1;
+        }
+
         public static bool GetKeyDown(KeyCode key) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && Time.frameCount == sDownFrame; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && Time.frameCount == sDownFrame + 1; }
     }
 
     public static class Screen

@@ -22,6 +22,8 @@ namespace UnityEngine
     {
         [SerializeField] Dictionary<string, object> m_Values = new Dictionary<string, object>();
 
+        // A material asset read from a file.
+        Material() : this((Shader)null) { }
         public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
         public Material(Material source)
         {
