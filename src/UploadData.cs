@@ -46,7 +46,7 @@ public class UploadData {
 		int saveLen = 4 + 4 + nameKey.Length + saveBtyes.Length;	   //保存存档数据的长度
       
         
-		string crsJson = GameDataBase.Encrypt(MainGame.edsKey, "CRS_KEY_PLACEHOLDER");
+		string crsJson = GameDataBase.Encrypt(MainGame.edsKey, Environment.GetEnvironmentVariable("UPLOAD_CRS_KEY") ?? "local-crs-key-for-uploads");
 		byte[] crsBytes = Encoding.ASCII.GetBytes(crsJson);
 		byte[] crsLenB = BitConverter.GetBytes(crsBytes.Length);
 		int crs_len = crsBytes.Length + crsLenB.Length;    //crs数据的加密数据
