@@ -120,7 +120,7 @@ public class GameServer : IDisposable
             {
                 Reply(_context, File.ReadAllBytes(RecordFile(md5.Groups[1].Value, ".md5")));
             }
-            else if (path == "/CastleLegendVersion.txt")
+            else if (path.EndsWith("Version.txt"))
             {
                 Reply(_context, Encoding.UTF8.GetBytes(mVersion));
             }
