@@ -39,8 +39,9 @@ public class CreateRoleWindow : MyWindow
 
     public void ClickCreateRole()
     {
-        // Both buttons start the same stage change: the start tile map, with the current scene as
-        // the parameter.
+        // The name typed is the player's. Both buttons then start the same stage change: the start
+        // tile map, with the current scene as the parameter.
+        PlayerInfo.instance.name = input.value;
         SceneDataManager _scenedataManager = SceneDataManager.GetInst();
         var _param = new StageParam(_scenedataManager.curScene);
         PlayerStage.ChangeStage(_scenedataManager.startTileMap,_param);

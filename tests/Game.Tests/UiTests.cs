@@ -109,8 +109,6 @@ public class UiTests
         NewGame();
         TowerChooseWindow window = UIManager.Instance.InitWindow<TowerChooseWindow>();
         BetterScrollView scroll = window.GetComponentsInChildren<BetterScrollView>(true).Single();
-        // The list's item template, as the window's prefab sets it.
-        scroll.itemPrefab = LoaderManager.Instance.GetUIPrefab("TransferItemUI", false);
         UIManager.Instance.OpenWindow<TowerChooseWindow>();
         PlayerInfo.instance.towerMaxLevel = 46;
         window.OpenTowerStartFloor(21, floor => { });

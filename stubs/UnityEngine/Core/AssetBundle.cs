@@ -39,6 +39,7 @@ namespace UnityEngine
             if (t == null || !typeof(ScriptableObject).IsAssignableFrom(t)) return null;
             ScriptableObject so = (ScriptableObject)Serialization.Create(t);
             Serialization.Populate(so, json);
+            BlankPrefab.Fill(so, null, 1);
             so.name = name;
             so.Created();
             m_Loaded[name] = so;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): the blank prefab for missing art, a GameObject with one script whose serialized Component and GameObject fields hold blank children.
+// Stand-in for the Unity engine (UnityEngine): the blank prefab for missing art, a GameObject with one script whose serialized Component and GameObject fields hold blank children; and the empty values (strings, lists, serializable classes) that serialized data holds when loaded.
 using System;
 using System.Collections;
 using System.Reflection;
@@ -22,8 +22,9 @@ namespace UnityEngine
             finally { GameObject.sMakingTemplate = making; }
         }
 
-        // As a loaded prefab has them: each empty field of a component or GameObject type is bound to the nearest
-        // child of that name, or gets a new child named after the field, strings are empty, arrays and lists empty, serializable classes made.
+        // As the engine loads serialized data: strings are empty, arrays and lists empty, serializable classes made
+        // (and those in lists filled too); in a prefab (owner given) each empty field of a component or GameObject
+        // type is bound to the nearest child of that name, or gets a new child named after the field.
         internal static void Fill(object target, Transform owner, int depth)
         {
             foreach (FieldInfo f in Serialization.Fields(target.GetType()))
@@ -34,6 +35,9 @@ namespace UnityEngine
                 if (v != null)
                 {
                     if (plain && depth < kDepth) Fill(v, owner, depth + 1);
+                    else if (v is IList list && depth < kDepth)
+                        foreach (object x in list)
+                            if (x != null && !(x is Object) && x.GetType().IsClass && x.GetType().IsDefined(typeof(SerializableAttribute), false)) Fill(x, null, depth + 1);
                     continue;
                 }
                 if (t == typeof(string)) f.SetValue(target, "");
@@ -45,7 +49,7 @@ namespace UnityEngine
                     Fill(obj, owner, depth + 1);
                     f.SetValue(target, obj);
                 }
-                else if (t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract))
+                else if (owner != null && (t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)))
                 {
                     Transform named = Named(owner, f.Name);
                     GameObject child = named != null ? named.gameObject : new GameObject(f.Name);

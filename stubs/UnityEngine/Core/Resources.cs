@@ -61,6 +61,7 @@ namespace UnityEngine
             {
                 Object asset = (Object)Serialization.Create(type);
                 Serialization.Populate(asset, doc.RootElement);
+                BlankPrefab.Fill(asset, null, 1);
                 asset.name = path.Substring(path.LastIndexOf('/') + 1);
                 if (asset is ScriptableObject so) so.Created();
                 return asset;
