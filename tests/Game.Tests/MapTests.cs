@@ -17,6 +17,24 @@ public class MapTests
         TestGame.Until(() => player.xPos == 3 && player.yPos == 11);
     }
 
+    // In a dungeon a tap (with taps to move switched on) goes through the dungeon's listener as a move for the round.
+    [Fact]
+    public void ATapInADungeonMovesThePlayerByTheRound()
+    {
+        TestGame.NewPlayer();
+        Program.Tap(0, 11);
+        TestGame.Until(() => Stage.curstage is DungeonStage);
+        TestGame.InMap();
+        bool open = GameSetting.moveClickOpen;
+        GameSetting.moveClickOpen = true;
+        try
+        {
+            Program.Tap(2, 7);
+            TestGame.Until(() => player.xPos == 2 && player.yPos == 7);
+        }
+        finally { GameSetting.moveClickOpen = open; }
+    }
+
     // An actor's move ends when its clip has run, and the callback of its end runs.
     [Fact]
     public void AnAttackClipEndsAndCallsBack()
