@@ -65,13 +65,11 @@ public class EngineTests
         Assert.Contains("[LoadingWindow]", Program.Screen());
         for (int i = 0; i < 30 && StatePath(back.stateMachine) == "start"; i++) TestGame.Frames(1);
         Assert.Equal("mainloop", StatePath(back.stateMachine));
-        TestGame.Frames(2);
+        TestGame.Until(() => !Program.Screen().Contains("[LoadingWindow]"));
 
         Assert.True(townObject == null);
         Assert.True(root != null && back != null);
-        string screen = Program.Screen();
-        Assert.Contains("[LoginWindow]", screen);
-        Assert.DoesNotContain("[LoadingWindow]", screen);
+        Assert.Contains("[LoginWindow]", Program.Screen());
     }
 
     // The notice window copies its row template for a second row at once; the copy's fields must point into

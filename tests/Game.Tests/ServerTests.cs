@@ -1,7 +1,6 @@
 extern alias server;
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -14,9 +13,9 @@ public class ServerTests
     [Fact]
     public void TheLoginTakesTheServersClock()
     {
-        TestGame.ClearScene();
+        TestGame.NewInstall();
         Program.CreateScene();
-        Program.RunFor(2f);
+        TestGame.Until(() => Program.Screen().Contains("ver1.03"));
         WithServer(null, s =>
         {
             long before = s.now;
@@ -158,11 +157,8 @@ public class ServerTests
         return RankManager.GetInst().GetServerRank(_type);
     }
 
-    // Runs the game until the condition holds, five seconds at most.
     static void Until(Func<bool> _done)
     {
-        Stopwatch watch = Stopwatch.StartNew();
-        while (!_done() && watch.Elapsed.TotalSeconds < 5) Program.RunFor(0);
-        Assert.True(_done());
+        TestGame.Until(_done);
     }
 }

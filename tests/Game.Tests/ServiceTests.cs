@@ -19,13 +19,12 @@ public class ServiceTests
         int money = iap.money, views = iap.adRewardCount;
 
         AdsManager.Instance.ShowRewardedAd();
-        TestGame.Frames(3);
-        Assert.Equal(views + 1, iap.adRewardCount);
+        TestGame.Until(() => iap.adRewardCount == views + 1);
         Assert.Equal(money + 30, iap.money);
 
         // Asked again at once, within the ten seconds between ads: nothing is shown or paid.
         AdsManager.Instance.ShowRewardedAd();
-        TestGame.Frames(3);
+        Program.RunFor(0.5f);
         Assert.Equal(views + 1, iap.adRewardCount);
     }
 

@@ -9,8 +9,7 @@ public class StartTests
     [Fact]
     public void ANewPlayerCreatesANamedCharacterAndEntersTheTown()
     {
-        TestGame.ClearScene();
-        GameDataBase.ClearChace();
+        TestGame.NewInstall();
         Program.CreateScene();
         TestGame.Until(() => Program.Screen().Contains("label mLabVersion: ver1.03"));
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
@@ -20,22 +21,42 @@ static class TestGame
 
     static string SourceFile([CallerFilePath] string path = "") { return path; }
 
-    // Destroys what the last test left in the scene, and the map and player that the game keeps from stage to stage.
+    // Destroys what the last test left in the scene, and what the game keeps in statics from stage to stage as a new
+    // process has them: no map, player, stage, save key, running timers and curves, or event listeners.
     public static void ClearScene()
     {
         foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
             if (t.parent == null) UnityEngine.Object.Destroy(t.gameObject);
         PlayerLoop.RunFrame();
+        if (GameDataManager.Instance != null) GameDataManager.Instance.ClearGameData();
         PlayerStage.tileMapMng = null;
         TileMapManager.player = null;
+        Stage.curstage = null;
+        typeof(MainGame).GetField("mSaveKey", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, "");
+        foreach (Type type in new[] { typeof(TimerManager), typeof(Curve) })
+            foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+            {
+                if (f.GetValue(null) is System.Collections.IDictionary d) d.Clear();
+                else if (f.GetValue(null) is System.Collections.IList l) l.Clear();
+                else if (f.FieldType == typeof(bool)) f.SetValue(null, false);
+            }
+        FieldInfo events = typeof(GameDataBase).Assembly.GetType("EventGenerator").GetField("fireEvent", BindingFlags.Static | BindingFlags.NonPublic);
+        events.SetValue(null, Activator.CreateInstance(events.FieldType));
     }
 
-    // A new player, with no save: the game from its first scene, the login's Start, then a character of that name
+    // A new install: no saves or preferences (the keychain of an Android player is its preferences too).
+    public static void NewInstall()
+    {
+        ClearScene();
+        if (Directory.Exists(GameDataBase.dontClearChacePath)) Directory.Delete(GameDataBase.dontClearChacePath, true);
+        PlayerPrefs.DeleteAll();
+    }
+
+    // A new player on a new install: the game from its first scene, the login's Start, then a character of that name
     // created and the first map entered, as the player's taps take it.
     public static void NewPlayer(string name = "Hero")
     {
-        ClearScene();
-        GameDataBase.ClearChace();
+        NewInstall();
         Program.CreateScene();
         Until(() => Program.Screen().Contains("[LoginWindow]"));
         Program.Execute("click LoginWindow.OnClickStart", TextWriter.Null);
@@ -56,7 +77,7 @@ static class TestGame
     {
         var watch = System.Diagnostics.Stopwatch.StartNew();
         while (!done() && watch.Elapsed.TotalSeconds < seconds) Program.RunFor(0);
-        Assert.True(done());
+        Assert.True(done(), "not so after " + seconds + " s; the screen:\n" + Program.Screen());
     }
 
     public static void Frames(int count)
