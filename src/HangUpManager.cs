@@ -388,6 +388,10 @@ public class HangUpManager : GameDataBase
     {
         mNowHangUpInfo = null;
         UIManager.Instance.OpenWindow<HangUpAwardWindow>().SetHangUpAward(false, mHangUpSettlementInfo);
+        if (actionHangUpSettlement != null)
+        {
+            actionHangUpSettlement(mHangUpSettlementInfo);
+        }
     }
     public void ClearHangUp()
     {
@@ -410,6 +414,10 @@ public class HangUpManager : GameDataBase
             mListHangAwardUpInfo.RemoveAt(0);
         }
         mListHangAwardUpInfo.Add(mNowAwardInfo);
+        if (actionNewTurn != null)
+        {
+            actionNewTurn();
+        }
     }
     protected void EndTurn()
     {
@@ -521,6 +529,24 @@ public class HangUpManager : GameDataBase
     /// </summary>
     public override void Tick()
     {
+        // A turn lasts the zone's cd; when it runs out the turn is paid and the next one starts,
+        // until the turns are used up and the idle summary opens.
+        if (isHangUp)
+        {
+            mNowAwardInfo.cd -= Time.deltaTime;
+            if (mNowAwardInfo.cd <= 0)
+            {
+                EndTurn();
+                if (mLeftCount > 0)
+                {
+                    NewTurn();
+                }
+                else
+                {
+                    EndHangUp();
+                }
+            }
+        }
         if (mLastMeetTime > float.Epsilon &&
             Time.realtimeSinceStartup >= mLastMeetTime)
         {

@@ -332,6 +332,7 @@ public class HangUpWindow : MyWindow
     protected override void OnRegisterEvent()
     {
         RegisterEvent(GeneratorType.PlayerAttribute, OnPlayerAttrChange);
+        HangUpManager.GetInst().actionNewTurn = RefreshHangUp;
     }
 
     /// <summary>
@@ -340,6 +341,7 @@ public class HangUpWindow : MyWindow
     protected override void OnUnRegisterEvent()
     {
         base.OnUnRegisterEvent();
+        HangUpManager.GetInst().actionNewTurn = null;
         HangUpManager.GetInst().ClearHangUp();
     }
 

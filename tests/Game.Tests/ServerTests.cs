@@ -110,7 +110,7 @@ public class ServerTests
     }
 
     // A server on a free port (under the given 3DES key, else the shared one), the game's hosts sent to it while the test runs.
-    static void WithServer(string _key, Action<server::GameServer> _test)
+    internal static void WithServer(string _key, Action<server::GameServer> _test)
     {
         string map = Environment.GetEnvironmentVariable("GAME_HOST_MAP");
         string key = Environment.GetEnvironmentVariable("CDKEYGEN_3DES_KEY");
