@@ -862,6 +862,7 @@ public class AssetLoader : MonoBehaviour
         byte[] bytes = UploadData.PackageData();
         if (bytes == null) // 游戏档案版本和上次一致，不用上传;
         {
+            mbIsUploading = false;
             if (_onComplete != null) _onComplete(EResult.Success);
             yield break;
         }

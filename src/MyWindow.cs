@@ -321,6 +321,8 @@ public class MyWindow : MonoBehaviour  {
     }
 
     void TryUpdateGuide() {
+        if (GuideManager.GetInst() != null)
+            GuideManager.GetInst().UpdateGuide();
     }
 
     /// <summary>

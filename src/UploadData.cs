@@ -361,6 +361,8 @@ public class UploadData {
 			UIManager.Instance.CloseWindow<WaitForLoadingWindow>(false);
 			if (e == AssetLoader.EResult.Success)
 			{
+				// The data in play is not saved over the files that came down: a restart loads them.
+				GameDataManager.canSave = false;
 				GameNotice.ShowNotcie(90);
 			}
 			else if (e == AssetLoader.EResult.Failed)
