@@ -30,17 +30,20 @@ public class GameServer : IDisposable
     // Seconds the server's clock runs ahead of this machine's (GAME_SERVER_CLOCK_SHIFT), so that time away can be tried.
     public long clockShift;
     public int port { get; private set; }
+    // The number the version file gives: the game's own version unless set to announce a newer one.
+    public string version;
 
     readonly HttpListener mListener = new HttpListener();
     readonly Crypto3DES mDes = new Crypto3DES();
     readonly string mRecordPath;
-    readonly string mVersion;
 
     readonly Dictionary<string, string> mNames = new Dictionary<string, string>();
     readonly Dictionary<string, SignInfo> mSigns = new Dictionary<string, SignInfo>();
     readonly Dictionary<string, List<RankRow>> mBoards = new Dictionary<string, List<RankRow>>();
     readonly Dictionary<string, byte[]> mEquips = new Dictionary<string, byte[]>();
     readonly Dictionary<string, string> mBinds = new Dictionary<string, string>();
+    // account/version of each update gift given
+    readonly HashSet<string> mUpdateGifts = new HashSet<string>();
 
     const int RankListCount = 100;
     // ServerRankType.slave: pet_sort names no type, and the game files its answer under the type the answer gives.
@@ -60,7 +63,7 @@ public class GameServer : IDisposable
         mRecordPath = Path.Combine(_folder, "Record");
         Directory.CreateDirectory(mRecordPath);
         long.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_CLOCK_SHIFT"), out clockShift);
-        mVersion = GameVersion();
+        version = GameVersion();
 
         mListener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         mListener.Start();
@@ -122,7 +125,7 @@ public class GameServer : IDisposable
             }
             else if (path.EndsWith("Version.txt"))
             {
-                Reply(_context, Encoding.UTF8.GetBytes(mVersion));
+                Reply(_context, Encoding.UTF8.GetBytes(version));
             }
             else
             {
@@ -245,9 +248,12 @@ public class GameServer : IDisposable
                 // the account's own code, the players it invited, whether it entered a code
                 text = account + ",0,0";
                 break;
+            // The update gift: once for each account and version that the game reports.
             case "update_gift_query":
+                text = mUpdateGifts.Contains(account + "/" + Field(form, "version")) ? "0" : "1";
+                break;
             case "update_gift":
-                text = "0";
+                text = mUpdateGifts.Add(account + "/" + Field(form, "version")) ? "1" : "0";
                 break;
             case "bing_account":
                 mBinds[Field(form, "type") + "/" + Field(form, "login")] = Field(form, "serverid") + "|" + Field(form, "times");
