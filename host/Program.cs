@@ -189,8 +189,8 @@ public static class Program
         return "tapped " + x + "," + y;
     }
 
-    // The stage, the map and the player's tile, then the open windows with the text of their visible labels and the
-    // handlers their buttons call.
+    // The stage, the map and the player's tile, then the open windows with the text of their visible labels, their
+    // toggles and the handlers their buttons call.
     public static string Screen()
     {
         StringBuilder sb = new StringBuilder();
@@ -210,6 +210,8 @@ public static class Program
                 if (label.enabled && !string.IsNullOrEmpty(label.text))
                     sb.AppendLine("  label " + PathOf(label.transform, window.transform) + ": " + label.text);
             }
+            foreach (UIToggle toggle in window.GetComponentsInChildren<UIToggle>())
+                sb.AppendLine("  toggle " + PathOf(toggle.transform, window.transform) + ": " + (toggle.value ? "on" : "off"));
             foreach (string handler in Handlers(window))
                 sb.AppendLine("  button " + handler);
         }
