@@ -110,7 +110,7 @@ public class ServerTests
     }
 
     // A server on a free port (under the given 3DES key, else the shared one), the game's hosts sent to it while the test runs.
-    static void WithServer(string _key, Action<server::GameServer> _test)
+    internal static void WithServer(string _key, Action<server::GameServer> _test)
     {
         string map = Environment.GetEnvironmentVariable("GAME_HOST_MAP");
         string key = Environment.GetEnvironmentVariable("CDKEYGEN_3DES_KEY");
@@ -139,7 +139,7 @@ public class ServerTests
     }
 
     // One checked call as the game's callers make it: what WebLoader hands them.
-    static (WWWFormResult result, string text) Ask(string _head, params string[] _fields)
+    internal static (WWWFormResult result, string text) Ask(string _head, params string[] _fields)
     {
         Dictionary<string, string> param = new Dictionary<string, string>();
         for (int i = 0; i + 1 < _fields.Length; i += 2) param[_fields[i]] = _fields[i + 1];
