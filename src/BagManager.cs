@@ -19,6 +19,10 @@ public class BagManager : GameDataBase
     public static int slaveExpBook = 29;
     public static int slaveWashBook = 41;
     public static int fashionStone = 47;
+    /// <summary>
+    /// What a new game's bag starts with: config id and count.
+    /// </summary>
+    public static int[,] newPlayerItems = { { 201, 10 }, { 301, 1 }, { 302, 1 }, { 303, 1 }, { 304, 2 }, { 305, 4 } };
 
     public int GetStoreCapacity()
     {
@@ -46,7 +50,7 @@ public class BagManager : GameDataBase
         // The static instance is set before loading, so handlers reached during deserialisation
         // can already use GetInst.
         Instance = this;
-        PBDeSerialize<NFMsg.BagData>(delegate (NFMsg.BagData data)
+        bool loaded = PBDeSerialize<NFMsg.BagData>(delegate (NFMsg.BagData data)
         {
             for (int i = 0; i < data.itemInfos.Count; i++)
             {
@@ -78,6 +82,13 @@ public class BagManager : GameDataBase
                 IapManager.fileIsZuobi = true;
             }
         }, true);
+        if (!loaded)
+        {
+            for (int i = 0; i < newPlayerItems.GetLength(0); i++)
+            {
+                AddItem(newPlayerItems[i, 0], newPlayerItems[i, 1], false);
+            }
+        }
     }
 
     public override void Clear()

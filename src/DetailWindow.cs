@@ -181,7 +181,7 @@ public class DetailWindow : MyWindow
                         item = new PropertyItem(mGridBaseProperty.transform, 3);
                         mListPropertyItem.Add(item);
                     }
-                    item.RefreshProperty((PropertyType)pair.Key, pair.Value, (int)(pair.Value - startPropertyValue));
+                    item.RefreshProperty((PropertyType)pair.Key, pair.Value, (int)(pair.Value - startPropertyValue), true);
                     ++baseCount;
                 }
                 for (int i = baseCount; i < mListPropertyItem.Count; ++i)
@@ -233,7 +233,7 @@ public class DetailWindow : MyWindow
                         item = new PropertyItem(mGridForgeProperty.transform, 3);
                         mListForgenPropertyItem.Add(item);
                     }
-                    item.RefreshProperty((PropertyType)pair.Key, pair.Value, (int)(pair.Value - startPropertyValue));
+                    item.RefreshProperty((PropertyType)pair.Key, pair.Value, (int)(pair.Value - startPropertyValue), true);
                     ++baseCount;
                 }
                 for (int i = baseCount; i < mListForgenPropertyItem.Count; ++i)
