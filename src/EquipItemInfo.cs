@@ -708,8 +708,8 @@ public class EquipItemInfo : ItemInfo
     {
         get
         {
-            // The cap is whichever is larger, player level or the player's stored enhancement cap.
-            return Mathf.Max(PlayerInfo.instance.level, PlayerInfo.instance.maxStrengthenLevel);
+            // The cap is whichever is smaller, player level or the cap of the floors reached.
+            return Mathf.Min(PlayerInfo.instance.level, PlayerInfo.instance.maxStrengthenLevel);
         }
     }
     public int strengthenPropertID

@@ -163,7 +163,7 @@ public class EquipStrengthenWindow : MyWindow
             Utils.SetActive(mTrOp, false);
             mLabTipsInfo.text = LanguageManager.Instance.GetLanguage(800);
         }
-        else if (mEquipItemInfo.strengthenLevel >= PlayerInfo.instance.maxStrengthenLevel)
+        else if (mEquipItemInfo.strengthenLevel >= mEquipItemInfo.maxStrengthenLevel)
         {
             Utils.SetActive(mTrLimit, true);
             Utils.SetActive(mTrOp, false);

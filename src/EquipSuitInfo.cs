@@ -210,11 +210,13 @@ public class EquipSuitInfo
         string _content = "";
         for(int i = 0; i < mListEffect.Count; ++i)
         {
+            if(mListEffect[i].needCount > _count)
+                continue;
             if(!string.IsNullOrEmpty(_content))
                 _content += "\n";
             _content += mListEffect[i].GetDes();
         }
-        return "";
+        return _content;
     }
 
     public string normalDes

@@ -52,5 +52,6 @@ public class EquipSuitPropertyItem {
 
     protected void OnClickSuitPropertyItem(UnityEngine.GameObject _go)
     {
+        UIManager.Instance.OpenWindow<EquipSuitWindow>().SetSuit(equipSuitInfo);
     }
 }
