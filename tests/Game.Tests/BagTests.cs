@@ -25,7 +25,7 @@ public class BagTests
     }
 
     // Open the bag, sell 4 of the 10 ore, break the worn armour down (its reward: gold, the experience to level 22 and
-    // potions, which take the first quick bar slot), drink one from the bar and lock an item.
+    // potions, which take the first quick bar slot), drink one from the bar (50 health) and lock an item.
     [Fact]
     public void ANewPlayerSellsBreaksDownUsesTheQuickBarAndLocks()
     {
@@ -42,8 +42,10 @@ public class BagTests
         Do("click " + Tab + "/mScrollViewBag/4 BagItemUI.OnClickItem", "mLabName: Worn Armour");
         Do("click DetailWindow.OnCliclFenjie", "mLabGold: 120");
         Assert.Contains("label level: 22", Program.Screen());
+        PlayerInfo.instance.hp = 40;
         Do("click QuickBarWindow/slot0 QuickItemUI.OnClick", "slot0/mLabNum: 2");
         Assert.Equal(2, Item(101).count);
+        Assert.Equal(90, PlayerInfo.instance.hp);
 
         InCell(4, 302);
         Do("click " + Tab + "/mScrollViewBag/4 BagItemUI.OnClickItem", "mLabName: Long Sword");
