@@ -9,7 +9,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
     int defaultClipId = 0;
     public bool playAutomatically = false;
 
-    public tk2dSpriteAnimationClip currentClip;
+    [System.NonSerialized] public tk2dSpriteAnimationClip currentClip;
     public System.Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip> AnimationCompleted;
     public System.Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip, int> AnimationEventTriggered;
 
