@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using DraviLix;
+using Xunit;
+
+// The dungeon: floors moved through by rounds, fog, chests, buffs, traps, the next floor, the maps and the escape.
+public class DungeonTests
+{
+    static Player player { get { return PlayerStage.Instance.player; } }
+    static DungeonStage stage { get { return Stage.curstage as DungeonStage; } }
+
+    // A new player taps the town's portal and lands on the first floor.
+    public static void ToFloorOne()
+    {
+        TestGame.NewPlayer();
+        Program.Tap(0, 11);
+        TestGame.Until(() => stage != null);
+        TestGame.InMap();
+        TestGame.Until(Ready);
+    }
+
+    // The player's round waits for an order.
+    public static bool Ready()
+    {
+        OneselfRound round = stage == null ? null : stage.GetCurRound<OneselfRound>();
+        return round != null && round.thingNode.CompleteThing() && TileMapManager.player != null;
+    }
+
+    // One press of the pad (0 +y, 1 +x, 2 -y, 3 -x) on the player's round, run until it has done what it does.
+    public static void Press(int button, Func<bool> done)
+    {
+        TestGame.Until(Ready);
+        Program.Execute("click MainWindow/mTrWalkOp/btn" + button, TextWriter.Null);
+        TestGame.Until(done);
+    }
+
+    static T At<T>(int x, int y, int layer) where T : SceneObj
+    {
+        return PlayerStage.Instance.GetSceneObj(x, y, layer) as T;
+    }
+
+    // Town, floor 1 by pad and taps, the rat, the chest and its item, a buff, the corridor the last kill opens, the
+    // portal to floor 2 with its protect chest, the big map zoomed, and the escape that costs gold and exp.
+    [Fact]
+    public void FromTownThroughTwoFloorsAndEscapeWithThePenalty()
+    {
+        ToFloorOne();
+        bool click = GameSetting.moveClickOpen;
+        GameSetting.moveClickOpen = true;
+        try
+        {
+            Press(1, () => player.xPos == 2);
+            Program.Tap(3, 7);
+            TestGame.Until(() => player.xPos == 3 && Ready());
+            Mob rat = At<Mob>(4, 7, 3);
+            while (!rat.isDie) Press(1, Ready);
+            TestGame.Until(() => At<Portal>(8, 9, 1) != null);
+
+            Program.Tap(1, 9);
+            TestGame.Until(() => player.xPos == 1 && player.yPos == 9 && Ready());
+            int gold = PlayerInfo.instance.gold;
+            Press(0, () => BagManager.GetInst().GetItemCount(40000) == 1);
+            Assert.Equal(gold + 50, PlayerInfo.instance.gold);
+            Press(3, () => player.HasBuff(1001));
+            Assert.Contains("label mGridBuff/Buff(Clone)/count:", Program.Screen());
+
+            Program.Tap(7, 9);
+            TestGame.Until(() => player.xPos == 7 && Ready());
+            Press(1, () => stage != null && stage.tileMapName == "scene2");
+            TestGame.InMap();
+            Assert.True(ScenePassManager.GetInst().HasPass("scene1"));
+            TestGame.Until(() => At<Treasure>(0, 11, 3) != null && At<Portal>(0, 11, 1) == null);
+        }
+        finally { GameSetting.moveClickOpen = click; }
+
+        Program.Execute("click MinMapWindow.OpenMaxMap", TextWriter.Null);
+        TestGame.Until(() => MaxMapCamera.Instance.enabled);
+        float full = MaxMapCamera.Instance.size;
+        Program.Execute("click MaxMapWindow.OnClickBig", TextWriter.Null);
+        Program.Execute("click MaxMapWindow.OnClickBig", TextWriter.Null);
+        Assert.Equal(full / 3, MaxMapCamera.Instance.size, 3);
+        Program.Execute("click MaxMapWindow.ClickClose", TextWriter.Null);
+        Assert.DoesNotContain("[MaxMapWindow]", Program.Screen());
+
+        int goldBefore = PlayerInfo.instance.gold, expBefore = PlayerInfo.instance.exp;
+        Program.Execute("click MinMapWindow.OnClickEscape", TextWriter.Null);
+        Assert.Contains("Escape to town? You lose 10 gold and 40 exp.", Program.Screen());
+        Program.Execute("click ConfirmWindow.OnClickOk", TextWriter.Null);
+        TestGame.Until(() => Stage.curstage is TownStage);
+        TestGame.InMap();
+        Assert.Equal((goldBefore - 10, expBefore - 40), (PlayerInfo.instance.gold, PlayerInfo.instance.exp));
+        Assert.Contains("map start (Old Town), player at 1,11", Program.Screen());
+    }
+
+    // A path runs over floor the player can walk: round the chest, not onto the buff stone, not to tiles the last
+    // kill has yet to open; a tap on such a tile gives no order.
+    [Fact]
+    public void FindPathKeepsToWalkableTiles()
+    {
+        ToFloorOne();
+        List<XyNode> path = PlayerStage.Instance.StartPath(player, 1, 11);
+        Assert.Equal((1, 11), (path[path.Count - 1].x, path[path.Count - 1].y));
+        Assert.DoesNotContain(path, n => n.x == 1 && n.y == 10);
+        Assert.All(path.GetRange(1, path.Count - 1), n => Assert.True(PlayerStage.Instance.GetWalkable(n.x, n.y)));
+        Assert.Null(PlayerStage.Instance.StartPath(player, 0, 9));
+        Assert.Null(PlayerStage.Instance.StartPath(player, 7, 9));
+    }
+
+    // Each tile the player reaches opens the fog in a disc of radius 4.5 round it, and the open tiles are saved.
+    [Fact]
+    public void FogOpensFourAndAHalfTilesRoundThePlayerAndIsSaved()
+    {
+        ToFloorOne();
+        Func<int, int, bool> open = (x, y) =>
+        {
+            PlayerStage.tileMapMng.SaveScene();
+            return SceneDataManager.GetInst().GetSaveTileMap("scene1").openTile.Contains(GridMap.GetPoint(x, y));
+        };
+        Assert.True(open(5, 7) && open(4, 10) && open(1, 11));
+        Assert.False(open(6, 7) || open(5, 10) || open(1, 12));
+        Press(1, () => player.xPos == 2);
+        Assert.True(open(6, 7) && open(5, 10));
+        Assert.False(open(7, 7));
+    }
+
+    // A trap strikes whoever stands on it on every other round of the dungeon's side, for the floor's trap damage.
+    [Fact]
+    public void ATrapStrikesEveryOtherRound()
+    {
+        ToFloorOne();
+        Press(0, () => player.yPos == 8);
+        Press(0, () => player.yPos == 9);
+        var hp = new List<int>();
+        for (int i = 0; i < 3; i++)
+        {
+            TestGame.Until(Ready);
+            stage.ChangeRound(RoundType.OppositeRound);
+            TestGame.Until(Ready);
+            hp.Add(PlayerInfo.instance.hp);
+        }
+        Assert.Equal(new[] { 88, 88, 76 }, hp);
+    }
+}
