@@ -41,7 +41,8 @@ public class DungeonTests
     }
 
     // Town, floor 1 by pad and taps, the rat, the chest and its item, a buff, the corridor the last kill opens, the
-    // portal to floor 2 with its protect chest, the big map zoomed, and the escape that costs gold and exp.
+    // portal to floor 2 with its protect chest, the big map (refused in the dark) zoomed, and the escape that costs
+    // gold and exp.
     [Fact]
     public void FromTownThroughTwoFloorsAndEscapeWithThePenalty()
     {
@@ -74,6 +75,11 @@ public class DungeonTests
         }
         finally { GameSetting.moveClickOpen = click; }
 
+        PlayerInfo.instance.heiAnState = 1;
+        Program.Execute("click MinMapWindow.OpenMaxMap", TextWriter.Null);
+        TestGame.Until(() => Program.Screen().Contains("The map cannot be read in the dark."));
+        Assert.DoesNotContain("[MaxMapWindow]", Program.Screen());
+        PlayerInfo.instance.heiAnState = 0;
         Program.Execute("click MinMapWindow.OpenMaxMap", TextWriter.Null);
         TestGame.Until(() => MaxMapCamera.Instance.enabled);
         float full = MaxMapCamera.Instance.size;
@@ -94,7 +100,7 @@ public class DungeonTests
     }
 
     // A path runs over floor the player can walk: round the chest, not onto the buff stone, not to tiles the last
-    // kill has yet to open; a tap on such a tile gives no order.
+    // kill has yet to open.
     [Fact]
     public void FindPathKeepsToWalkableTiles()
     {
