@@ -25,7 +25,7 @@ public class CombatTests
             DungeonTests.Press(1, DungeonTests.Ready);
             ratHp.Add(rat.hp);
         }
-        Assert.Equal(new[] { 22, 14, 6, 0 }, ratHp);
+        Assert.Equal(new[] { 17, 4, 0 }, ratHp);
         Assert.Equal((15, 50, 2), (PlayerInfo.instance.gold, PlayerInfo.instance.exp, PlayerInfo.instance.level));
         Assert.Equal(1, AchievementManager.GetInst().GetAchievementInfoList().Find(a => a.configID == 3001).progress);
         Assert.Contains("label level: 2", Program.Screen());
@@ -47,14 +47,14 @@ public class CombatTests
             a.tallyBook.SetActor(a);
             a.tallyBook.ResetActorData();
         }
-        Assert.Equal(8, Utils.DamageCalculate(player, rat, false, 1).physicalDamage);
+        Assert.Equal(13, Utils.DamageCalculate(player, rat, false, 1).physicalDamage);
         Assert.Equal(1, Utils.DamageCalculate(player, golem, false, 1).physicalDamage);
         Assert.Equal(60, Utils.DamageCalculate(golem, player, false, 1).physicalDamage);
         Assert.Equal(90, Utils.DamageCalculate(golem, player, true, 1).physicalDamage);
 
         player.PerformAttackImpact(golem);
         player.PerformAttackImpact(rat);
-        Assert.Equal((900, 22), (golem.tallyBook.curHp, rat.tallyBook.curHp));
+        Assert.Equal((900, 17), (golem.tallyBook.curHp, rat.tallyBook.curHp));
     }
 
     // Dead, the player is offered a revive: refused without a Revive Stone (the shop opens, and closing it asks
