@@ -370,7 +370,7 @@ public class IapManager : GameDataBase
                 mDicMallHistory[info.configID] = info;
         }
         sumRechargetMoney = 0;
-        bool isStartPlayer = PBDeSerialize<Purchase>((data) =>
+        bool isStartPlayer = !PBDeSerialize<Purchase>((data) =>
         {
             mRechargeCount = data.buycount;
             for (int i = 0; i < data.purchases.Count; i++)
