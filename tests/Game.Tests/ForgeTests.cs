@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -22,6 +23,48 @@ public class ForgeTests
             Click("InvitationWindow.OnInputInvitationCode");
             Shows("The code was not accepted.");
         });
+    }
+
+    // Meets come on floor 4 (town4, scene layer 4, entered as a portal would): time away on the server's clock brings
+    // two, and the coming back sets the timer. Short of the pedlar's 200 gold the OK is refused and the meet is spent;
+    // the next one paid gives the gems.
+    [Fact]
+    public void AMeetShortOfGoldIsRefusedAndSpentThenOnePaidGivesItsReward()
+    {
+        ServerTests.WithServer(null, s =>
+        {
+            TestGame.NewPlayer();
+            PlayerStage.ChangeStage("town4", new StageParam(2, 8));
+            TestGame.Until(() => Program.Screen().Contains("map town4 (Hill Fort)") && PlayerInfo.instance.highestFloor == 4);
+            PlayerLoop.ApplicationPause(true);
+            s.clockShift = 2 * 3600;
+            PlayerLoop.ApplicationPause(false);
+            TestGame.Until(() => IapManager.GetInst().meetCount == 2);
+
+            PlayerInfo.instance.gold = 150;
+            Meet("for 200 Gold. (You have too little for it.)");
+            Click("MeetWindow.OnClickOk");
+            Shows("Not enough gold.");
+            Assert.Equal((150, 1, null), (PlayerInfo.instance.gold, (int)IapManager.GetInst().meetCount, HangUpManager.GetInst().nowMeetInfo));
+
+            PlayerInfo.instance.gold = 250;
+            int money = IapManager.GetInst().money;
+            Meet("for 200 Gold.");
+            Click("MeetWindow.OnClickOk");
+            Shows("label mLabDes: The pedlar counts the coins and hands you the pouch.");
+            Assert.Equal((50, money + 10, 0), (PlayerInfo.instance.gold, IapManager.GetInst().money, (int)IapManager.GetInst().meetCount));
+        });
+    }
+
+    // The meet timer (set 60 to 800 s ahead) runs out; the mini map's meet button opens the meet.
+    static void Meet(string _price)
+    {
+        FieldInfo timer = typeof(HangUpManager).GetField("mLastMeetTime", BindingFlags.Instance | BindingFlags.NonPublic);
+        Assert.InRange((float)timer.GetValue(HangUpManager.GetInst()) - Time.realtimeSinceStartup, 50, 800);
+        timer.SetValue(HangUpManager.GetInst(), Time.realtimeSinceStartup);
+        TestGame.Until(() => HangUpManager.GetInst().nowMeetInfo != null);
+        Click("MinMapWindow.OnClickMeet");
+        Shows("label mLabInfo: A pedlar on the road offers a pouch of gems " + _price + "\n");
     }
 
     static void Click(params string[] _targets)
