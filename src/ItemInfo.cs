@@ -594,7 +594,7 @@ public class ItemInfo : IComonIconInfo
 			Dictionary<int, ProtectInt>.Enumerator enumerator = data.attributeSet.GetEnumerator();
 			while (enumerator.MoveNext())
 			{
-				PropertyRange item = default(PropertyRange);
+				PropertyRange item = new PropertyRange();
 				item.properytType = enumerator.Current.Key;
 				// The 1E-05 offset stops float error from truncating a product like 7.9999 down to
 				// 7. Both bounds are at least 1.
