@@ -27,7 +27,7 @@ public class ForgeTests
 
     // Meets come on floor 4 (town4, scene layer 4, entered as a portal would): time away on the server's clock brings
     // two, and the coming back sets the timer. Short of the pedlar's 200 gold the OK is refused and the meet is spent;
-    // the next one paid gives the gems.
+    // the next one paid gives the forge ores.
     [Fact]
     public void AMeetShortOfGoldIsRefusedAndSpentThenOnePaidGivesItsReward()
     {
@@ -48,11 +48,10 @@ public class ForgeTests
             Assert.Equal((150, 1, null), (PlayerInfo.instance.gold, (int)IapManager.GetInst().meetCount, HangUpManager.GetInst().nowMeetInfo));
 
             PlayerInfo.instance.gold = 250;
-            int money = IapManager.GetInst().money;
             Meet("for 200 Gold.");
             Click("MeetWindow.OnClickOk");
-            Shows("label mLabDes: The pedlar counts the coins and hands you the pouch.");
-            Assert.Equal((50, money + 10, 0), (PlayerInfo.instance.gold, IapManager.GetInst().money, (int)IapManager.GetInst().meetCount));
+            Shows("label mLabDes: The pedlar counts the coins and hands you the bundle.");
+            Assert.Equal((50, 1, 0), (PlayerInfo.instance.gold, BagManager.GetInst().GetItemCount(50003), (int)IapManager.GetInst().meetCount));
         });
     }
 
@@ -64,7 +63,7 @@ public class ForgeTests
         timer.SetValue(HangUpManager.GetInst(), Time.realtimeSinceStartup);
         TestGame.Until(() => HangUpManager.GetInst().nowMeetInfo != null);
         Click("MinMapWindow.OnClickMeet");
-        Shows("label mLabInfo: A pedlar on the road offers a pouch of gems " + _price + "\n");
+        Shows("label mLabInfo: A pedlar on the road offers a bundle of forge ores " + _price + "\n");
     }
 
     static void Click(params string[] _targets)
