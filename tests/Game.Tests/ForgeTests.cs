@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -6,6 +8,44 @@ using Xunit;
 // The forge, the meets and the invitation, as the player's touches take them.
 public class ForgeTests
 {
+    const string Tab = "TotalWindow/Root/Tab/ForgeTab";
+
+    // The forge tab is refused until function 5 opens (on floor 2 and up; here town4). The worn sword is picked; a
+    // forge with no material is refused after the confirm; three materials (one of each kind) show their ranges (the
+    // ItemInfo slip threw here), and the forge plays, spends them and 100 gold and gives the sword a power from each
+    // within its range. Two powers at most are locked.
+    [Fact]
+    public void TheForgeRefusesWithoutAMaterialThenGivesTheSwordThePowersOfItsMaterials()
+    {
+        TestGame.NewPlayer();
+        Click("MainWindow.OpenBagWindow", "TotalWindow/Root/TabBtn/Forge");
+        Shows("This is not open yet.");
+        PlayerStage.ChangeStage("town4", new StageParam(2, 8));
+        TestGame.Until(() => Program.Screen().Contains("map town4 (Hill Fort)") && Program.Screen().Contains("label level:"));
+        foreach (int mat in new[] { 50001, 50002, 50003, 15 }) BagManager.GetInst().AddItem(mat, 2);
+        PlayerInfo.instance.gold = 150;
+        Click("MainWindow.OpenBagWindow", "TotalWindow/Root/TabBtn/Forge");
+        Shows("ForgeTab/mLabName: Short Sword");
+
+        Click(Tab + " ForgeTab.OnClickForge");
+        Shows("Fewer than three materials");
+        Click("ConfirmWindow.OnClickOk");
+        Shows("Pick a material first.");
+        for (int cell = 0; cell < 3; cell++) Click(Tab + "/mScrollMats/" + cell + " MatItemUI.OnClickItem");
+        Shows("Name: Fire attack\n  label Root/Tab/ForgeTab/mGrid2/Property1(Clone)/Value: 8 ~ 16");
+        Click(Tab + " ForgeTab.OnClickForge");
+        TestGame.Until(() => PlayerInfo.instance.gold == 50);
+        var powers = new SortedDictionary<int, int>();
+        foreach (var p in PlayerInfo.instance.GetEquip(ItemSubType.Sword).forgeAttributeSet) powers[p.Key] = p.Value;
+        Assert.Equal(new[] { PropertyType.FireAttack, PropertyType.ThunderAttack, PropertyType.IceAttack }, powers.Keys.Select(k => (PropertyType)k));
+        Assert.All(powers.Values, v => Assert.InRange(v, 8, 16));
+        Assert.Equal(1, BagManager.GetInst().GetItemCount(50002));
+
+        Transform rows = UnityEngine.Object.FindObjectsOfType<ForgeTab>()[0].transform.Find("mGrid1");
+        for (int row = 0; row < 3; row++) UICamera.Click(rows.GetChild(row).Find("lock").gameObject);
+        Shows("Two powers at most can be locked.");
+    }
+
     // A new player's code (the web server's stand-in answers invite_count with it): the own code is refused at once,
     // another one by the server.
     [Fact]
@@ -69,7 +109,10 @@ public class ForgeTests
     static void Click(params string[] _targets)
     {
         foreach (string target in _targets)
-            Assert.Equal("clicked " + target, Program.Click(target, null));
+        {
+            string[] parts = target.Split(' ');
+            Assert.Equal("clicked " + parts[0], Program.Click(parts[0], parts.Length > 1 ? parts[1] : null));
+        }
     }
 
     static void Shows(string _text)
