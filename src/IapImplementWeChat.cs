@@ -206,7 +206,6 @@ public class IapImplementWeChat : IapImplementBase
     /// <param name="_productid">Product I.</param>
     public override void RequstBuyProduct(string _productid)
     {
-        isRequstBuyProduct = true;
         #region 微信支付
         // A missing SDK or a missing app stops the purchase before any server order is made, and
         // the loading window is closed.
@@ -225,6 +224,7 @@ public class IapImplementWeChat : IapImplementBase
             UIManager.Instance.CloseWindow<WaitForLoadingWindow>();
             return;
         }
+        isRequstBuyProduct = true;
         Dictionary<string, string> fields = new Dictionary<string, string>
                 {
                     { "config", _productid}
