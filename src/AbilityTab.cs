@@ -490,9 +490,9 @@ public class AbilityTab : UITabBase
 
 	private void OnAbilityLevelUp(EventArgs _e)
 	{
-		// Only events carrying an AbilityInfo and an int payload trigger a rebuild. Other payload
-		// shapes on these channels are ignored.
-		if (_e is EventArgs<AbilityInfo, int>)
+		// An exp gain carries the ability and the amount, a level change the actor and the ability.
+		// Other payload shapes on these channels are ignored.
+		if (_e is EventArgs<AbilityInfo, int> || _e is EventArgs<ActorInfo, AbilityInfo>)
 		{
 			this.RefreshAbilityList();
 		}
