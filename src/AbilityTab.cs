@@ -212,9 +212,9 @@ public class AbilityTab : UITabBase
 				}
 			}
 		}
-		// The stored selection is static and outlives the tab. It is dropped if that ability no
-		// longer exists, so a stale reference is never shown.
-		if (AbilityTab.curAbilityInfo != null && !abilitys.ContainsKey(AbilityTab.curAbilityInfo.configId))
+		// The stored selection is static and outlives the tab, and even the game: it is dropped if that
+		// ability is no longer the player's, so a stale reference is never shown.
+		if (AbilityTab.curAbilityInfo != null && !abilitys.ContainsValue(AbilityTab.curAbilityInfo))
 		{
 			AbilityTab.curAbilityInfo = null;
 		}
