@@ -1,4 +1,3 @@
-using System.Linq;
 using Xunit;
 
 // Growth: the player's level, the first ability and the Skill tab, ability exp and upgrade, the talent tree and weapon
@@ -23,8 +22,8 @@ public class GrowthTests
 
     // Exp from a kill raises the level; the Skill tab is refused until the first ability, chosen at the dialog, opens
     // it; a raise without book or insight is refused, then a book and insight raise it; it is taken off and put back
-    // on; a reset tome returns it to level 1 (the tab shows it) for insight. A talent is learned and the next refused
-    // for points; a manual used from the bag raises the sword's proficiency, shown in the full stats.
+    // on; a reset tome returns it to level 1 (the tab shows it) for insight. From floor 4 a talent is learned and the
+    // next refused for points; a manual used from the bag raises the sword's proficiency, shown in the full stats.
     [Fact]
     public void ANewPlayerLevelsLearnsAndRaisesASkillATalentAndProficiency()
     {
@@ -51,9 +50,10 @@ public class GrowthTests
         Do("click ConfirmWindow.OnClickOk", "AbilityTab/mLabLevel: 1");
         Assert.Equal(4, BagManager.GetInst().GetItemCount(12));
 
+        player.highestFloor = 4;
         player.skillPoint = 1;
         Do("click TotalWindow/Root/TabBtn/Player");
-        Do("click TotalWindow/Root/Tab/PlayerTab PlayerTab.OnClickTree", "TreeWindow]");
+        Do("click TotalWindow/Root/Tab/PlayerTab PlayerTab.OnClickTree", "[TreeWindow]");
         Do("click TreeWindow/mScroll/1/icon", "mTrNext/des: Gold found +5");
         Do("click TreeTipsWindow.OnClickLearn", "mScroll/1/level: 1");
         Do("click TreeTipsWindow.OnClickClose");
@@ -137,9 +137,10 @@ public class GrowthTests
         Assert.Equal((5, 0, true), (toughness.level, toughness.exp, toughness.isMaxLearnLevel));
     }
 
-    // A talent needs one of its prerequisites: Study needs Thrift 1, Weapon Sense Thrift 2 or Study 1. A missing one is
-    // refused (notice 214) and costs nothing. The reset asks first (219); with nothing learned it says so (220),
-    // without 100 gems it is refused (20); paid, it returns every point spent, and the next asks 1000 (224).
+    // A talent needs one of its prerequisites: Study needs Thrift 1, Caution Thrift 2 or Study 1. A missing one is
+    // refused (notice 214) and costs nothing; Caution learned halves the loss on death. The reset asks first (219); with
+    // nothing learned it says so (220), without 100 gems it is refused (20); paid, it returns every point spent, and the
+    // next asks 1000 (224).
     [Fact]
     public void TalentsNeedOneOfTheirPrerequisitesAndTheResetReturnsThePoints()
     {
@@ -160,13 +161,18 @@ public class GrowthTests
         Assert.True(player.GetTreeInfo(3).canLearn);
         Assert.Equal(8, player.skillPoint);
         Do("click TreeTipsWindow.OnClickClose");
+        Assert.Equal(5, player.deathGold);
+        Do("click TreeWindow/mScroll/3/icon", "mLabCost: 3/8");
+        Do("click TreeTipsWindow.OnClickLearn", "mTrNow/des: Losses on death or escape -50%");
+        Assert.Equal((5, 2), (player.skillPoint, player.deathGold));
+        Do("click TreeTipsWindow.OnClickClose");
 
         Do("click TreeWindow.OnClickReset", "Reset the talents for 100 gems?");
         Do("click ConfirmWindow.OnClickOk", "Not enough gems.");
         IapManager.GetInst().money = 100;
         Do("click TreeWindow.OnClickReset", "Reset the talents for 100 gems?");
         Do("click ConfirmWindow.OnClickOk", "mLabCount: 11");
-        Assert.Equal((0, 0, 0), (player.GetTreeInfo(1).level, player.GetTreeInfo(2).level, IapManager.GetInst().money));
+        Assert.Equal((0, 0, 0), (player.GetTreeInfo(3).level, player.GetTreeInfo(1).level, IapManager.GetInst().money));
         Do("click TreeWindow.OnClickReset", "Reset the talents again for 1000 gems?");
     }
 }
