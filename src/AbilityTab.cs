@@ -212,9 +212,9 @@ public class AbilityTab : UITabBase
 				}
 			}
 		}
-		// The stored selection is static and outlives the tab. It is dropped if that ability no
-		// longer exists, so a stale reference is never shown.
-		if (AbilityTab.curAbilityInfo != null && !abilitys.ContainsKey(AbilityTab.curAbilityInfo.configId))
+		// The stored selection is static and outlives the tab, and even the game: it is dropped if that
+		// ability is no longer the player's, so a stale reference is never shown.
+		if (AbilityTab.curAbilityInfo != null && !abilitys.ContainsValue(AbilityTab.curAbilityInfo))
 		{
 			AbilityTab.curAbilityInfo = null;
 		}
@@ -490,9 +490,9 @@ public class AbilityTab : UITabBase
 
 	private void OnAbilityLevelUp(EventArgs _e)
 	{
-		// Only events carrying an AbilityInfo and an int payload trigger a rebuild. Other payload
-		// shapes on these channels are ignored.
-		if (_e is EventArgs<AbilityInfo, int>)
+		// An exp gain carries the ability and the amount, a level change the actor and the ability.
+		// Other payload shapes on these channels are ignored.
+		if (_e is EventArgs<AbilityInfo, int> || _e is EventArgs<ActorInfo, AbilityInfo>)
 		{
 			this.RefreshAbilityList();
 		}
