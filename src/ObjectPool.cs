@@ -35,6 +35,11 @@ public abstract class ObjectPool<T> where T : class
         {
             return mQueue.Dequeue();
         }
+
+        public bool Contains(T _object)
+        {
+            return mQueue.Contains(_object);
+        }
     }
 
     // 子池上限，由子类的 UpdatePool 使用
@@ -133,11 +138,12 @@ public abstract class ObjectPool<T> where T : class
 
     /// <summary>
     /// _fromPool is false for an object made outside GetObject (ParticlePool.Preload): it is
-    /// counted into nowNum here.
+    /// counted into nowNum here. An object already back in the pool (a head's Complete fires every
+    /// frame until it is taken again) is not put back twice.
     /// </summary>
     public void RevertObject(string _key, T _object, bool _fromPool = true)
     {
-        if (IsNull(_object))
+        if (IsNull(_object) || GetPoolNode(_key).Contains(_object))
             return;
         if (!_fromPool)
             ++nowNum;
