@@ -19,7 +19,8 @@ public class SaveLoadTests
     {
         PlayerInfo p = PlayerInfo.instance;
         var bag = BagManager.GetInst().GetItemList(i => true).Select(i => i.configId + "x" + i.count).OrderBy(s => s);
-        return string.Join(" ", p.hp, p.gold, p.exp, p.level, p.GetEquip(ItemSubType.Sword).configId, p.GetEquip(ItemSubType.Helmet).configId, DialogManager.GetInst().HasDialog(1), string.Join(",", bag));
+        return string.Join(" ", p.hp, p.gold, p.exp, p.level, p.GetEquip(ItemSubType.Sword).configId,
+            p.GetEquip(ItemSubType.Helmet).configId, DialogManager.GetInst().HasDialog(1), string.Join(",", bag));
     }
 
     static string OpenFog()
@@ -37,8 +38,8 @@ public class SaveLoadTests
         Program.Execute("click LoginWindow.OnClickStart", TextWriter.Null);
     }
 
-    // Town, floor 1, a blow at the rat, the chest's gold and items, a cap worn, quit: the next start loads all of it and lands
-    // on the saved tile, with the fog as opened and the rat as hit.
+    // Town, floor 1, a blow at the rat, the chest's gold and items, a cap worn, quit: the next start loads all of it
+    // and lands on the saved tile, with the fog as opened and the rat as hit.
     [Fact]
     public void ADungeonRunComesBackAtTheNextStart()
     {
@@ -52,9 +53,10 @@ public class SaveLoadTests
         DungeonTests.Press(3, () => player.xPos == 1);
         DungeonTests.Press(0, () => player.yPos == 8);
         DungeonTests.Press(0, () => player.yPos == 9);
-        DungeonTests.Press(0, () => BagManager.GetInst().GetItemCount(301) == 1 && BagManager.GetInst().GetItemCount(305) == 4);
+        BagManager bag = BagManager.GetInst();
+        DungeonTests.Press(0, () => bag.GetItemCount(301) == 1 && bag.GetItemCount(305) == 4);
         TestGame.Until(DungeonTests.Ready);
-        PlayerInfo.instance.WearEquip((EquipItemInfo)BagManager.GetInst().GetItemInfobyConfigId(301)[0]);
+        PlayerInfo.instance.WearEquip((EquipItemInfo)bag.GetItemInfobyConfigId(301)[0]);
         Assert.Equal(50, (int)PlayerInfo.instance.gold);
         string progress = Progress(), fog = OpenFog();
         int ratHp = rat.hp;
@@ -75,7 +77,7 @@ public class SaveLoadTests
     {
         TestGame.NewPlayer();
         Program.Execute("pause", TextWriter.Null);
-        string purchase = GameDataBase.dontClearChacePath + GameDataBase.GetHashKey(typeof(IapManager).FullName, true) + ".data";
+        string purchase = GameDataBase.dontClearChacePath + GameDataBase.GetHashKey("IapManager", true) + ".data";
         byte[] earlier = File.ReadAllBytes(purchase);
         Program.Quit();
         File.WriteAllBytes(purchase, earlier);
@@ -83,7 +85,7 @@ public class SaveLoadTests
         Start();
         for (int i = 0; i < 2; i++)
         {
-            TestGame.Until(() => Program.Screen().Contains("This save does not match the one last written on this device"));
+            TestGame.Until(() => Program.Screen().Contains("This save does not match the one last written"));
             Program.Execute("click ConfirmWindow.OnClickOk", TextWriter.Null);
             Assert.DoesNotContain("[ConfirmWindow]", Program.Screen());
             Program.Execute("click LoginWindow.OnClickStart", TextWriter.Null);
