@@ -139,7 +139,7 @@ public class ServerTests
     }
 
     // One checked call as the game's callers make it: what WebLoader hands them.
-    static (WWWFormResult result, string text) Ask(string _head, params string[] _fields)
+    internal static (WWWFormResult result, string text) Ask(string _head, params string[] _fields)
     {
         Dictionary<string, string> param = new Dictionary<string, string>();
         for (int i = 0; i + 1 < _fields.Length; i += 2) param[_fields[i]] = _fields[i + 1];
