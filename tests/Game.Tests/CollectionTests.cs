@@ -13,7 +13,7 @@ public class CollectionTests
 
     // Reaching floor 3 asks the server for the day's sign-in: the window lists the days from today, and the claim pays
     // the day's reward (100 gold on day 1) once; a second claim and a coming back the same day give nothing, the next
-    // day is offered with that day first when the idle summary closes.
+    // day is offered with that day first when the idle summary closes, and the first coming back is a memory.
     [Fact]
     public void TheDaysSignInAwardIsClaimedOnceADay()
     {
@@ -37,6 +37,7 @@ public class CollectionTests
             Program.Execute("resume", TextWriter.Null);
             Program.RunFor(1);
             Assert.DoesNotContain("[SignAwardWindow]", Program.Screen());
+            string back = GameUtils.GetServerTime(MainGame.Instance.wwwLoginTime).ToString("yyyy-MM-dd");
 
             Program.Execute("pause", TextWriter.Null);
             s.clockShift += 24 * 3600;
@@ -45,6 +46,10 @@ public class CollectionTests
             Program.Click("HangUpAwardWindow.OnClickClose", null);
             TestGame.Until(() => Shows("label mScroll/0/mTrAward/mLabBtnName: Claim"));
             Assert.True(Shows("label mScroll/0/mLabDay: Day 2") && Shows("label mScroll/6/mLabDay: Day 1"));
+
+            // The first coming back is kept in the game's memory, shown in the system window.
+            Program.Click("MinMapWindow.OnClickOpenSystem", null);
+            TestGame.Until(() => Shows("label mLabGameMomery: " + back + " Came back to the dungeon after a time away."));
         });
     }
 }
