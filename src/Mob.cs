@@ -834,7 +834,7 @@ public class Mob : Actor
             }
 
             //杀怪物
-            EventGenerator.FireEvent<AchievementType, int, AchievementUpdateType, int>(GeneratorType.AchievementUpdate, AchievementType.mobnum, 1, AchievementUpdateType.add);
+            EventGenerator.FireEvent(GeneratorType.AchievementUpdate, AchievementType.mobnum, 1, AchievementUpdateType.add);
 
             if (mobInfo.isBoss)
             {
@@ -842,7 +842,7 @@ public class Mob : Actor
             }
             if (mobInfo.configID == 20034)
             {
-                EventGenerator.FireEvent<AchievementType, int, AchievementUpdateType, int>(GeneratorType.AchievementUpdate, AchievementType.buwangchuxin, 1, AchievementUpdateType.add);
+                EventGenerator.FireEvent(GeneratorType.AchievementUpdate, AchievementType.buwangchuxin, 1, AchievementUpdateType.add);
             }
 
             PlayerInfo.instance.highestKillLevel = System.Math.Max(mobInfo.level, PlayerInfo.instance.highestKillLevel);
