@@ -52,4 +52,72 @@ public class CollectionTests
             TestGame.Until(() => Shows("label mLabGameMomery: " + back + " Came back to the dungeon after a time away."));
         });
     }
+
+    const string Tab = "TotalWindow/Root/Tab/StoryTab/";
+
+    static void OpenStoryTab()
+    {
+        Program.Click("MainWindow.OpenBagWindow", null);
+        Program.Click("TotalWindow/Root/TabBtn/Story", null);
+        TestGame.Until(() => Program.Screen().Contains("Root/Tab/StoryTab/"));
+    }
+
+    // The rat's kill counts for the hunting achievements: First Blood (1 kill) is reached and paid (50 gold and 5
+    // points) at once, Rat Catcher stands at 1/10; the achievements and the handbook open with the rat's entry in it.
+    // An award left unclaimed (as a given-up game leaves them) is paid by the page's button.
+    [Fact]
+    public void AKillReachesAnAchievementAndTheHandbook()
+    {
+        DungeonTests.ToFloorOne();
+        DungeonTests.Press(1, DungeonTests.Ready);
+        DungeonTests.Press(1, DungeonTests.Ready);
+        Mob rat = PlayerStage.Instance.GetSceneObj(4, 7, 3) as Mob;
+        while (!rat.isDie) DungeonTests.Press(1, DungeonTests.Ready);
+        Assert.Equal((15 + 50, 5), (PlayerInfo.instance.gold, AchievementManager.GetInst().achievementPoint));
+        TestGame.Until(() => Shows("label mLabHandbookName: Cave Rat"));
+        Program.Click("MobShowWindow.OnClickClose", null);
+
+        OpenStoryTab();
+        Program.Click(Tab + "mGridBtn/achievement", null);
+        TestGame.Until(() => Shows("label " + Tab.Substring(12) + "achievementPage/mLabAchievementProcess: Progress: [ff0000]1/10[-]"));
+        Program.Click(Tab + "achievementPage/mScrollAchievement/1", "AchievementNodeUI.OnClickAchievement");
+        Assert.True(Shows("label " + Tab.Substring(12) + "achievementPage/mLabAchievementName: First Blood"));
+        Assert.True(Shows("label " + Tab.Substring(12) + "achievementPage/mLabAchievementProcess: Progress: 1/1"));
+
+        AchievementManager.GetInst().ReRoad();
+        Program.Click(Tab, "StoryTab.OnClickGetAchievementAward");
+        Assert.Equal((15 + 2 * 50, 5), (PlayerInfo.instance.gold, AchievementManager.GetInst().achievementPoint));
+
+        Program.Click(Tab + "mGridBtn/handbook", null);
+        TestGame.Until(() => Shows("label " + Tab.Substring(12) + "handbookPage/mScrollHandbook/0/mLabName: Cave Rat"));
+        Assert.True(Shows("label " + Tab.Substring(12) + "handbookPage/mLabCollectCount: 1"));
+    }
+
+    // Chapters open by the highest floor: in the first town chapter 1 and its first story (5 points, a health bonus) are
+    // open and its second story is closed (shown as ？？？, a press on it does nothing), chapter 2 is not yet listed;
+    // the town on floor 2 opens the story page and chapter 2 with its first story.
+    [Fact]
+    public void ChaptersOpenByTheHighestFloor()
+    {
+        TestGame.NewPlayer();
+        Assert.Equal(5, PlayerInfo.instance.storyPoint);
+        Program.Click("MainWindow.OpenBagWindow", null);
+        Program.Click("TotalWindow/Root/TabBtn/Story", null);
+        TestGame.Until(() => Program.Screen().Contains("This is not open yet."));
+        Program.Click("TotalWindow.OnClickClose", null);
+
+        PlayerStage.ChangeStage("town2", new StageParam(2, 8));
+        TestGame.Until(() => Program.Screen().Contains("map town2") && Program.Screen().Contains("label level:"));
+        OpenStoryTab();
+        string page = "label " + Tab.Substring(12) + "storyPage/";
+        Assert.True(Shows(page + "mScollStoryChapter/1/mLabName: Chapter 2: Down the River"));
+        Assert.True(Shows(page + "mScollStory/1/mLabName: ？？？"));
+        Program.Click(Tab + "storyPage/mScollStory/1", "StoryNodeItemUI.OnClickNodeItemUI");
+        Assert.True(Shows(page + "mLabSelectedStoryName: A Town at the Edge"));
+        Assert.True(Shows(page + "mTrStoryAward/mStoryProperty4/propertyValue: 10"));
+
+        Program.Click(Tab + "storyPage/mScollStoryChapter/1", "StoryChapterItemUI.OnClickShowBtn");
+        Assert.True(Shows(page + "mLabSelectedStoryName: River Town"));
+        Assert.True(Shows(page + "mLabStoryPointInStoryTab: 15"));
+    }
 }
