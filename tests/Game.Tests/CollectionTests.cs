@@ -62,7 +62,7 @@ public class CollectionTests
         TestGame.Until(() => Program.Screen().Contains("Root/Tab/StoryTab/"));
     }
 
-    // The rat's kill counts for the hunting achievements: First Blood (1 kill) is reached and paid (50 gold and 5
+    // The rat's kill counts for the hunting achievements: First Blood (1 kill) is reached and paid (10 gems and 5
     // points) at once, Rat Catcher stands at 1/10; the achievements and the handbook open with the rat's entry in it.
     // An award left unclaimed (as a given-up game leaves them) is paid by the page's button.
     [Fact]
@@ -72,8 +72,9 @@ public class CollectionTests
         DungeonTests.Press(1, DungeonTests.Ready);
         DungeonTests.Press(1, DungeonTests.Ready);
         Mob rat = PlayerStage.Instance.GetSceneObj(4, 7, 3) as Mob;
+        int money = IapManager.GetInst().money;
         while (!rat.isDie) DungeonTests.Press(1, DungeonTests.Ready);
-        Assert.Equal((15 + 50, 5), (PlayerInfo.instance.gold, AchievementManager.GetInst().achievementPoint));
+        Assert.Equal((money + 10, 5), (IapManager.GetInst().money, AchievementManager.GetInst().achievementPoint));
         TestGame.Until(() => Shows("label mLabHandbookName: Cave Rat"));
         Program.Click("MobShowWindow.OnClickClose", null);
 
@@ -86,7 +87,7 @@ public class CollectionTests
 
         AchievementManager.GetInst().ReRoad();
         Program.Click(Tab, "StoryTab.OnClickGetAchievementAward");
-        Assert.Equal((15 + 2 * 50, 5), (PlayerInfo.instance.gold, AchievementManager.GetInst().achievementPoint));
+        Assert.Equal((money + 2 * 10, 5), (IapManager.GetInst().money, AchievementManager.GetInst().achievementPoint));
 
         Program.Click(Tab + "mGridBtn/handbook", null);
         TestGame.Until(() => Shows("label " + Tab.Substring(12) + "handbookPage/mScrollHandbook/0/mLabName: Cave Rat"));
