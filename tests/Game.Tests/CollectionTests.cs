@@ -53,7 +53,7 @@ public class CollectionTests
         });
     }
 
-    const string Tab = "TotalWindow/Root/Tab/StoryTab/";
+    const string Tab = "TotalWindow/Root/Tab/StoryTab/", Lab = "label Root/Tab/StoryTab/";
 
     static void OpenStoryTab()
     {
@@ -80,23 +80,23 @@ public class CollectionTests
 
         OpenStoryTab();
         Program.Click(Tab + "mGridBtn/achievement", null);
-        TestGame.Until(() => Shows("label " + Tab.Substring(12) + "achievementPage/mLabAchievementProcess: Progress: [ff0000]1/10[-]"));
+        TestGame.Until(() => Shows(Lab + "achievementPage/mLabAchievementProcess: Progress: [ff0000]1/10[-]"));
         Program.Click(Tab + "achievementPage/mScrollAchievement/1", "AchievementNodeUI.OnClickAchievement");
-        Assert.True(Shows("label " + Tab.Substring(12) + "achievementPage/mLabAchievementName: First Blood"));
-        Assert.True(Shows("label " + Tab.Substring(12) + "achievementPage/mLabAchievementProcess: Progress: 1/1"));
+        Assert.True(Shows(Lab + "achievementPage/mLabAchievementName: First Blood"));
+        Assert.True(Shows(Lab + "achievementPage/mLabAchievementProcess: Progress: 1/1"));
 
         AchievementManager.GetInst().ReRoad();
         Program.Click(Tab, "StoryTab.OnClickGetAchievementAward");
         Assert.Equal((money + 2 * 10, 5), (IapManager.GetInst().money, AchievementManager.GetInst().achievementPoint));
 
         Program.Click(Tab + "mGridBtn/handbook", null);
-        TestGame.Until(() => Shows("label " + Tab.Substring(12) + "handbookPage/mScrollHandbook/0/mLabName: Cave Rat"));
-        Assert.True(Shows("label " + Tab.Substring(12) + "handbookPage/mLabCollectCount: 1"));
+        TestGame.Until(() => Shows(Lab + "handbookPage/mScrollHandbook/0/mLabName: Cave Rat"));
+        Assert.True(Shows(Lab + "handbookPage/mLabCollectCount: 1"));
     }
 
-    // Chapters open by the highest floor: in the first town chapter 1 and its first story (5 points, a health bonus) are
-    // open and its second story is closed (shown as ？？？, a press on it does nothing), chapter 2 is not yet listed;
-    // the town on floor 2 opens the story page and chapter 2 with its first story.
+    // Chapters open by the highest floor: the first town opens chapter 1 and its first story (5 points, a health bonus)
+    // while the tab is still refused; the town on floor 2 opens the story page and chapter 2 with its first story.
+    // Chapter 1's second story is closed: shown as ？？？, a press on it does nothing.
     [Fact]
     public void ChaptersOpenByTheHighestFloor()
     {
@@ -110,7 +110,7 @@ public class CollectionTests
         PlayerStage.ChangeStage("town2", new StageParam(2, 8));
         TestGame.Until(() => Program.Screen().Contains("map town2") && Program.Screen().Contains("label level:"));
         OpenStoryTab();
-        string page = "label " + Tab.Substring(12) + "storyPage/";
+        string page = Lab + "storyPage/";
         Assert.True(Shows(page + "mScollStoryChapter/1/mLabName: Chapter 2: Down the River"));
         Assert.True(Shows(page + "mScollStory/1/mLabName: ？？？"));
         Program.Click(Tab + "storyPage/mScollStory/1", "StoryNodeItemUI.OnClickNodeItemUI");
