@@ -159,7 +159,7 @@ public class SideDungeonTests
         Assert.Equal(4, PlayerInfo.instance.towerMaxLevel);
     }
 
-    // The Elder's keeper opens the secret area: refused without a stone, entered for one; kills score points, the
+    // The mijing choice opens the secret area: refused without a stone, entered for one; kills score points, the
     // escape settles the run and raises the best; with over 100 points the stone's prayer spins the wheel for a stone
     // and gives the item it lands on.
     [Fact]
