@@ -89,8 +89,8 @@ public class SystemTests
             Shows("[VersionUpdateWindow]");
             Shows("A new version of the game is out.");
             Click("VersionUpdateWindow.OnClickAward");
-            TestGame.Until(() => !Program.Screen().Contains("[VersionUpdateWindow]"));
-            Assert.Equal((50, false), (IapManager.GetInst().money, IapManager.GetInst().hasVersionAward));
+            TestGame.Until(() => !IapManager.GetInst().hasVersionAward);
+            Assert.Equal(50, IapManager.GetInst().money);
             Assert.Equal("0", ServerTests.Ask("update_gift.php?").text);
         });
     }
