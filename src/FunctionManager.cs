@@ -104,6 +104,7 @@ public class FunctionManager : GameDataBase
     }
     protected void OnWorkerAdd(System.EventArgs _e)
     {
+        OpenFun(FuncType.life);
     }
 
     protected void OnSlaveChange(System.EventArgs _e)

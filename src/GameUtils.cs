@@ -157,6 +157,8 @@ public class GameUtils
                 return FunctionManager.GetInst().IsOpenFun(FuncType.forge);
             case TabType.Slave:
                 return FunctionManager.GetInst().IsOpenFun(FuncType.slave);
+            case TabType.MoFa:
+                return FunctionManager.GetInst().IsOpenFun(FuncType.life);
             case TabType.Story:
                 return FunctionManager.GetInst().IsOpenFun(FuncType.story) ||
                     FunctionManager.GetInst().IsOpenFun(FuncType.achievement) ||

@@ -1675,7 +1675,15 @@ public class PlayerInfo : ActorInfo
     /// <param name="_configId"></param>
     public int GetWorkerCount(int _configId)
     {
-        return 0;
+        int count = 0;
+        foreach (SlaveInfo _info in mDicSlave.Values)
+        {
+            if (_info.configId == _configId)
+            {
+                count++;
+            }
+        }
+        return count;
     }
 
     /// <summary>
@@ -2484,6 +2492,7 @@ public class PlayerInfo : ActorInfo
                     }
                 }
                 mDicSlave[_info.id] = _info;
+                workerCount++;
                 EventGenerator.FireEvent<SlaveInfo>(GeneratorType.SlaveAdd, _info);
                 return true;
             }
@@ -2514,6 +2523,7 @@ public class PlayerInfo : ActorInfo
         if (mDicSlave.TryGetValue(_id, out _slave))
         {
             mDicSlave.Remove(_id);
+            workerCount--;
             EventGenerator.FireEvent<SlaveInfo>(GeneratorType.SlaveRemove, _slave);
             return true;
         }

@@ -171,6 +171,7 @@ public class TotalWindow : MyWindow {
 			case TabType.Skill: mTabControl.OpenTab<AbilityTab>();break;
 			case TabType.Slave: mTabControl.OpenTab<SlaveTab>();break;
 			case TabType.Forge: mTabControl.OpenTab<ForgeTab>();break;
+			case TabType.MoFa: mTabControl.OpenTab<WorkerTab>();break;
 			case TabType.Story: mTabControl.OpenTab<StoryTab>();break;
 		}
 	}

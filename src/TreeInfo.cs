@@ -599,7 +599,6 @@ public class WorkerInfo
     public bool productionSign = false;
 
     private int mCount = 0;
-    private int mAddSpace = 0;
     //产出物
     private List<SlaveProfitCount> productionCounts = new List<SlaveProfitCount>();
 
@@ -650,7 +649,7 @@ public class WorkerInfo
     {
         get
         {
-            // Reads the live worker count from the player, not the stored mAddSpace.
+            // The player's mercenaries of this job's kind.
             return PlayerInfo.instance.GetWorkerCount(configId);
         }
     }
@@ -687,8 +686,8 @@ public class WorkerInfo
     {
         get
         {
-            // mAddSpace is never changed in this class, so this equals the configured maxSpace.
-            return workData.maxSpace + mAddSpace;
+            // Each mercenary of the job's kind makes room for one more worker.
+            return workData.maxSpace + addSpace;
         }
     }
 

@@ -73,7 +73,7 @@ public class WorkerManager : GameDataBase
 
     public override void OnRegisterEvent()
     {
-
+        RegisterEvent(GeneratorType.PlayerAttribute, OnPlayerAttrChange);
     }
 
     /// <summary>
@@ -180,7 +180,7 @@ public class WorkerManager : GameDataBase
     }
 
     /// <summary>
-    /// Pays only jobs with at least one worker. The event carries a map from config id to the
+    /// Pays only jobs with at least one worker. The event carries a map from profit id to the
     /// amount paid and fires only if something was paid.
     /// </summary>
     private void WorkerProduction()
@@ -192,8 +192,8 @@ public class WorkerManager : GameDataBase
             {
                 if (item.Value.count > 0)
                 {
-                    ProfitManager.GetInst().AddProfit(item.Key, item.Value.profitCount, true);
-                    res[item.Key]          = item.Value.profitCount;
+                    ProfitManager.GetInst().AddProfit(item.Value.profitID, item.Value.profitCount, true);
+                    res[item.Value.profitID] = item.Value.profitCount;
                 }
             }
 
