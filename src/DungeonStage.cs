@@ -143,14 +143,14 @@ public class DungeonStage : PlayerStage {
         var param = stageArgs as StageParam;
         SlaveInfo playerInfo = null;
         var slaveInfos = PlayerInfo.instance.GetBattleSlaves();
-        // On a fresh entry every battle slave is healed to full, and the first one walks beside the player.
+        // On a fresh entry every battle slave is healed to full.
         if (!param.gameStart)
         {
             for (int i = 0; i < slaveInfos.Count; i++)
             {
                 slaveInfos[i].hp = slaveInfos[i].maxHp;
                 slaveInfos[i].mp = slaveInfos[i].maxMp;
-                if (playerInfo == null)
+                if (playerInfo != null)
                 {
                     playerInfo = slaveInfos[i];
                 }
