@@ -94,11 +94,12 @@ public class WorkerTab : UITabBase
     //收益数量变化
     private void OnProfitChange(EventArgs _e)
     {
-        // The event carries the profit, an amount and a flag; a reward popup opens only when the
-        // flag is set and the amount is nonzero.
+        // The event carries the profit, an amount and a flag; the list shows the new counts, and a
+        // reward popup opens only when the flag is set and the amount is nonzero.
         var arg = _e as EventArgs<SlaveProfitInfo, int, bool>;
         if (arg == null)
             return;
+        RefreshProfitView();
         if (arg.param3)
         {
             if (arg.param2 != 0)
