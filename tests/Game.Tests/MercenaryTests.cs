@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -14,9 +15,11 @@ public class MercenaryTests
 
     static void Do(string command, string shown = null) { BagTests.Do(command, shown); }
 
-    static void Buy(int row, int count)
+    // Buys the shop row of that name, wherever the page's order puts it.
+    static void Buy(string name, int count)
     {
-        Do("click " + Gold + "/mScrollGoldShop/" + row + " GoldShopItemUI.OnClickBuy");
+        string row = Regex.Match(Program.Screen(), @"mScrollGoldShop/(\d+)/mLabName: " + name + "\n").Groups[1].Value;
+        Do("click " + Gold + "/mScrollGoldShop/" + row + " GoldShopItemUI.OnClickBuy", "GoldShopTab/mLabName: " + name);
         Do("type " + Gold + "/mInputNum " + count);
         Do("click " + Gold + " GoldShopTab.OnInputChange");
         Do("click " + Gold + " GoldShopTab.OnClickBuyShopItem");
@@ -39,11 +42,11 @@ public class MercenaryTests
         Do("click MainWindow.OpenBagWindow");
         Do("click TotalWindow/Root/TabBtn/Slave", "This is not open yet.");
         PlayerInfo.instance.gold = 75;
-        Do("click TotalWindow/Root/Tab/PlayerTab PlayerTab.OnClickShop", "mScrollGoldShop/4/mLabName: Hound Contract");
-        Buy(3, 1);
-        Buy(4, 1);
+        Do("click TotalWindow/Root/Tab/PlayerTab PlayerTab.OnClickShop", "mLabName: Hound Contract");
+        Buy("Goblin Contract", 1);
+        Buy("Hound Contract", 1);
         Do("click " + Gold + "/mGridPage/book", "mScrollGoldShop/0/mLabName: Training Manual");
-        Buy(0, 7);
+        Buy("Training Manual", 7);
         Assert.Equal((0, 7), (PlayerInfo.instance.gold, BagManager.GetInst().GetItemCount(29)));
         Do("click ShopWindow.OnClickClose");
         Do("click TotalWindow/Root/TabBtn/Slave", "SlaveTab/mLabCount: 2/10");
