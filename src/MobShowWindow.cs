@@ -17,8 +17,13 @@ public class MobShowWindow : MyWindow
 
     protected override void OnCloseWindow()
     {
-        // The preview is released before the callback, which receives the info that was shown.
         preview.Recycle();
+    }
+
+    protected override void OnCloseAnimComplete()
+    {
+        // The callback, which receives the info that was shown, runs once the close has ended, so
+        // the next entry it opens in this window is not closed by the close still under way.
         if (actionCallback != null)
         {
             actionCallback(mHandbookInfo);
