@@ -132,6 +132,7 @@ public abstract class ObjectPool<T> where T : class
                 return null;
             ++nowNum;
         }
+        PoolCtrl.RecordPool(obj as Object, GetType().Name, _key);
         OnResumeObject(obj);
         return obj;
     }
