@@ -73,6 +73,7 @@ public class GamblingGameWindow : MyWindow
         mPerMax = _perMax;
         actionCallBack = _callback;
         mIsWin = false;
+        mTurn = GamblingTurn.my;
 
         mStInfo.SetActive(false);
         mLabTips.text = LanguageManager.Instance.GetLanguage(831, _perMax.ToString());
