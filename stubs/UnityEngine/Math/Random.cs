@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine): Random, one shared xorshift128 generator that InitState reseeds.
+// Stand-in for the Unity engine (UnityEngine): Random, one shared xorshift128 generator that InitState reseeds; it starts
+// from the clock, or from GAME_RANDOM_SEED when that is set (a session played again deals the same).
 using System;
 
 namespace UnityEngine
@@ -8,7 +9,7 @@ namespace UnityEngine
         [Serializable]
         public struct State { internal uint s0, s1, s2, s3; }
 
-        static State s_State = Seeded(Environment.TickCount);
+        static State s_State = Seeded(int.TryParse(Environment.GetEnvironmentVariable("GAME_RANDOM_SEED"), out int seed) ? seed : Environment.TickCount);
 
         static State Seeded(int seed)
         {
