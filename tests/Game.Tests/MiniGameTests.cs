@@ -33,7 +33,7 @@ public class MiniGameTests
         return path;
     }
 
-    // From Old Town's portal to the Puzzler: the free game opens, help is refused without 10000 gold, and the shuffled
+    // From Old Town's portal a step and a bump to the Puzzler: the free game opens, help is refused without 10000 gold, and the shuffled
     // board slid back into order wins, with the win line's 60 gold.
     [Fact]
     public void ThePuzzlersBoardSlidBackIntoOrderWinsThePrize()
@@ -44,9 +44,9 @@ public class MiniGameTests
         Program.Tap(5, 11);
         TestGame.Until(() => Program.Screen().Contains("map arcade (Games Parlour), player at 1,7"));
         TestGame.Frames(5);
-        Program.Tap(2, 7);
+        Do("click MainWindow/mTrWalkOp/btn1");
         TestGame.Until(() => PlayerStage.Instance.player.xPos == 2 && !PlayerStage.Instance.player.isMoving);
-        Program.Tap(3, 7);
+        Do("click MainWindow/mTrWalkOp/btn1");
         TestGame.Until(() => Program.Screen().Contains("label top/name: Puzzler"));
         Do("click DialogWindow/choices/DialogChoiceItemUI(Clone) DialogChoiceItemUI.OnClickChoice", "[NineWindow]");
 
