@@ -33,8 +33,8 @@ public class MiniGameTests
         return path;
     }
 
-    // From Old Town's portal a step and a bump to the Puzzler: the free game opens, help is refused without 10000 gold, and the shuffled
-    // board slid back into order wins, with the win line's 60 gold.
+    // From Old Town's portal a step and a bump to the Puzzler: the free game opens, help is refused without 10000 gold,
+    // and the shuffled board slid back into order wins, with the win line's 60 gold.
     [Fact]
     public void ThePuzzlersBoardSlidBackIntoOrderWinsThePrize()
     {
