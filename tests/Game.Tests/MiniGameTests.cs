@@ -55,7 +55,8 @@ public class MiniGameTests
         Do("click NineWindow.OnClickHelp", "10000 gold");
         Do("click ConfirmWindow.OnClickOk", "Not enough gold.");
         Transform grid = UIManager.Instance.FindWindow<NineWindow>().transform.Find("gird");
-        string board = string.Concat(Enumerable.Range(0, 9).Select(i => grid.Find(i.ToString()).GetComponent<UILabel>().text).Select(t => t == "" ? "9" : t));
+        string board = string.Concat(Enumerable.Range(0, 9).Select(i => grid.Find(i.ToString()).GetComponent<UILabel>().text)
+            .Select(t => t == "" ? "9" : t));
         List<int> slides = Slides(board);
         foreach (int cell in slides) Do("click NineWindow/gird/" + cell);
         TestGame.Until(() => Program.Screen().Contains("Solved in " + slides.Count + " moves!"));
