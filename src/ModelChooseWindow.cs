@@ -85,6 +85,7 @@ public class ModelChooseWindow : MyWindow
         switch (name)
         {
             case PropertyName.HeroID:
+            case PropertyName.HeroFlag:
             // Hero and stone changes can alter the owned, current and cost state of every item,
             // and the stone count.
             case PropertyName.FashionStone:
