@@ -12,13 +12,14 @@ public class PlayerScreenTests
 
     static void Do(string command, string shown = null) { BagTests.Do(command, shown); }
 
-    // A new player is refused the Woodsman without stones (206), buys five Fashion Stones in the gold shop and calls
-    // him with them; his axe row shows its proficiency. Chosen, he is the player's model and his sword and axe are the
-    // rows of the full stats, the axe's row opening its proficiency.
+    // At level 20 (the bag shows the model choice) a player is refused the Woodsman without stones (206), buys five
+    // Fashion Stones in the gold shop and calls him with them; his axe row shows its proficiency. Chosen, he is the
+    // player's model and his sword and axe are the rows of the full stats, the axe's row opening its proficiency.
     [Fact]
     public void TheWoodsmanIsCalledWithStonesAndChosenForHisModelAndWeapons()
     {
         TestGame.NewPlayer();
+        PlayerInfo.instance.level = 20;
         PlayerInfo.instance.gold = 15;
         Do("click MainWindow.OpenBagWindow", "PlayerTab/mLabGold: 15");
         Do("click TotalWindow/Root/Tab/PlayerTab PlayerTab.OnClickChangeModel", "mScrollView/1/mTrBuy/mLabCost: 5");
