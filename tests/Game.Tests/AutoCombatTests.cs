@@ -25,7 +25,7 @@ public class AutoCombatTests
         TestGame.InMap();
         TestGame.Until(() => player.xPos == 1 && !player.isMoving);
         TapTo(4, 7);
-        TapTo(6, 7);
+        TapTo(6, 6);
         Program.Tap(7, 6);
         TestGame.Until(() => PlayerStage.Instance.tileMapName == "train1");
         TestGame.InMap();
