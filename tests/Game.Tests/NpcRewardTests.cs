@@ -13,13 +13,6 @@ public class NpcRewardTests
 
     static void Do(string command, string shown = null) { BagTests.Do(command, shown); }
 
-    static void InGuild(int x, int y)
-    {
-        TestGame.NewPlayer();
-        PlayerStage.ChangeStage("guild", new StageParam(x, y));
-        TestGame.Until(() => Program.Screen().Contains("map guild (Guild Hall), player at " + x + "," + y) && Program.Screen().Contains("label level:"));
-    }
-
     // Talks to the NPC next to the player and picks the n-th choice.
     static void Talk(int x, int y, string name, int choice)
     {
@@ -28,21 +21,12 @@ public class NpcRewardTests
         Do("click " + Choice + "#" + choice + " DialogChoiceItemUI.OnClickChoice");
     }
 
-    // The choice's event as the dialog's end runs it.
-    static DialogChoiceInfo Choose(int id, string shown = null)
-    {
-        DialogChoiceInfo info = DialogChoiceInfo.NewDialogChoiceInfo(id, null);
-        info.OnDoneEvent();
-        if (shown != null) TestGame.Until(() => Program.Screen().Contains(shown));
-        return info;
-    }
-
     // The Clerk's first choice opens MaillWindow with the mail's title and text, and the choice's reward lands as the
     // dialog ends.
     [Fact]
     public void TheClerksMailOpensInTheMailWindowAndItsRewardLands()
     {
-        InGuild(2, 9);
+        TestGame.NewPlayerOn("guild", 2, 9);
         Talk(3, 9, "Clerk", 1);
         TestGame.Until(() => Program.Screen().Contains("label mLabTitile: Welcome to the Guild"));
         Assert.DoesNotContain("[DialogWindow]", Program.Screen());
@@ -55,22 +39,22 @@ public class NpcRewardTests
     [Fact]
     public void GoldCostsAreRefusedWhenShortAndHonoursAreBoughtOrEarned()
     {
-        InGuild(2, 9);
+        TestGame.NewPlayerOn("guild", 2, 9);
         player.gold = 50;
         player.damnationHurt = 30;
-        Choose(3501, "Not enough gold.");
+        TestGame.ChoiceDone(3501, "Not enough gold.");
         Assert.Equal((50, 30), ((int)player.gold, (int)player.damnationHurt));
         player.gold = 251;
         player.jiaoHuaZhongDu = 2;
-        Choose(3501, "The curse is lifted.");
-        Choose(3500);
+        TestGame.ChoiceDone(3501, "The curse is lifted.");
+        TestGame.ChoiceDone(3500);
         Assert.Equal((1, 0, 0), ((int)player.gold, (int)player.damnationHurt, (int)player.jiaoHuaZhongDu));
 
         player.gold = 99999;
         Talk(3, 9, "Clerk", 5);
         TestGame.Until(() => Program.Screen().Contains("Buy the honour Fire Angel for 100000 gold?"));
         Do("click ConfirmWindow.OnClickOk", "Not enough gold.");
-        Choose(3504);
+        TestGame.ChoiceDone(3504);
         Assert.True(AchievementManager.GetInst().HasFinishAchievement(49001));
         Assert.Equal(100099, (int)player.gold);
         Talk(3, 9, "Clerk", 4);
@@ -81,10 +65,10 @@ public class NpcRewardTests
         Do("click ConfirmWindow.OnClickOk", "Fire Angel is already yours.");
         Assert.Equal(100099, (int)player.gold);
 
-        Choose(3503);
+        TestGame.ChoiceDone(3503);
         Assert.False(AchievementManager.GetInst().HasFinishAchievement(49002));
         player.highestFloor = 11;
-        Choose(3503);
+        TestGame.ChoiceDone(3503);
         Assert.True(AchievementManager.GetInst().HasFinishAchievement(49002));
     }
 
@@ -95,44 +79,44 @@ public class NpcRewardTests
     [Fact]
     public void ItemCostsAreRefusedWhenShortAndSomeGrowWithEachPayment()
     {
-        InGuild(4, 13);
+        TestGame.NewPlayerOn("guild", 4, 13);
         bag.AddItem(15, 50);
-        Choose(3517, "The red lotus does not bloom this time.");
-        Choose(3517, "Not enough items.");
+        TestGame.ChoiceDone(3517, "The red lotus does not bloom this time.");
+        TestGame.ChoiceDone(3517, "Not enough items.");
         Assert.Equal((20, 1), (bag.GetItemCount(15), (int)player.hongLianCount));
 
         player.beiguValue = 2;
         player.beiguCost = 5;
         bag.AddItem(4, 4);
-        Choose(3508, "Not enough candles.");
+        TestGame.ChoiceDone(3508, "Not enough candles.");
         bag.AddItem(4, 1);
-        Choose(3508);
+        TestGame.ChoiceDone(3508);
         Assert.Equal((0, 5, 8), (bag.GetItemCount(4), (int)player.beiguValue, (int)player.beiguCost));
 
         bag.AddItem(34020, 1);
-        Assert.False(Choose(3512, "You need both a Water Shard and a Fire Shard.").canRecord);
+        Assert.False(TestGame.ChoiceDone(3512, "You need both a Water Shard and a Fire Shard.").canRecord);
         Assert.Equal(1, bag.GetItemCount(34020));
 
         bag.AddItem(3505, 1);
         bag.AddItem(40000, 1);
-        Choose(3513, "Not enough items.");
+        TestGame.ChoiceDone(3513, "Not enough items.");
         bag.AddItem(3505, 1);
-        Assert.True(Choose(3513).canRecord);
+        Assert.True(TestGame.ChoiceDone(3513).canRecord);
         Assert.Equal((0, 0, 300), (bag.GetItemCount(3505), bag.GetItemCount(40000), (int)player.gold));
 
         player.anQiYuan = 2;
         bag.AddItem(3504, 1);
-        Choose(3510, "Not enough items.");
+        TestGame.ChoiceDone(3510, "Not enough items.");
         bag.AddItem(3504, 1);
-        Assert.True(Choose(3510).canRecord);
+        Assert.True(TestGame.ChoiceDone(3510).canRecord);
         Assert.Equal((3, 0, 500), ((int)player.anQiYuan, bag.GetItemCount(3504), (int)player.gold));
-        Assert.False(Choose(3518).canRecord);
+        Assert.False(TestGame.ChoiceDone(3518).canRecord);
         player.anQiYuan = 1;
-        Choose(3518, "Kill more in the abyss first.");
+        TestGame.ChoiceDone(3518, "Kill more in the abyss first.");
         player.anQiYuanKillCount = 1;
-        Assert.True(Choose(3518).canRecord);
+        Assert.True(TestGame.ChoiceDone(3518).canRecord);
 
-        Choose(3516, "You have no Lore Token.");
+        TestGame.ChoiceDone(3516, "You have no Lore Token.");
     }
 
     // The phantom blades give both shards and open their area's line; water and fire forge the blade. The Swordmaster's
@@ -142,10 +126,10 @@ public class NpcRewardTests
     [Fact]
     public void TheSwordmasterGivesBladesAndThePenGivesAMercenary()
     {
-        InGuild(4, 11);
-        Choose(3511, "The eight phantom blades flash past you and fade.");
+        TestGame.NewPlayerOn("guild", 4, 11);
+        TestGame.ChoiceDone(3511, "The eight phantom blades flash past you and fade.");
         Do("click DialogWindow.OnClickCloseDialog");
-        Choose(3512, "Water and fire meet in the blade.");
+        TestGame.ChoiceDone(3512, "Water and fire meet in the blade.");
         Do("click DialogWindow.OnClickCloseDialog");
         Assert.Equal((0, 0, 1), (bag.GetItemCount(34020), bag.GetItemCount(34021), bag.GetItemCount(34024)));
 
@@ -160,7 +144,7 @@ public class NpcRewardTests
         Assert.Equal(300, (int)player.gold);
 
         player.gold = 1;
-        Choose(3507);
+        TestGame.ChoiceDone(3507);
         TestGame.Until(() => Program.Screen().Contains("map events2pen (The Pen), player at 1,7") && Program.Screen().Contains("label level:"));
         Assert.Equal(0, (int)player.gold);
         Do("click MainWindow/mTrWalkOp/btn0");
@@ -173,7 +157,7 @@ public class NpcRewardTests
     [Fact]
     public void TheWallClosesAndTheLoreTokenLeadsToThePalace()
     {
-        InGuild(4, 7);
+        TestGame.NewPlayerOn("guild", 4, 7);
         player.huanJingZhiQiang = 9;
         Talk(5, 7, "Shimmering Wall", 1);
         TestGame.Until(() => Program.Screen().Contains("The tenth illusory wall!"));
@@ -182,7 +166,7 @@ public class NpcRewardTests
         TestGame.Until(() => Program.Screen().Contains("player at 5,7"));
 
         bag.AddItem(58, 1);
-        Choose(3515);
+        TestGame.ChoiceDone(3515);
         TestGame.Until(() => Program.Screen().Contains("map scene7a1 (Lore Palace)") && Program.Screen().Contains("label level:"));
         Assert.Equal(0, bag.GetItemCount(58));
         Program.Tap(0, 6);

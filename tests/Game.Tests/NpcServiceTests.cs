@@ -18,19 +18,9 @@ public class NpcServiceTests
     // A new player on Market Street, with the gold given.
     static void OnMarketStreet(int gold)
     {
-        TestGame.NewPlayer();
-        PlayerStage.ChangeStage("market", new StageParam(1, 7));
-        TestGame.Until(() => Program.Screen().Contains("map market (Market Street), player at 1,7") && Program.Screen().Contains("label level:"));
+        TestGame.NewPlayerOn("market", 1, 7);
         TestGame.Frames(10);
         me.gold = gold;
-    }
-
-    // The choice's event, as the dialog's end runs it.
-    static DialogChoiceInfo Done(int choice)
-    {
-        DialogChoiceInfo info = DialogChoiceInfo.NewDialogChoiceInfo(choice, null);
-        info.OnDoneEvent();
-        return info;
     }
 
     // A tap walks the player up to the Peddler and a tap on him opens his dialog. The lot is refused for want of gold
@@ -69,35 +59,35 @@ public class NpcServiceTests
     public void CostsAreTakenOrRefusedAsEachEventChecks()
     {
         OnMarketStreet(30);
-        Assert.True(Done(3207).canRecord);
+        Assert.True(TestGame.ChoiceDone(3207).canRecord);
         Assert.Equal(0, (int)me.gold);
 
         me.gold = 15;
-        Assert.False(Done(3213).canRecord);
+        Assert.False(TestGame.ChoiceDone(3213).canRecord);
         See("Not enough gold.");
         me.gold = 10;
-        Done(3212);
+        TestGame.ChoiceDone(3212);
         Assert.Equal(10, (int)me.gold);
         me.gold = 50;
-        Assert.True(Done(3203).canRecord);
+        Assert.True(TestGame.ChoiceDone(3203).canRecord);
         Assert.True((StoryManager.GetInst().eventParam & (1L << 2)) != 0);
         Assert.Equal(3102, NPCInfo.NewNPCInfo(3001).dialogID);
 
         me.gold = 100;
-        Done(3202);
+        TestGame.ChoiceDone(3202);
         Assert.Equal(50, me.hp);
         Assert.Equal(1, StoryManager.GetInst().evilValue);
         Assert.Equal(100, (int)me.gold);
 
-        Assert.False(Done(3215).canRecord);
+        Assert.False(TestGame.ChoiceDone(3215).canRecord);
         See("Not enough items.");
         BagManager.GetInst().AddItem(17, 2);
-        Assert.True(Done(3215).canRecord);
+        Assert.True(TestGame.ChoiceDone(3215).canRecord);
         Assert.Equal(0, BagManager.GetInst().GetItemCount(17));
 
         me.gold = 5;
         me.UnfixEquip(me.GetEquip(ItemSubType.Sword));
-        Done(3205);
+        TestGame.ChoiceDone(3205);
         See("Your Attack is too low.");
         Assert.Equal(5, (int)me.gold);
     }
@@ -117,28 +107,28 @@ public class NpcServiceTests
         TestGame.Until(() => me.gold == 200);
         Assert.Equal(1, StoryManager.GetInst().evilValue);
 
-        Done(3205);
+        TestGame.ChoiceDone(3205);
         See("You win the purse of gold!");
         See("The anvil rings like a bell");
         Assert.Equal(240, (int)me.gold);
         Run("click ConfirmWindow.OnClickOk");
         Run("click DialogWindow.OnClickCloseDialog");
 
-        Done(3214);
+        TestGame.ChoiceDone(3214);
         See("A warm light settles on you.");
         Assert.Equal(0, StoryManager.GetInst().evilValue);
         Assert.Equal(220, (int)me.gold);
         Assert.Equal(2, me.level);
         Run("click DialogWindow.OnClickCloseDialog");
 
-        Done(3208);
+        TestGame.ChoiceDone(3208);
         See("You pry the crate open");
         Run("click DialogWindow.OnClickCloseDialog");
         TestGame.Until(() => BagManager.GetInst().GetItemCount(17) == 4);
         Assert.Equal(200, (int)me.gold);
 
         BagManager.GetInst().AddItem(3401, 1);
-        Done(3206);
+        TestGame.ChoiceDone(3206);
         See("[SuoLianExchangeWindow]");
         TestGame.Frames(2);
         Run("click SuoLianExchangeWindow/mScroll/0 ItemSelectUI.OnClickItem");
@@ -150,7 +140,7 @@ public class NpcServiceTests
         Assert.Equal(0, BagManager.GetInst().GetItemCount(3401));
 
         BagManager.GetInst().AddItem(3403, 1);
-        Done(3216);
+        TestGame.ChoiceDone(3216);
         See("Choose a trinket to hand over");
         Run("click ItemSelectWindow/mScroll/0 ItemSelectUI.OnClickItem");
         Run("click DetailWindow/mTrBottom/mGridOp/mGoStBtn(Clone)#1");
@@ -168,24 +158,24 @@ public class NpcServiceTests
     public void TheCoachmansRoadsChangeTheMap()
     {
         OnMarketStreet(40);
-        Done(3209);
+        TestGame.ChoiceDone(3209);
         TestGame.Until(() => Program.Screen().Contains("map start (Old Town), player at 2,9"));
         TestGame.Frames(10);
 
-        Done(3210);
+        TestGame.ChoiceDone(3210);
         See("it takes more than 100 hp");
         GameUtils.OnUseItem(BagManager.GetInst().AddItem(3402, 1));
         me.hp = 101;
-        Done(3210);
+        TestGame.ChoiceDone(3210);
         TestGame.Until(() => Program.Screen().Contains("map town2 (River Town)"));
         TestGame.Frames(10);
         Assert.Equal(10, (int)me.gold);
 
-        Done(3211);
+        TestGame.ChoiceDone(3211);
         See("Not enough items.");
         Assert.True(FunctionManager.GetInst().IsOpenFun(FuncType.strengthen));
         BagManager.GetInst().AddItem(17, 5);
-        Done(3211);
+        TestGame.ChoiceDone(3211);
         See("[FamSettlementWindow]");
         Assert.Equal(0, BagManager.GetInst().GetItemCount(17));
         Run("click FamSettlementWindow.OnClickClose");

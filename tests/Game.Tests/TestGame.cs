@@ -66,6 +66,24 @@ static class TestGame
         InMap();
     }
 
+    // A new player put on a town map at a tile, as a portal or the transfer scroll puts him there.
+    public static void NewPlayerOn(string map, int x, int y)
+    {
+        NewPlayer();
+        PlayerStage.ChangeStage(map, new StageParam(x, y));
+        Until(() => PlayerStage.Instance.tileMapName == map && Program.Screen().Contains(", player at " + x + "," + y)
+            && Program.Screen().Contains("label level:"));
+    }
+
+    // A dialog choice's event as the dialog's end runs it, and the text it shows.
+    public static DialogChoiceInfo ChoiceDone(int id, string shown = null)
+    {
+        DialogChoiceInfo info = DialogChoiceInfo.NewDialogChoiceInfo(id, null);
+        info.OnDoneEvent();
+        if (shown != null) Until(() => Program.Screen().Contains(shown));
+        return info;
+    }
+
     // Runs the game until a map stage is built and its main window is open.
     public static void InMap()
     {
