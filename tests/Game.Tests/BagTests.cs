@@ -33,7 +33,7 @@ public class BagTests
         TestGame.Until(() => UnityEngine.Object.FindObjectsOfType<BagItemUI>().Any(b => b.name == cell.ToString() && b.nowInfo != null && b.nowInfo.configId == configId));
     }
 
-    // Open the bag, sell 4 of the 10 ore, break the worn armour down (its reward: gold, the experience to level 22 and
+    // Open the bag, sell 4 of the 10 ore, break the worn armour down (its reward: gold, the experience to level 5 and
     // potions, which take the first quick bar slot), drink one from the bar (50 health) and lock an item.
     [Fact]
     public void ANewPlayerSellsBreaksDownUsesTheQuickBarAndLocks()
@@ -50,7 +50,7 @@ public class BagTests
         Do("click " + Tab + "/Page/equip");
         Do("click " + Tab + "/mScrollViewBag/4 BagItemUI.OnClickItem", "mLabName: Worn Armour");
         Do("click DetailWindow.OnCliclFenjie", "mLabGold: 120");
-        Assert.Contains("label level: 22", Program.Screen());
+        Assert.Contains("label level: 5", Program.Screen());
         PlayerInfo.instance.hp = 40;
         Do("click QuickBarWindow/slot0 QuickItemUI.OnClick", "slot0/mLabNum: 2");
         Assert.Equal(2, Item(101).count);

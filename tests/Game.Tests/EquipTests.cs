@@ -31,9 +31,10 @@ public class EquipTests
     public void WearTheCapIsRefusedTheSwordAndStrengthensUntilTheGoldRunsOut()
     {
         Ready();
+        int maxHp = PlayerInfo.instance.maxHp;
         Do("click " + Tab + "/mScrollViewBag/6 BagItemUI.OnClickItem", "mLabName: Leather Cap");
         Assert.Contains("Property3(Clone)/Value: 20\n", Program.Screen());
-        Do("click " + Op + "1", "MaxHp/Value: 120");
+        Do("click " + Op + "1", "MaxHp/Value: " + (maxHp + 20));
         Assert.Equal(301, Worn(ItemSubType.Helmet).configId);
 
         BagTests.InCell(5, 302);

@@ -73,23 +73,25 @@ public class GrowthTests
     }
 
     // Exp past the row's exp raises the level and the rest carries on (100 to level 2, 300 to level 3); the level
-    // refills health and mana and plays the level effect; level 5 opens the skills (GameSettingTable); a loss never
+    // sets the stats of its row (level 3: health +40, attack +4), refills health and mana and plays the level effect; level 5 opens the skills (GameSettingTable); a loss never
     // lowers the level and stops at 0.
     [Fact]
     public void ExpCarriesOverLevelsWhichRefillAndOpenFunctions()
     {
         TestGame.NewPlayer();
+        int maxHp = player.maxHp, attack = player.GetProperty(PropertyType.PhysicalAttack);
         player.hp = 40;
         player.exp += 80;
         Assert.Equal((1, 80, 40), (player.level, player.exp, player.hp));
         player.exp += 350;
         Assert.Equal((3, 30, player.maxHp, player.maxMp), (player.level, player.exp, player.hp, player.mp));
+        Assert.Equal((maxHp + 40, attack + 4), (player.maxHp, player.GetProperty(PropertyType.PhysicalAttack)));
         TestGame.Until(() => Program.Screen().Contains("label expText: 30/600"));
         Assert.Contains("label level: 3", Program.Screen());
         Assert.Contains(UnityEngine.Object.FindObjectsOfType<ParticleCtrl>(), p => p.name.StartsWith("Level"));
 
         Assert.False(FunctionManager.GetInst().IsOpenFun(FuncType.roleSkill));
-        player.exp += 570 + 100;
+        player.exp += 570 + 1000;
         Assert.Equal((5, 0), (player.level, player.exp));
         Assert.True(FunctionManager.GetInst().IsOpenFun(FuncType.roleSkill));
 
