@@ -60,7 +60,7 @@ public class AutoCombatTests
             if (rat.hp != hp[hp.Count - 1]) hp.Add(rat.hp);
             return rat.isDie;
         });
-        Assert.Equal(new[] { 30, 17, 4, 0 }, hp);
+        Assert.Equal(new[] { 30, 15, 0 }, hp);
         TestGame.Until(() => PlayerInfo.instance.aoCombatCount == 29, 30);
         Assert.True(LiveMobs() >= 2);
         TestGame.Until(() => Program.Screen().Contains("Gold -1"));
@@ -103,16 +103,16 @@ public class AutoCombatTests
         TestGame.Until(() => rat.isDie);
     }
 
-    // HpLowWindow at 40% hp or less, closing itself above; MobShowWindow for each new handbook entry in turn, none for
+    // HpLowWindow at 40% hp or less (44 of 110), closing itself above; MobShowWindow for each new handbook entry in turn, none for
     // one already kept; BuffWindow from a buff's icon; on the boss floor the voiceover of its first entry, then
     // BossPromptWindow, which closes itself.
     [Fact]
     public void TheScreensCombatOpensByItself()
     {
         ToTrainingGround();
-        PlayerInfo.instance.hp = 41;
+        PlayerInfo.instance.hp = 45;
         Assert.DoesNotContain("[HpLowWindow]", Program.Screen());
-        PlayerInfo.instance.hp = 40;
+        PlayerInfo.instance.hp = 44;
         Assert.Contains("[HpLowWindow]", Program.Screen());
         PlayerInfo.instance.hp = 60;
         Assert.DoesNotContain("[HpLowWindow]", Program.Screen());

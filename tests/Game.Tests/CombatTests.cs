@@ -17,7 +17,7 @@ public class CombatTests
         DungeonTests.ToFloorOne();
         DungeonTests.Press(1, DungeonTests.Ready);
         DungeonTests.Press(1, DungeonTests.Ready);
-        Assert.Contains("label hpText: 92/100", Program.Screen());
+        Assert.Contains("label hpText: 92/110", Program.Screen());
         Mob rat = PlayerStage.Instance.GetSceneObj(4, 7, 3) as Mob;
         var ratHp = new List<int>();
         while (!rat.isDie)
@@ -80,7 +80,7 @@ public class CombatTests
 
         BagManager.GetInst().AddItem(10);
         Program.Execute("click ConfirmWindow.OnClickOk", TextWriter.Null);
-        Assert.Equal((100, 1, 0), (PlayerInfo.instance.hp, (int)PlayerInfo.instance.nowRevivedCount, BagManager.GetInst().GetItemCount(10)));
+        Assert.Equal((110, 1, 0), (PlayerInfo.instance.hp, (int)PlayerInfo.instance.nowRevivedCount, BagManager.GetInst().GetItemCount(10)));
         TestGame.Until(DungeonTests.Ready);
 
         PlayerInfo.instance.gold = 100;
@@ -93,7 +93,7 @@ public class CombatTests
         Program.Execute("click DialogWindow.OnClickCloseDialog", TextWriter.Null);
         TestGame.Until(() => Stage.curstage is TownStage);
         TestGame.InMap();
-        Assert.Equal((95, 30, 100), (PlayerInfo.instance.gold, PlayerInfo.instance.exp, PlayerInfo.instance.hp));
+        Assert.Equal((95, 30, 110), (PlayerInfo.instance.gold, PlayerInfo.instance.exp, PlayerInfo.instance.hp));
 
         Program.Tap(0, 11);
         TestGame.Until(() => stage != null);

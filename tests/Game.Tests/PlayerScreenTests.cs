@@ -52,8 +52,8 @@ public class PlayerScreenTests
         TestGame.Until(() => Program.Screen().Contains("mLabName: Axe proficiency"));
     }
 
-    // Each screen from where the game opens it: the learned abilities, a stat's text, the adventure bonuses (their
-    // cap, row 96013, is not in the data), a mercenary's stats, exp and skill books (from floor 4), the combine's view
+    // Each screen from where the game opens it: the learned abilities, a stat's text, the adventure bonuses (against
+    // their cap, row 96013), a mercenary's stats, exp and skill books (from floor 4), the combine's view
     // of two level 30 mercenaries, the challenge rewards, the tower's start floors (every ten up to fifteen below the
     // best) and the web view that keeps the review page's address until it closes.
     [Fact]
@@ -72,7 +72,7 @@ public class PlayerScreenTests
         Do("click TotalWindow/Root/Tab/PlayerTab PlayerTab.OnClickPlayerDetailProperty", "3/mLabTitle: Defense");
         Do("click PlayerAllPropertyWindow/mScrollView/2", "mLabText: Attack: the damage of each blow you strike.");
         Do("click TextWindow.OnClickClose");
-        Do("click PlayerAllPropertyWindow.OnClickAdventureAttribute", "PhysicalAttack/now: 0/[00ff00]0[-]");
+        Do("click PlayerAllPropertyWindow.OnClickAdventureAttribute", "PhysicalAttack/now: [00ff00]0[-]/40");
         Assert.Contains("MaxHp/name: Health", Program.Screen());
         Do("click AdventureAttributeWindow.OnClickClose");
         Do("click PlayerAllPropertyWindow.OnClickClose");

@@ -142,6 +142,20 @@ public class ShopTests
         Assert.Equal(won, Prize());
     }
 
+    // The adventure bonuses count in the stats up to their cap (row 96013, health 200): a new player's 100 and the
+    // first story's 10, the lottery's health prize four times over, and nothing past the cap.
+    [Fact]
+    public void AdventureBonusesCountUpToTheirCap()
+    {
+        TestGame.NewPlayer();
+        PlayerInfo p = PlayerInfo.instance;
+        Assert.Equal(110, p.maxHp);
+        p.AdditionalProperty(70030, 4);
+        Assert.Equal(150, p.maxHp);
+        p.AdditionalProperty(70030, 20);
+        Assert.Equal((300, 250), (p.maxHp, p.GetAdditionalProperty(PropertyType.MaxHp)));
+    }
+
     // What the lottery's packs pay: skill points and the added health and attack of the floor's properties.
     static int Prize()
     {

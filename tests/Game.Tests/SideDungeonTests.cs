@@ -208,6 +208,7 @@ public class SideDungeonTests
     public void FamBonusLevelsCostTheirPointsAndEndWithTheRun()
     {
         TestGame.NewPlayer();
+        int maxHp = PlayerInfo.instance.maxHp;
         FamManager.GetInst().point = 100;
         DialogChoiceInfo.NewDialogChoiceInfo(70, null).OnDoneEvent();
         See("label mLabPoint: 100/500");
@@ -225,7 +226,7 @@ public class SideDungeonTests
         Assert.Equal((2, true, 50, 25), (hp.count, hp.isMaxCount, FamManager.GetInst().point, FamManager.GetInst().buffAttributeSet.GetAttributeValue(PropertyType.MaxHp)));
         See("label mBuffGrid/PropertyRateAdd(Clone)/value: +25");
         Assert.False(UIManager.Instance.FindWindow<FamWindow>().transform.Find("mBuffGrid").GetChild(0).Find("add").gameObject.activeSelf);
-        Assert.Equal(100, PlayerInfo.instance.maxHp);
+        Assert.Equal(maxHp, PlayerInfo.instance.maxHp);
 
         FamManager.GetInst().OnEndSettlement();
         Assert.Equal((0, 0), (hp.count, FamManager.GetInst().buffAttributeSet.GetAttributeValue(PropertyType.MaxHp)));

@@ -26,7 +26,7 @@ public class StartTests
         Assert.IsType<TownStage>(Stage.curstage);
         Assert.Contains("map start (Old Town), player at 2,8", screen);
         Assert.Contains("label level: 1", screen);
-        Assert.Contains("label hpText: 100/100", screen);
+        Assert.Contains("label hpText: 100/110", screen);
         Assert.Contains("[MinMapWindow]\\n  label text: Old Town".Replace("\\n", System.Environment.NewLine), screen);
         Assert.DoesNotContain("[CreateRoleWindow]", screen);
         Assert.DoesNotContain("[LoadingWindow]", screen);
