@@ -38,6 +38,19 @@ public class ShopTests
         Assert.Equal(0, (int)IapManager.GetInst().FindMallInfo(1).buyCount);
     }
 
+    // A row waits for its floor: the transfer scroll (floor 2) is not in a new player's shop, and is from floor 2.
+    [Fact]
+    public void TheTransferScrollIsSoldFromFloorTwo()
+    {
+        OpenGoldShop();
+        TestGame.Until(() => Program.Screen().Contains("mScrollGoldShop/0/mLabName: Healing Potion"));
+        Assert.DoesNotContain("mLabName: Transfer Scroll", Program.Screen());
+        Do("click ShopWindow.OnClickClose");
+        PlayerInfo.instance.highestFloor = 2;
+        UIManager.Instance.OpenWindow<ShopWindow>().SetShowPage(ShopType.goldShop);
+        TestGame.Until(() => Program.Screen().Contains("mLabName: Transfer Scroll"));
+    }
+
     // The count stays within 1 and what the gold pays for: with 25 gold a 10-gold potion takes 99 typed as 2 and 0 as 1,
     // and + stops at 2; with no gold it is 1 and its total shows red.
     [Fact]
