@@ -189,8 +189,8 @@ public static class Program
         return "tapped " + x + "," + y;
     }
 
-    // The stage, the map and the player's tile, then the open windows with the text of their visible labels, their
-    // toggles and the handlers their buttons call.
+    // The stage, the map and the player's tile, then the open windows with the text of their visible labels, the
+    // names of their visible sprites, their toggles and the handlers their shown buttons call.
     public static string Screen()
     {
         StringBuilder sb = new StringBuilder();
@@ -210,6 +210,11 @@ public static class Program
                 if (label.enabled && !string.IsNullOrEmpty(label.text))
                     sb.AppendLine("  label " + PathOf(label.transform, window.transform) + ": " + label.text);
             }
+            foreach (UISprite sprite in window.GetComponentsInChildren<UISprite>())
+            {
+                if (sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName))
+                    sb.AppendLine("  sprite " + PathOf(sprite.transform, window.transform) + ": " + sprite.spriteName);
+            }
             foreach (UIToggle toggle in window.GetComponentsInChildren<UIToggle>())
                 sb.AppendLine("  toggle " + PathOf(toggle.transform, window.transform) + ": " + (toggle.value ? "on" : "off"));
             foreach (string handler in Handlers(window))
@@ -218,24 +223,30 @@ public static class Program
         return sb.ToString();
     }
 
-    // The window's buttons, each with the handler a click on it calls.
-    static IEnumerable<(GameObject button, string handler)> Buttons(MyWindow window)
+    // The buttons under the object, shown or hidden, each with the handler a click on it calls.
+    static IEnumerable<(GameObject button, string handler)> Buttons(Component root)
     {
-        foreach (UIEventListener listener in window.GetComponentsInChildren<UIEventListener>())
+        foreach (UIEventListener listener in root.GetComponentsInChildren<UIEventListener>(true))
             if (listener.onClick != null) yield return (listener.gameObject, listener.onClick.Method.Name);
-        foreach (UIButton button in window.GetComponentsInChildren<UIButton>())
+        foreach (UIButton button in root.GetComponentsInChildren<UIButton>(true))
             foreach (EventDelegate ev in button.onClick)
-                if (ev.isValid) yield return (button.gameObject, ev.methodName);
+                if (ev != null && ev.isValid) yield return (button.gameObject, ev.methodName);
     }
 
-    // Handlers wired to the window's buttons, and the window's own click methods that its prefab's buttons call.
+    // Handlers wired to the window's shown buttons, and the window's own click methods that no button of its prefab
+    // is bound to (their buttons are always shown).
     static IEnumerable<string> Handlers(MyWindow window)
     {
         var names = new List<string>();
+        var bound = new HashSet<string>();
         foreach ((GameObject button, string handler) in Buttons(window))
-            names.Add(PathOf(button.transform, window.transform) + " -> " + handler);
+        {
+            bound.Add(handler);
+            if (button.activeInHierarchy) names.Add(PathOf(button.transform, window.transform) + " -> " + handler);
+        }
         foreach (MethodInfo m in window.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-            if ((m.Name.StartsWith("OnClick") || m.Name.StartsWith("Click")) && m.GetParameters().Length == 0) names.Add(window.GetType().Name + "." + m.Name);
+            if ((m.Name.StartsWith("OnClick") || m.Name.StartsWith("Click")) && m.GetParameters().Length == 0 && !bound.Contains(m.Name))
+                names.Add(window.GetType().Name + "." + m.Name);
         return names;
     }
 
@@ -246,8 +257,9 @@ public static class Program
         return path;
     }
 
-    // click Window.Handler presses the window's button that calls Handler (or calls the window's handler, as its
-    // prefab's button does); click path [Component.Handler] presses the object at path.
+    // click Window.Handler presses the window's button that calls Handler; click path [Component.Handler] presses
+    // the object at path, or its button that calls the component's handler. A hidden button cannot be pressed; a
+    // handler that no button of the prefab is bound to is called, as its always shown button does.
     public static string Click(string target, string handler)
     {
         if (handler == null && target.Contains('.') && !target.Contains('/'))
@@ -255,16 +267,30 @@ public static class Program
             string[] wh = target.Split('.');
             MyWindow window = OpenWindows().FirstOrDefault(w => w.GetType().Name == wh[0]);
             if (window == null) return "no open window " + wh[0];
-            GameObject pressed = Buttons(window).FirstOrDefault(b => b.handler == wh[1]).button;
-            if (pressed != null) { UICamera.Click(pressed); return "clicked " + target; }
-            return Invoke(window, wh[1]) ? "clicked " + target : "no handler " + target;
+            return Press(window, wh[1], target);
         }
         GameObject go = Find(target);
         if (go == null) return "no object " + target;
+        if (!go.activeInHierarchy) return Refused(target);
         if (handler == null) { UICamera.Click(go); return "clicked " + target; }
         string[] ch = handler.Split('.');
         Component component = go.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == ch[0]);
-        return component != null && Invoke(component, ch[1]) ? "clicked " + target : "no handler " + handler;
+        return component != null ? Press(component, ch[1], target) : "no handler " + handler;
+    }
+
+    static string Press(Component owner, string handler, string target)
+    {
+        GameObject[] bound = Buttons(owner).Where(b => b.handler == handler).Select(b => b.button).ToArray();
+        if (bound.Length == 0) return Invoke(owner, handler) ? "clicked " + target : "no handler " + target;
+        GameObject shown = bound.FirstOrDefault(b => b.activeInHierarchy);
+        if (shown == null) return Refused(target);
+        UICamera.Click(shown);
+        return "clicked " + target;
+    }
+
+    static string Refused(string target)
+    {
+        return "refused " + target + ": its button is hidden";
     }
 
     static bool Invoke(Component component, string name)

@@ -1,25 +1,34 @@
-// Stand-in for NGUI (Tasharen's UI library for Unity): EventDelegate, a callback kept in the event lists of buttons, toggles, inputs and tweens.
+// Stand-in for NGUI (Tasharen's UI library for Unity): EventDelegate, a callback kept in the event lists of buttons, toggles, inputs and tweens; a prefab's delegate names its target and method.
 using System.Collections.Generic;
 using UnityEngine;
 
+[System.Serializable]
 public class EventDelegate
 {
 	public delegate void Callback ();
+
+	// A prefab's delegate: the script and the name of its method without parameters.
+	[SerializeField] MonoBehaviour mTarget;
+	[SerializeField] string mMethodName;
 
 	Callback mCallback;
 
 	// A one-shot delegate is removed from its list after it runs.
 	public bool oneShot = false;
 
+	public EventDelegate () { }
+
 	public EventDelegate (Callback call) { mCallback = call; }
 
 	// What the callback calls: the object it belongs to and the method's name.
-	public MonoBehaviour target { get { return mCallback != null ? mCallback.Target as MonoBehaviour : null; } }
-	public string methodName { get { return mCallback != null ? mCallback.Method.Name : null; } }
-	public bool isValid { get { return mCallback != null; } }
+	public MonoBehaviour target { get { return mCallback != null ? mCallback.Target as MonoBehaviour : mTarget; } }
+	public string methodName { get { return mCallback != null ? mCallback.Method.Name : mMethodName; } }
+	public bool isValid { get { return mCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); } }
 
 	public bool Execute ()
 	{
+		if (mCallback == null && isValid)
+			mCallback = (Callback)System.Delegate.CreateDelegate(typeof(Callback), mTarget, mMethodName, false, false);
 		if (mCallback == null) return false;
 		mCallback();
 		return true;
@@ -90,6 +99,8 @@ public class EventDelegate
 		foreach (EventDelegate del in list)
 			if (del != null && del.mCallback == ev.mCallback) return;
 		EventDelegate copy = new EventDelegate(ev.mCallback);
+		copy.mTarget = ev.mTarget;
+		copy.mMethodName = ev.mMethodName;
 		copy.oneShot = oneShot;
 		list.Add(copy);
 	}

@@ -103,7 +103,8 @@ public class ShopTests
     }
 
     // The newcomer's gift opens tier by tier: the first (level 1) pays the experience to level 25 and a cap, its tip
-    // naming the next tier's level; the next waits for level 30. At 25 the cap goes into the store and out again.
+    // naming the next tier's level; the next waits for level 30, its get button hidden and refused. At 25 the cap goes
+    // into the store and out again.
     [Fact]
     public void TheNewcomersGiftOpensByLevelAndItsCapIsStored()
     {
@@ -113,6 +114,9 @@ public class ShopTests
         Do("click " + Bag + "/mScrollViewBag/0 BagItemUI.OnClickItem", "mLabTips: The next gift opens at level 30.");
         Do("click NewGiftWindow.OnClickGet", "label level: 25");
         Do("click " + Bag + "/mScrollViewBag/0 BagItemUI.OnClickItem", "mLabTips: Opens at level 30.");
+        Assert.DoesNotContain("-> OnClickGet", Program.Screen());
+        Assert.StartsWith("refused", Program.Click("NewGiftWindow.OnClickGet", null));
+        Assert.Equal(1, (int)PlayerInfo.instance.newGiftIndex);
         Do("click NewGiftWindow.OnClickClose");
 
         UIManager.Instance.OpenWindow<DetailWindow>().RefreshDetail(BagManager.GetInst().GetItemInfobyConfigId(301).First());

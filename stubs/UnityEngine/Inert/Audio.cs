@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): AudioSource and AudioClip; nothing sounds, a source keeps its clip and settings.
+// Stand-in for the Unity engine (UnityEngine): AudioSource and AudioClip; nothing sounds, a source keeps its clip and settings and tells the console each clip it plays unmuted.
 namespace UnityEngine
 {
     public class AudioClip : Object { }
@@ -12,8 +12,14 @@ namespace UnityEngine
 
         public bool isPlaying { get; private set; }
 
-        public void Play() { isPlaying = clip != null; }
+        public void Play() { isPlaying = clip != null; Heard(clip); }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { Heard(clip); }
+
+        // What the player hears is told on the console.
+        void Heard(AudioClip played)
+        {
+            if (played != null && !mute) Debug.Log("sound " + played.name);
+        }
     }
 }
