@@ -190,7 +190,8 @@ public static class Program
     }
 
     // The stage, the map and the player's tile, then the open windows with the text of their visible labels, the
-    // names of their visible sprites, their toggles and the handlers their shown buttons call.
+    // names of their visible sprites (not turned edge-on nor clear), their toggles and the handlers their shown
+    // buttons call.
     public static string Screen()
     {
         StringBuilder sb = new StringBuilder();
@@ -212,7 +213,8 @@ public static class Program
             }
             foreach (UISprite sprite in window.GetComponentsInChildren<UISprite>())
             {
-                if (sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName))
+                Vector3 scale = sprite.transform.lossyScale;
+                if (sprite.enabled && sprite.alpha > 0f && scale.x != 0f && scale.y != 0f && !string.IsNullOrEmpty(sprite.spriteName))
                     sb.AppendLine("  sprite " + PathOf(sprite.transform, window.transform) + ": " + sprite.spriteName);
             }
             foreach (UIToggle toggle in window.GetComponentsInChildren<UIToggle>())

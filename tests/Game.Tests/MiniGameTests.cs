@@ -78,10 +78,11 @@ public class MiniGameTests
         Assert.False(cards.Find("8").gameObject.activeSelf);
         var faces = Enumerable.Range(0, 8).GroupBy(i => cards.Find(i + "/icon").GetComponent<UISprite>().spriteName);
         List<int> order = faces.SelectMany(f => f).ToList();
+        Assert.DoesNotContain("sprite mTrCard/", Program.Screen());
         for (int i = 0; i < 8; i += 2)
         {
             if (i == 6) Assert.Contains("label mLabTurnCount: 6", Program.Screen());
-            Do("click CardWindow/mTrCard/" + order[i]);
+            Do("click CardWindow/mTrCard/" + order[i], "sprite mTrCard/" + order[i] + "/icon: " + faces.First(f => f.Contains(order[i])).Key);
             Do("click CardWindow/mTrCard/" + order[i + 1]);
             if (i < 6) TestGame.Until(() => !cards.Find(order[i + 1].ToString()).gameObject.activeSelf);
         }
@@ -112,16 +113,23 @@ public class MiniGameTests
         Assert.DoesNotContain("[GamblingGameWindow]", Program.Screen());
     }
 
-    // The Minstrel's first tune has one note: played back on its key, it wins, counts the tune and pays reward 151.
+    // The Minstrel's first tune has one note, heard on the console: played back on its key, it wins, counts the tune
+    // and pays reward 151.
     [Fact]
     public void TheTunePlayedBackWinsAndCounts()
     {
         TestGame.NewPlayer();
         DialogChoiceInfo.NewDialogChoiceInfo(4003, null).OnDoneEvent();
-        Random.InitState(5);
-        int note = Random.Range(0, 7) + 1;
-        Random.InitState(5);
-        Do("click MusicGameWindow.OnClickPlay");
+        var heard = new System.IO.StringWriter();
+        System.IO.TextWriter console = System.Console.Out;
+        System.Console.SetOut(heard);
+        try
+        {
+            Do("click MusicGameWindow.OnClickPlay");
+            TestGame.Until(() => heard.ToString().Contains("sound piano"));
+        }
+        finally { System.Console.SetOut(console); }
+        int note = int.Parse(Regex.Match(heard.ToString(), @"sound piano(\d)").Groups[1].Value);
         Do("click MusicGameWindow.OnClickStart");
         Do("click MusicGameWindow/mTrMusic/" + (note - 1), "You played the tune right!");
         Assert.Contains("label mTrData/0/Label: " + note, Program.Screen());
