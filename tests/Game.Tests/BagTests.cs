@@ -119,13 +119,15 @@ public class BagTests
     }
 
     // A toggle sets the bit of its quality (white is bit 1); rings and treasures also need bit 20, suit pieces bit 21.
-    // With no bit set the bulk break finds nothing (notice 79); with white and suits it breaks both cloth gloves.
+    // With no bit set the equip page's bulk break finds nothing (notice 79); with white and suits it breaks both cloth
+    // gloves.
     [Fact]
     public void AutoSellQualityBitsChooseWhatTheBulkBreakTakes()
     {
         NewPlayerWithItems();
         HangUpManager hang = HangUpManager.GetInst();
         Do("click MainWindow.OpenBagWindow", "mLabGold: 0");
+        Do("click " + Tab + "/Page/equip");
         Do("click " + Tab + " PlayerTab.OnClickFenJie", "[ConfirmWindow]");
         Do("click ConfirmWindow.OnClickOk", "Nothing to break down.");
 

@@ -20,10 +20,12 @@ public class GrowthTests
         Do("click AbilityChooseWindow/mGrid/node" + row + "/op", "You learned " + name + ".");
     }
 
-    // Exp from a kill raises the level; the Skill tab is refused until the first ability, chosen at the dialog, opens
-    // it; a raise without book or insight is refused, then a book and insight raise it; it is taken off and put back
-    // on; a reset tome returns it to level 1 (the tab shows it) for insight. From floor 4 a talent is learned and the
-    // next refused for points; a manual used from the bag raises the sword's proficiency, shown in the full stats.
+    // Exp from a kill raises the level; the bag hides the talent tree (below floor 4) and the model choice (below level
+    // 20); the Skill tab is refused until the first ability, chosen at the dialog, opens it; a raise without book or
+    // insight is refused, then a book and insight raise it; a reset tome is given (its button shows at the tab's next
+    // refresh); it is taken off and put back on; the tome returns it to level 1 (the tab shows it) for insight. From
+    // floor 4 a talent is learned and the next refused for points; a manual used from the bag raises the sword's
+    // proficiency, shown in the full stats.
     [Fact]
     public void ANewPlayerLevelsLearnsAndRaisesASkillATalentAndProficiency()
     {
@@ -32,7 +34,9 @@ public class GrowthTests
         TestGame.Until(() => Program.Screen().Contains("label expText: 50/300"));
         Assert.Contains("label level: 2", Program.Screen());
 
-        Do("click MainWindow.OpenBagWindow", "[TotalWindow]");
+        Do("click MainWindow.OpenBagWindow", "Root/Tab/PlayerTab/");
+        foreach (string hidden in new[] { "PlayerTab.OnClickTree", "PlayerTab.OnClickChangeModel" })
+            Assert.StartsWith("refused", Program.Click("TotalWindow/Root/Tab/PlayerTab", hidden));
         Do("click TotalWindow/Root/TabBtn/Skill", "This is not open yet.");
         ChooseFirstAbility(0, "Toughness");
         Do("click TotalWindow/Root/TabBtn/Skill", "AbilityTab/mLabExp: 0/2");
@@ -43,9 +47,9 @@ public class GrowthTests
         Do("click " + Tab + " AbilityTab.OnClickAddExp", "AbilityTab/mLabExp: 0/4");
         Assert.Contains("AbilityTab/mLabLevel: 2", Program.Screen());
         Assert.Equal(2, BagManager.GetInst().GetItemCount(12));
+        BagManager.GetInst().AddItem(28, 1, false);
         Do("click " + Tab + " AbilityTab.OnAbilityUpgrade", "AbilityTab/mLabOp: Equip");
         Do("click " + Tab + " AbilityTab.OnAbilityUpgrade", "AbilityTab/mLabOp: Take off");
-        BagManager.GetInst().AddItem(28, 1, false);
         Do("click " + Tab + " AbilityTab.OnClickResetAbility", "Reset Toughness? Its 2 exp returns as insight.");
         Do("click ConfirmWindow.OnClickOk", "AbilityTab/mLabLevel: 1");
         Assert.Equal(4, BagManager.GetInst().GetItemCount(12));

@@ -121,6 +121,7 @@ public class ShopTests
 
         UIManager.Instance.OpenWindow<DetailWindow>().RefreshDetail(BagManager.GetInst().GetItemInfobyConfigId(301).First());
         Do("click DetailWindow/mTrBottom/mGridOp/mGoStBtn(Clone)#3", "Put in the store.");
+        Do("click " + Bag + "/Page/equip");
         Do("click " + Bag + " PlayerTab.OnClickStore", "mLabCount: 1/100");
         Assert.Equal(0, BagManager.GetInst().GetItemCount(301));
         Do("click StoreWindow/mScrollViewBag/0 BagItemUI.OnClickItem", "mGoStBtn(Clone)/name: Take out");
