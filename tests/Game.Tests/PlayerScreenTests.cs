@@ -93,6 +93,7 @@ public class PlayerScreenTests
         Do("click " + Slave + "/mGridOp/op0", "mTrEmpty/Label: No skill books");
         Do("click SlaveAbilityChooseWindow.OnClickClose");
         foreach (SlaveInfo s in PlayerInfo.instance.GetSlaveInfoList()) s.level = 30;
+        Do("click " + Slave + "/pageBtn/info");
         Do("click " + Slave + " SlaveTab.OnClickCombin", "[SlaveCombinWindow]");
         Do("click SlaveCombinWindow.OnClickChooseSlave", "mScroll/0/mLabName: Hound");
         Do("click SlaveChooseWindow/mScroll/0 SlaveChooseItemUI.OnClickSlave");
