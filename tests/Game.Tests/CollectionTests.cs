@@ -64,7 +64,8 @@ public class CollectionTests
 
     // The rat's kill counts for the hunting achievements: First Blood (1 kill) is reached and paid (10 gems and 5
     // points) at once, Rat Catcher stands at 1/10; the achievements and the handbook open with the rat's entry in it.
-    // An award left unclaimed (as a given-up game leaves them) is paid by the page's button.
+    // An award left unclaimed (as a given-up game leaves them) is paid by the page's button, shown once the achievement
+    // is picked again.
     [Fact]
     public void AKillReachesAnAchievementAndTheHandbook()
     {
@@ -86,6 +87,8 @@ public class CollectionTests
         Assert.True(Shows(Lab + "achievementPage/mLabAchievementProcess: Progress: 1/1"));
 
         AchievementManager.GetInst().ReRoad();
+        Program.Click(Tab + "achievementPage/mScrollAchievement/0", "AchievementNodeUI.OnClickAchievement");
+        Program.Click(Tab + "achievementPage/mScrollAchievement/1", "AchievementNodeUI.OnClickAchievement");
         Program.Click(Tab, "StoryTab.OnClickGetAchievementAward");
         Assert.Equal((money + 2 * 10, 5), (IapManager.GetInst().money, AchievementManager.GetInst().achievementPoint));
 
