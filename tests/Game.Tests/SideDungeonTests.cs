@@ -131,6 +131,7 @@ public class SideDungeonTests
     public void TheTowerCostsFiveGoldAFloorAboveTheBest()
     {
         TestGame.NewPlayer();
+        PlayerInfo.instance.highestFloor = 3;
         PlayerInfo.instance.towerMaxLevel = 4;
         PlayerInfo.instance.gold = 24;
         Run("click MinMapWindow.OnClickTower");

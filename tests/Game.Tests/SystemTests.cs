@@ -27,6 +27,7 @@ public class SystemTests
         ServerTests.WithServer(null, s =>
         {
             TestGame.NewPlayer();
+            PlayerInfo.instance.highestFloor = 3;
             PlayerInfo.instance.towerMaxLevel = 3;
             Click("MinMapWindow.OnClickTower", "TowerWindow.OnClickRank");
             Name("A", "A name has 2 to 8 characters.");
