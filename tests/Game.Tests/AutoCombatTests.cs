@@ -66,9 +66,9 @@ public class AutoCombatTests
         TestGame.Until(() => Program.Screen().Contains("Gold -1"));
     }
 
-    // Off a training ground the button locks the target, on one it switches auto-combat; each tip shows only the
-    // first time. Auto-combat on, the pad is refused; locked, one blow at the rat is enough and the rounds go on
-    // striking it till it falls.
+    // Off a training ground the button locks the target (hidden below floor 4), on one it switches auto-combat; each
+    // tip shows only the first time. Auto-combat on, the pad is refused; locked, one blow at the rat is enough and the
+    // rounds go on striking it till it falls.
     [Fact]
     public void TheButtonSwitchesAutoCombatInTrainingAndTheLockElsewhereEachTipOnce()
     {
@@ -88,6 +88,10 @@ public class AutoCombatTests
         TestGame.InMap();
         TestGame.Until(DungeonTests.Ready);
         Run("click TipsWindow.OnClickClose");
+        Assert.StartsWith("refused", Program.Click("MainWindow.OnClickAotoCombat", null));
+        PlayerInfo.instance.highestFloor = 4;
+        PlayerStage.ChangeStage("scene1", new StageParam(1, 7));
+        TestGame.Until(() => Program.Screen().Contains("mTrAotoCombat/btn -> OnClickAotoCombat") && DungeonTests.Ready());
         Run("click MainWindow.OnClickAotoCombat");
         Assert.Contains("label mLabTitle: Target lock", Program.Screen());
         Run("click TipsWindow.OnClickClose");
