@@ -40,14 +40,15 @@ public class SystemTests
         });
     }
 
-    // Up once (not twice within ten minutes); a step; down again: leaving saves nothing over it, and the restarted
-    // game stands where the upload left it.
+    // Bound to an account, up once (not twice within ten minutes); a step; down again: leaving saves nothing over it,
+    // and the restarted game stands where the upload left it.
     [Fact]
     public void ACloudSaveComesBackAfterARestart()
     {
         ServerTests.WithServer(null, s =>
         {
             TestGame.NewPlayer();
+            IapManager.GetInst().bindiCloud = 1;
             OpenSystem();
             Click("SystemWindow.OnClickUp", "ConfirmWindow.OnClickOk");
             Shows("The save is uploaded.");
