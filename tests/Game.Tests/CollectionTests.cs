@@ -12,8 +12,9 @@ public class CollectionTests
     }
 
     // Reaching floor 3 asks the server for the day's sign-in: the window lists the days from today, and the claim pays
-    // the day's reward (100 gold on day 1) once; a second claim and a coming back the same day give nothing, the next
-    // day is offered with that day first when the idle summary closes, and the first coming back is a memory.
+    // the day's reward (100 gold on day 1) once; a second claim is refused (its button hidden) and a coming back the
+    // same day gives nothing, the next day is offered with that day first when the idle summary closes, and the first
+    // coming back is a memory.
     [Fact]
     public void TheDaysSignInAwardIsClaimedOnceADay()
     {
@@ -28,7 +29,7 @@ public class CollectionTests
 
             Program.Click("SignAwardWindow/mScroll/0", "SignAwardItemUI.OnClickAward");
             TestGame.Until(() => !Program.Screen().Contains("mLabBtnName"));
-            Program.Click("SignAwardWindow/mScroll/0", "SignAwardItemUI.OnClickAward");
+            Assert.StartsWith("refused", Program.Click("SignAwardWindow/mScroll/0", "SignAwardItemUI.OnClickAward"));
             Program.RunFor(0.5f);
             Assert.Equal(gold + 100, PlayerInfo.instance.gold);
 
