@@ -12,8 +12,9 @@ public class CollectionTests
     }
 
     // Reaching floor 3 asks the server for the day's sign-in: the window lists the days from today, and the claim pays
-    // the day's reward (100 gold on day 1) once; a second claim and a coming back the same day give nothing, the next
-    // day is offered with that day first when the idle summary closes, and the first coming back is a memory.
+    // the day's reward (100 gold on day 1) once; a second claim is refused (its button hidden) and a coming back the
+    // same day gives nothing, the next day is offered with that day first when the idle summary closes, and the first
+    // coming back is a memory.
     [Fact]
     public void TheDaysSignInAwardIsClaimedOnceADay()
     {
@@ -28,7 +29,7 @@ public class CollectionTests
 
             Program.Click("SignAwardWindow/mScroll/0", "SignAwardItemUI.OnClickAward");
             TestGame.Until(() => !Program.Screen().Contains("mLabBtnName"));
-            Program.Click("SignAwardWindow/mScroll/0", "SignAwardItemUI.OnClickAward");
+            Assert.StartsWith("refused", Program.Click("SignAwardWindow/mScroll/0", "SignAwardItemUI.OnClickAward"));
             Program.RunFor(0.5f);
             Assert.Equal(gold + 100, PlayerInfo.instance.gold);
 
@@ -64,7 +65,8 @@ public class CollectionTests
 
     // The rat's kill counts for the hunting achievements: First Blood (1 kill) is reached and paid (10 gems and 5
     // points) at once, Rat Catcher stands at 1/10; the achievements and the handbook open with the rat's entry in it.
-    // An award left unclaimed (as a given-up game leaves them) is paid by the page's button.
+    // An award left unclaimed (as a given-up game leaves them) is paid by the page's button, shown once the achievement
+    // is picked again.
     [Fact]
     public void AKillReachesAnAchievementAndTheHandbook()
     {
@@ -86,6 +88,8 @@ public class CollectionTests
         Assert.True(Shows(Lab + "achievementPage/mLabAchievementProcess: Progress: 1/1"));
 
         AchievementManager.GetInst().ReRoad();
+        Program.Click(Tab + "achievementPage/mScrollAchievement/0", "AchievementNodeUI.OnClickAchievement");
+        Program.Click(Tab + "achievementPage/mScrollAchievement/1", "AchievementNodeUI.OnClickAchievement");
         Program.Click(Tab, "StoryTab.OnClickGetAchievementAward");
         Assert.Equal((money + 2 * 10, 5), (IapManager.GetInst().money, AchievementManager.GetInst().achievementPoint));
 
