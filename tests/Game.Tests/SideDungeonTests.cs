@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using Xunit;
 
 // The side dungeons: a challenge level, the climbing tower and its exchange, the secret area, its bonus levels and
@@ -30,11 +29,75 @@ public class SideDungeonTests
         foreach (int b in buttons) DungeonTests.Press(b, DungeonTests.Ready);
     }
 
-    // The handbook entries the tower asks for (the handbook's own rows are another job's).
-    static void Handbooks(params int[] ids)
+    // A mob of that kind on the map struck along the path to it till it dies, the hp kept up as potions would.
+    static void Kill(int kind)
     {
-        var book = (SortedDictionary<int, HandbookInfo>)typeof(HandbookManager).GetField("mDicHandBook", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(HandbookManager.GetInst());
-        foreach (int id in ids) book[id] = HandbookInfo.NewHandbookInfo(new HandbookData { configID = id });
+        Mob mob = null;
+        PlayerStage.Instance.GetSceneObjs(SceneObjType.Mob, o => { if (((Mob)o).configID == kind) mob = (Mob)o; });
+        while (!mob.isDie)
+        {
+            PlayerInfo.instance.hp = PlayerInfo.instance.maxHp;
+            XyNode next = PlayerStage.Instance.StartPath(player, mob)[1];
+            int dx = next.x - player.xPos, dy = next.y - player.yPos;
+            DungeonTests.Press(dx != 0 ? (dx > 0 ? 1 : 3) : (dy > 0 ? 0 : 2), () => mob.isDie || DungeonTests.Ready());
+        }
+    }
+
+    static void Enter(string map, int x, int y)
+    {
+        PlayerStage.ChangeStage(map, new StageParam(x, y));
+        TestGame.Until(() => PlayerStage.Instance.tileMapName == map);
+        TestGame.InMap();
+        TestGame.Until(DungeonTests.Ready);
+    }
+
+    // The handbook as the maps fill it: floor 1's rat, the training ground's sparring rat (auto-combat strikes the
+    // nearest), the trial's rat (floor 2 passed), the secret area's shade and wraith; back in River Town.
+    static void FiveEntries()
+    {
+        Enter("scene1", 1, 7);
+        Kill(1);
+        Enter("train1", 1, 7);
+        Run("click MainWindow.OnClickAotoCombat");
+        TestGame.Until(() =>
+        {
+            PlayerInfo.instance.hp = PlayerInfo.instance.maxHp;
+            return HandbookManager.GetInst().HasOpenHandBook(7);
+        }, 30);
+        Run("click MainWindow.OnClickAotoCombat");
+        Enter("scene2", 1, 10);
+        PlayerStage.ChangeStage("town2", new StageParam(2, 8) { isPass = true });
+        EnterTown();
+        Run("click MinMapWindow.OnClickChallenge");
+        See("label mScroll/0/mLabName: Rat Trial");
+        Run("click ChallengeWindow/mScroll/0 ChallengeLevelItemUI.OnClickChallenge");
+        TestGame.Until(() => Stage.curstage is ChallengeStage);
+        TestGame.InMap();
+        Kill(10);
+        Run("click ChallengeResultWindow.OnClickAward");
+        EnterTown();
+        TestGame.ChoiceDone(70);
+        Run("click FamWindow.OnClickGo");
+        TestGame.Until(() => Stage.curstage is SecretAreaStage);
+        TestGame.InMap();
+        Kill(12);
+        Kill(13);
+        Run("click FamHeadWindow.OnClickEscape");
+        Run("click ConfirmWindow.OnClickOk");
+        Run("click FamSettlementWindow.OnClickClose");
+        EnterTown();
+        Assert.Equal(new[] { 1, 3, 5, 6, 7 }, HandbookManager.GetInst().GetHandbookInfoList().ConvertAll(h => h.configID));
+    }
+
+    // The sixth entry, 23: the Golem Warden of the Golem Hall (behind the training ground); back in River Town.
+    static void Warden()
+    {
+        Enter("boss1", 1, 7);
+        Run("click VoiceoverWindow.OnClickSkip");
+        Kill(4502);
+        Assert.True(HandbookManager.GetInst().HasOpenHandBook(23));
+        PlayerStage.ChangeStage("town2", new StageParam(2, 8));
+        EnterTown();
     }
 
     static void EnterTown()
@@ -83,14 +146,16 @@ public class SideDungeonTests
         Assert.Equal((1, gold + 100), ((int)ChallengeLevelManger.GetInst().challengePoint, (int)PlayerInfo.instance.gold));
     }
 
-    // Floor 1 of the tower: the bat's points, the portal up to floor 2, where the floors' cap turns the portal into
-    // the way out; the settlement raises the best floor, and the points buy from the exchange until they run short.
+    // The tower lets in a handbook filled on the maps. Floor 1 of the tower: the bat's points (and its entry), the
+    // portal up to floor 2, where the floors' cap turns the portal into the way out; the settlement raises the best
+    // floor, and the points buy from the exchange until they run short.
     [Fact]
     public void TheTowerIsClimbedSettledAndItsPointsExchanged()
     {
         TestGame.NewPlayer();
+        FiveEntries();
+        Warden();
         PlayerInfo.instance.highestFloor = 3;
-        Handbooks(1, 2, 3, 4, 5, 23);
         PlayerInfo.instance.gold = 5;
         Run("click MinMapWindow.OnClickTower");
         See("label mLabCost: 5");
@@ -103,6 +168,8 @@ public class SideDungeonTests
 
         Strike(At<Mob>(3, 7));
         See("label mLabPoint: 60");
+        See("label mLabHandbookName: Tower Bat");
+        Run("click MobShowWindow.OnClickClose");
         Walk(1, 0, 0);
         DungeonTests.Press(1, () => PlayerInfo.instance.towerLevel == 2 && DungeonTests.Ready());
         TestGame.InMap();
@@ -125,19 +192,22 @@ public class SideDungeonTests
         Assert.Equal((10, 1), (PlayerInfo.instance.towerPoint, BagManager.GetInst().GetItemCount(101)));
     }
 
-    // Going in costs 5 gold for each floor above the best (refused with too small a handbook, while busy, or short of
-    // gold, with nothing taken) and starts ten floors below the best; escaping below the best leaves it standing.
+    // Going in costs 5 gold for each floor above the best (refused with five handbook entries and none of them 23,
+    // while busy, or short of gold, with nothing taken) and starts ten floors below the best; escaping below the best
+    // leaves it standing.
     [Fact]
     public void TheTowerCostsFiveGoldAFloorAboveTheBest()
     {
         TestGame.NewPlayer();
+        FiveEntries();
         PlayerInfo.instance.towerMaxLevel = 4;
-        PlayerInfo.instance.gold = 24;
         Run("click MinMapWindow.OnClickTower");
         See("label mLabCost: 25");
         Run("click TowerWindow.OnClickChanllge");
         See("more than five entries, entry 23 among them.");
-        Handbooks(1, 2, 3, 4, 5, 23);
+        Warden();
+        PlayerInfo.instance.gold = 24;
+        Run("click MinMapWindow.OnClickTower");
         player.lockThing = true;
         Run("click TowerWindow.OnClickChanllge");
         See("You are busy right now.");
