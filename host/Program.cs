@@ -208,16 +208,16 @@ public static class Program
             sb.AppendLine("[" + window.GetType().Name + "]");
             foreach (UILabel label in window.GetComponentsInChildren<UILabel>())
             {
-                if (label.enabled && !string.IsNullOrEmpty(label.text))
+                if (label.enabled && Shown(label.gameObject) && !string.IsNullOrEmpty(label.text))
                     sb.AppendLine("  label " + PathOf(label.transform, window.transform) + ": " + label.text);
             }
             foreach (UISprite sprite in window.GetComponentsInChildren<UISprite>())
             {
                 Vector3 scale = sprite.transform.lossyScale;
-                if (sprite.enabled && sprite.alpha > 0f && scale.x != 0f && scale.y != 0f && !string.IsNullOrEmpty(sprite.spriteName))
+                if (sprite.enabled && Shown(sprite.gameObject) && sprite.alpha > 0f && scale.x != 0f && scale.y != 0f && !string.IsNullOrEmpty(sprite.spriteName))
                     sb.AppendLine("  sprite " + PathOf(sprite.transform, window.transform) + ": " + sprite.spriteName);
             }
-            foreach (UIToggle toggle in window.GetComponentsInChildren<UIToggle>())
+            foreach (UIToggle toggle in window.GetComponentsInChildren<UIToggle>().Where(t => Shown(t.gameObject)))
                 sb.AppendLine("  toggle " + PathOf(toggle.transform, window.transform) + ": " + (toggle.value ? "on" : "off"));
             foreach (string handler in Handlers(window))
                 sb.AppendLine("  button " + handler);
@@ -244,12 +244,24 @@ public static class Program
         foreach ((GameObject button, string handler) in Buttons(window))
         {
             bound.Add(handler);
-            if (button.activeInHierarchy) names.Add(PathOf(button.transform, window.transform) + " -> " + handler);
+            if (Shown(button)) names.Add(PathOf(button.transform, window.transform) + " -> " + handler);
         }
         foreach (MethodInfo m in window.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
             if ((m.Name.StartsWith("OnClick") || m.Name.StartsWith("Click")) && m.GetParameters().Length == 0 && !bound.Contains(m.Name))
                 names.Add(window.GetType().Name + "." + m.Name);
         return names;
+    }
+
+    // Active, and not in a tab that its window has closed (a closed tab is moved out of view).
+    static bool Shown(GameObject go)
+    {
+        if (!go.activeInHierarchy) return false;
+        for (Transform t = go.transform; t != null; t = t.parent)
+        {
+            UITabBase tab = t.GetComponent<UITabBase>();
+            if (tab != null && !tab.isOpen) return false;
+        }
+        return true;
     }
 
     static string PathOf(Transform t, Transform root)
@@ -273,7 +285,7 @@ public static class Program
         }
         GameObject go = Find(target);
         if (go == null) return "no object " + target;
-        if (!go.activeInHierarchy) return Refused(target);
+        if (!Shown(go)) return Refused(target);
         if (handler == null) { UICamera.Click(go); return "clicked " + target; }
         string[] ch = handler.Split('.');
         Component component = go.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == ch[0]);
@@ -284,7 +296,7 @@ public static class Program
     {
         GameObject[] bound = Buttons(owner).Where(b => b.handler == handler).Select(b => b.button).ToArray();
         if (bound.Length == 0) return Invoke(owner, handler) ? "clicked " + target : "no handler " + target;
-        GameObject shown = bound.FirstOrDefault(b => b.activeInHierarchy);
+        GameObject shown = bound.FirstOrDefault(Shown);
         if (shown == null) return Refused(target);
         UICamera.Click(shown);
         return "clicked " + target;
