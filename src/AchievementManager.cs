@@ -168,7 +168,7 @@ public class AchievementManager : GameDataBase, IGameData
 		// awarded entries.
 		data.achievementPoint = mAchievementPoint;
 		data.filenumber = MainGame.fileNumber;
-		ProtobufSave(data);
+		ProtobufSave(data, false);
 	}
 
 	public void Clear()

@@ -63,6 +63,24 @@ public class SaveTests : System.IDisposable
 
         Assert.Equal(new[] { 5, 20, 20 }, BagManager.GetInst().GetItemInfobyConfigId(90001).Select(i => i.count).OrderBy(c => c));
     }
+
+    // A kill's achievement comes back from its save (beside the purchases, where a cleared save leaves it): First Blood
+    // paid once, its points counted, and the next kill counts on from the saved progress without paying it again.
+    [Fact]
+    public void AReachedAchievementComesBackFromTheSave()
+    {
+        TestGame.NewInstall();
+        StartedGame.Load();
+        int money = IapManager.GetInst().money;
+        AchievementManager.GetInst().UpdateAchievement(AchievementType.mobnum, 1, AchievementUpdateType.add, 0);
+        Assert.Equal((money + 10, 5), (IapManager.GetInst().money, AchievementManager.GetInst().achievementPoint));
+
+        SaveAndLoadAgain();
+
+        AchievementManager.GetInst().UpdateAchievement(AchievementType.mobnum, 1, AchievementUpdateType.add, 0);
+        AchievementInfo catcher = AchievementManager.GetInst().FindAchievementInfo(3001);
+        Assert.Equal((money + 10, 5, 2), (IapManager.GetInst().money, AchievementManager.GetInst().achievementPoint, catcher.progress));
+    }
 }
 
 static class StartedGame
