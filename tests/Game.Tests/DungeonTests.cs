@@ -61,7 +61,7 @@ public class DungeonTests
             Program.Tap(1, 9);
             TestGame.Until(() => player.xPos == 1 && player.yPos == 9 && Ready());
             int gold = PlayerInfo.instance.gold;
-            Press(0, () => BagManager.GetInst().GetItemCount(40000) == 1);
+            Press(0, () => BagManager.GetInst().GetItemCount(40001) == 1);
             Assert.Equal(gold + 50, PlayerInfo.instance.gold);
             Press(3, () => player.HasBuff(1001));
             Assert.Contains("label mGridBuff/Buff(Clone)/count:", Program.Screen());
