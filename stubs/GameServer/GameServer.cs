@@ -37,13 +37,21 @@ public class GameServer : IDisposable
     readonly Crypto3DES mDes = new Crypto3DES();
     readonly string mRecordPath;
 
-    readonly Dictionary<string, string> mNames = new Dictionary<string, string>();
-    readonly Dictionary<string, SignInfo> mSigns = new Dictionary<string, SignInfo>();
-    readonly Dictionary<string, List<RankRow>> mBoards = new Dictionary<string, List<RankRow>>();
-    readonly Dictionary<string, byte[]> mEquips = new Dictionary<string, byte[]>();
-    readonly Dictionary<string, string> mBinds = new Dictionary<string, string>();
-    // account/version of each update gift given
-    readonly HashSet<string> mUpdateGifts = new HashSet<string>();
+    // What the server keeps besides the records, in <folder>/server.json: read at the start, written when it changes.
+    class Kept
+    {
+        public Dictionary<string, string> names = new Dictionary<string, string>();
+        public Dictionary<string, SignInfo> signs = new Dictionary<string, SignInfo>();
+        public Dictionary<string, List<RankRow>> boards = new Dictionary<string, List<RankRow>>();
+        public Dictionary<string, byte[]> equips = new Dictionary<string, byte[]>();
+        public Dictionary<string, string> binds = new Dictionary<string, string>();
+        // account/version of each update gift given
+        public HashSet<string> updateGifts = new HashSet<string>();
+    }
+
+    static readonly JsonSerializerOptions KeptJson = new JsonSerializerOptions { IncludeFields = true };
+    readonly string mKeptFile;
+    readonly Kept mKept;
 
     const int RankListCount = 100;
     // ServerRankType.slave: pet_sort names no type, and the game files its answer under the type the answer gives.
@@ -62,6 +70,8 @@ public class GameServer : IDisposable
         port = _port;
         mRecordPath = Path.Combine(_folder, "Record");
         Directory.CreateDirectory(mRecordPath);
+        mKeptFile = Path.Combine(_folder, "server.json");
+        mKept = File.Exists(mKeptFile) ? JsonSerializer.Deserialize<Kept>(File.ReadAllText(mKeptFile), KeptJson) : new Kept();
         long.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_CLOCK_SHIFT"), out clockShift);
         version = GameVersion();
 
@@ -163,6 +173,7 @@ public class GameServer : IDisposable
                     {
                         sign.count++;
                         sign.lastDay = Today();
+                        Keep();
                         text = "success";
                     }
                 }
@@ -171,9 +182,10 @@ public class GameServer : IDisposable
                 {
                     string name = Field(form, "name");
                     text = "failed";
-                    if (name != "" && !mNames.Any(n => n.Value == name && n.Key != account))
+                    if (name != "" && !mKept.names.Any(n => n.Value == name && n.Key != account))
                     {
-                        mNames[account] = name;
+                        mKept.names[account] = name;
+                        Keep();
                         text = "success";
                     }
                 }
@@ -186,9 +198,10 @@ public class GameServer : IDisposable
                     int.TryParse(Field(form, "type"), out type);
                     if (form.ContainsKey("equip"))
                     {
-                        mEquips[account] = form["equip"];
+                        mKept.equips[account] = form["equip"];
                     }
                     text = Rank(Field(form, "platform"), type, account, score, null);
+                    Keep();
                 }
                 break;
             case "pet_sort":
@@ -208,12 +221,13 @@ public class GameServer : IDisposable
                         }
                     }
                     text = best == null ? Rank(Field(form, "platform"), SlaveRankType, null, 0, null) : Rank(Field(form, "platform"), SlaveRankType, account, best.score, best.petName);
+                    Keep();
                 }
                 break;
             case "getEquipInfo":
                 {
                     byte[] equip;
-                    if (mEquips.TryGetValue(Field(form, "target"), out equip))
+                    if (mKept.equips.TryGetValue(Field(form, "target"), out equip))
                     {
                         Reply(_context, equip);
                         return;
@@ -250,17 +264,19 @@ public class GameServer : IDisposable
                 break;
             // The update gift: once for each account and version that the game reports.
             case "update_gift_query":
-                text = mUpdateGifts.Contains(account + "/" + Field(form, "version")) ? "0" : "1";
+                text = mKept.updateGifts.Contains(account + "/" + Field(form, "version")) ? "0" : "1";
                 break;
             case "update_gift":
-                text = mUpdateGifts.Add(account + "/" + Field(form, "version")) ? "1" : "0";
+                text = mKept.updateGifts.Add(account + "/" + Field(form, "version")) ? "1" : "0";
+                Keep();
                 break;
             case "bing_account":
-                mBinds[Field(form, "type") + "/" + Field(form, "login")] = Field(form, "serverid") + "|" + Field(form, "times");
+                mKept.binds[Field(form, "type") + "/" + Field(form, "login")] = Field(form, "serverid") + "|" + Field(form, "times");
+                Keep();
                 text = "success";
                 break;
             case "sync_account":
-                if (!mBinds.TryGetValue(Field(form, "type") + "/" + Field(form, "login"), out text))
+                if (!mKept.binds.TryGetValue(Field(form, "type") + "/" + Field(form, "login"), out text))
                 {
                     text = "failed";
                 }
@@ -304,9 +320,9 @@ public class GameServer : IDisposable
     string Rank(string _platform, int _type, string _account, int _score, string _petName)
     {
         List<RankRow> board;
-        if (!mBoards.TryGetValue(_platform + "/" + _type, out board))
+        if (!mKept.boards.TryGetValue(_platform + "/" + _type, out board))
         {
-            board = mBoards[_platform + "/" + _type] = new List<RankRow>();
+            board = mKept.boards[_platform + "/" + _type] = new List<RankRow>();
         }
         if (_account != null)
         {
@@ -324,7 +340,7 @@ public class GameServer : IDisposable
         foreach (RankRow row in sorted.Take(RankListCount))
         {
             string name;
-            mNames.TryGetValue(row.account, out name);
+            mKept.names.TryGetValue(row.account, out name);
             Dictionary<string, object> info = new Dictionary<string, object> { { "id", row.account }, { "name", name ?? "" }, { "score", row.score } };
             if (row.petName != null)
             {
@@ -339,11 +355,16 @@ public class GameServer : IDisposable
     SignInfo Sign(string _account)
     {
         SignInfo sign;
-        if (!mSigns.TryGetValue(_account, out sign))
+        if (!mKept.signs.TryGetValue(_account, out sign))
         {
-            sign = mSigns[_account] = new SignInfo();
+            sign = mKept.signs[_account] = new SignInfo();
         }
         return sign;
+    }
+
+    void Keep()
+    {
+        File.WriteAllText(mKeptFile, JsonSerializer.Serialize(mKept, KeptJson));
     }
 
     DateTime Today()

@@ -109,8 +109,45 @@ public class ServerTests
         });
     }
 
-    // A server on a free port (under the given 3DES key, else the shared one), the game's hosts sent to it while the test runs.
-    internal static void WithServer(string _key, Action<server::GameServer> _test)
+    // What the server was sent comes back when it starts again: the name is still taken, the day's sign-in and the
+    // update gift are refused, the board, the equips and the bind are there.
+    [Fact]
+    public void TheServerKeepsWhatItWasSentOverARestart()
+    {
+        StartedGame.Load();
+        string own = MainGame.gameServerID;
+        int tower = PlayerInfo.instance.towerMaxLevel;
+        try
+        {
+            MainGame.gameServerID = "player-a";
+            PlayerInfo.instance.towerMaxLevel = 5;
+            WithServer(null, s =>
+            {
+                Assert.Equal("success", Ask("register.php?", "name", "Ann").text);
+                Rank(ServerRankType.tower);
+                Assert.Equal("success", Ask("login_gift_get.php?").text);
+                Assert.Equal("1", Ask("update_gift.php?").text);
+                Assert.Equal("success", Ask("bing_account.php?", "type", "1", "login", "ann", "serverid", "player-a", "times", "7").text);
+            }, s =>
+            {
+                Assert.Equal(("failed", "0", "player-a|7"), (Ask("login_gift_get.php?").text, Ask("update_gift.php?").text, Ask("sync_account.php?", "type", "1", "login", "ann").text));
+                Assert.NotEqual("nofile", Ask("getEquipInfo.php?", "target", "player-a").text);
+                MainGame.gameServerID = "player-b";
+                Assert.Equal("failed", Ask("register.php?", "name", "Ann").text);
+                PlayerInfo.instance.towerMaxLevel = 3;
+                Assert.Equal(new[] { ("Ann", 5), ("", 3) }, Rank(ServerRankType.tower).list.Select(i => (i.name, i.point)));
+            });
+        }
+        finally
+        {
+            MainGame.gameServerID = own;
+            PlayerInfo.instance.towerMaxLevel = tower;
+        }
+    }
+
+    // A server on a free port (under the given 3DES key, else the shared one), the game's hosts sent to it while the test runs;
+    // then, if asked, the server stopped and started again on its port and folder.
+    internal static void WithServer(string _key, Action<server::GameServer> _test, Action<server::GameServer> _restarted = null)
     {
         string map = Environment.GetEnvironmentVariable("GAME_HOST_MAP");
         string key = Environment.GetEnvironmentVariable("CDKEYGEN_3DES_KEY");
@@ -129,6 +166,12 @@ public class ServerTests
         {
             Environment.SetEnvironmentVariable("GAME_HOST_MAP", "*=127.0.0.1:" + s.port);
             _test(s);
+            if (_restarted != null)
+            {
+                s.Dispose();
+                s = new server::GameServer(s.port, folder);
+                _restarted(s);
+            }
         }
         finally
         {
