@@ -200,6 +200,7 @@ public class SideDungeonTests
     {
         TestGame.NewPlayer();
         FiveEntries();
+        PlayerInfo.instance.highestFloor = 3;
         PlayerInfo.instance.towerMaxLevel = 4;
         Run("click MinMapWindow.OnClickTower");
         See("label mLabCost: 25");

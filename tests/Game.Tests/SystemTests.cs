@@ -27,6 +27,7 @@ public class SystemTests
         ServerTests.WithServer(null, s =>
         {
             TestGame.NewPlayer();
+            PlayerInfo.instance.highestFloor = 3;
             PlayerInfo.instance.towerMaxLevel = 3;
             Click("MinMapWindow.OnClickTower", "TowerWindow.OnClickRank");
             Name("A", "A name has 2 to 8 characters.");
@@ -39,14 +40,15 @@ public class SystemTests
         });
     }
 
-    // Up once (not twice within ten minutes); a step; down again: leaving saves nothing over it, and the restarted
-    // game stands where the upload left it.
+    // Bound to an account, up once (not twice within ten minutes); a step; down again: leaving saves nothing over it,
+    // and the restarted game stands where the upload left it.
     [Fact]
     public void ACloudSaveComesBackAfterARestart()
     {
         ServerTests.WithServer(null, s =>
         {
             TestGame.NewPlayer();
+            IapManager.GetInst().bindiCloud = 1;
             OpenSystem();
             Click("SystemWindow.OnClickUp", "ConfirmWindow.OnClickOk");
             Shows("The save is uploaded.");
