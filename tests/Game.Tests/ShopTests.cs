@@ -38,6 +38,19 @@ public class ShopTests
         Assert.Equal(0, (int)IapManager.GetInst().FindMallInfo(1).buyCount);
     }
 
+    // A row waits for its floor: the transfer scroll (floor 2) is not in a new player's shop, and is from floor 2.
+    [Fact]
+    public void TheTransferScrollIsSoldFromFloorTwo()
+    {
+        OpenGoldShop();
+        TestGame.Until(() => Program.Screen().Contains("mScrollGoldShop/0/mLabName: Healing Potion"));
+        Assert.DoesNotContain("mLabName: Transfer Scroll", Program.Screen());
+        Do("click ShopWindow.OnClickClose");
+        PlayerInfo.instance.highestFloor = 2;
+        UIManager.Instance.OpenWindow<ShopWindow>().SetShowPage(ShopType.goldShop);
+        TestGame.Until(() => Program.Screen().Contains("mLabName: Transfer Scroll"));
+    }
+
     // The count stays within 1 and what the gold pays for: with 25 gold a 10-gold potion takes 99 typed as 2 and 0 as 1,
     // and + stops at 2; with no gold it is 1 and its total shows red.
     [Fact]
@@ -145,6 +158,20 @@ public class ShopTests
         int won = Prize();
         Do("click LotteryWindow.OnClickClose");
         Assert.Equal(won, Prize());
+    }
+
+    // The adventure bonuses count in the stats up to their cap (row 96013, health 200): a new player's 100 and the
+    // first story's 10, the lottery's health prize four times over, and nothing past the cap.
+    [Fact]
+    public void AdventureBonusesCountUpToTheirCap()
+    {
+        TestGame.NewPlayer();
+        PlayerInfo p = PlayerInfo.instance;
+        Assert.Equal(110, p.maxHp);
+        p.AdditionalProperty(70030, 4);
+        Assert.Equal(150, p.maxHp);
+        p.AdditionalProperty(70030, 20);
+        Assert.Equal((300, 250), (p.maxHp, p.GetAdditionalProperty(PropertyType.MaxHp)));
     }
 
     // What the lottery's packs pay: skill points and the added health and attack of the floor's properties.
