@@ -116,8 +116,8 @@ public class ShopTests
     }
 
     // The newcomer's gift opens tier by tier: the first (level 1) pays the experience to level 25 and a cap, its tip
-    // naming the next tier's level; the next waits for level 30, its get button hidden and refused. At 25 the cap goes
-    // into the store and out again.
+    // naming the next tier's level; the next waits for level 30, its get button hidden and refused, and pays once ten
+    // Veteran's Journals from the book page have brought level 30. The cap goes into the store and out again.
     [Fact]
     public void TheNewcomersGiftOpensByLevelAndItsCapIsStored()
     {
@@ -131,6 +131,17 @@ public class ShopTests
         Assert.StartsWith("refused", Program.Click("NewGiftWindow.OnClickGet", null));
         Assert.Equal(1, (int)PlayerInfo.instance.newGiftIndex);
         Do("click NewGiftWindow.OnClickClose");
+        PlayerInfo.instance.gold = 1000;
+        Do("click " + Bag + " PlayerTab.OnClickShop", "mLabName: Healing Potion");
+        Do("click " + Gold + "/mGridPage/book", "mScrollGoldShop/3/mLabName: Veteran's Journal");
+        Do("click " + Gold + "/mScrollGoldShop/3 GoldShopItemUI.OnClickBuy");
+        Do("type " + Gold + "/mInputNum 10");
+        Do("click " + Gold + " GoldShopTab.OnInputChange");
+        Do("click " + Gold + " GoldShopTab.OnClickBuyShopItem", "label level: 30");
+        Do("click ShopWindow.OnClickClose");
+        Do("click " + Bag + "/mScrollViewBag/0 BagItemUI.OnClickItem", "mTrOpen/get -> OnClickGet");
+        Do("click NewGiftWindow.OnClickGet");
+        Assert.Equal((1000, 0), ((int)PlayerInfo.instance.gold, BagManager.GetInst().GetItemCount(70002)));
 
         UIManager.Instance.OpenWindow<DetailWindow>().RefreshDetail(BagManager.GetInst().GetItemInfobyConfigId(301).First());
         Do("click DetailWindow/mTrBottom/mGridOp/mGoStBtn(Clone)#3", "Put in the store.");
