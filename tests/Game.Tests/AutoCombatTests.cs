@@ -110,9 +110,9 @@ public class AutoCombatTests
         TestGame.Until(() => rat.isDie);
     }
 
-    // HpLowWindow at 40% hp or less (44 of 110), closing itself above; MobShowWindow for each new handbook entry in turn, none for
-    // one already kept; BuffWindow from a buff's icon; on the boss floor the voiceover of its first entry, then
-    // BossPromptWindow, which closes itself.
+    // HpLowWindow at 40% hp or less (44 of 110), closing itself above; MobShowWindow for each new handbook entry in
+    // turn, none for one already kept; BuffWindow from a buff's icon; on the boss floor the voiceover of its first
+    // entry, then BossPromptWindow, which closes itself.
     [Fact]
     public void TheScreensCombatOpensByItself()
     {

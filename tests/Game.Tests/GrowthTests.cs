@@ -77,8 +77,8 @@ public class GrowthTests
     }
 
     // Exp past the row's exp raises the level and the rest carries on (100 to level 2, 300 to level 3); the level
-    // sets the stats of its row (level 3: health +40, attack +4), refills health and mana and plays the level effect; level 5 opens the skills (GameSettingTable); a loss never
-    // lowers the level and stops at 0.
+    // sets the stats of its row (level 3: health +40, attack +4), refills health and mana and plays the level effect;
+    // level 5 opens the skills (GameSettingTable); a loss never lowers the level and stops at 0.
     [Fact]
     public void ExpCarriesOverLevelsWhichRefillAndOpenFunctions()
     {
