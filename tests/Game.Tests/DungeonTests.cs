@@ -99,6 +99,32 @@ public class DungeonTests
         Assert.Contains("map start (Old Town), player at 1,11", Program.Screen());
     }
 
+    // The Battle Tonic (level 30) is refused out of a fight (notice 146), and on floor 1 while the buff stone's
+    // Strength, a buff of its kind, is on (143): nothing is drunk.
+    [Fact]
+    public void TheTonicIsRefusedOutOfAFightAndOverTheStonesStrength()
+    {
+        TestGame.NewPlayer();
+        PlayerInfo.instance.exp += 449500;
+        BagManager.GetInst().AddItem(64001, 1, false);
+        BagTests.Do("click MainWindow.OpenBagWindow", "PlayerTab/mLabGold");
+        BagTests.Do("click TotalWindow/Root/Tab/PlayerTab/mScrollViewBag/0 BagItemUI.OnClickItem", "mGoStBtn(Clone)/name: Use");
+        BagTests.Do("click DetailWindow/mTrBottom/mGridOp/mGoStBtn(Clone)#1", "This can be used only in a fight.");
+        BagTests.Do("click DetailWindow.OnClickClose");
+        BagTests.Do("click TotalWindow.OnClickClose");
+        Program.Tap(0, 11);
+        TestGame.Until(() => stage != null);
+        TestGame.InMap();
+        Press(0, () => player.yPos == 8);
+        Press(0, () => player.yPos == 9);
+        Press(3, () => player.HasBuff(1001));
+        TestGame.Until(Ready);
+        BagTests.Do("click MainWindow.OnClickBuffItem", "label mLabName: Battle Tonic");
+        BagTests.Do("click BuffItemWindow.OnClickUse", "A buff of this kind is already on you.");
+        Assert.False(player.HasBuff(64001));
+        Assert.Equal(1, BagManager.GetInst().GetItemCount(64001));
+    }
+
     // A path runs over floor the player can walk: round the chest, not onto the buff stone, not to tiles the last
     // kill has yet to open.
     [Fact]

@@ -20,6 +20,18 @@ public class GrowthTests
         Do("click AbilityChooseWindow/mGrid/node" + row + "/op", "You learned " + name + ".");
     }
 
+    // Of the six skill slots the sixth is locked: a press asks to open more (notice 251), and OK opens the gem shop.
+    [Fact]
+    public void ALockedSkillSlotAsksThenOpensTheGemShop()
+    {
+        TestGame.NewPlayer();
+        ChooseFirstAbility(0, "Toughness");
+        Do("click MainWindow.OpenBagWindow", "Root/Tab/PlayerTab/");
+        Do("click TotalWindow/Root/TabBtn/Skill", "AbilityTab/mLabEquipName: Equipped 1/5");
+        Do("click " + Tab + "/actor/mScrollOwner/5 AbilityItemUI.OnClickAbility", "This skill slot is locked. Open more slots in the gem shop?");
+        Do("click ConfirmWindow.OnClickOk", "MoneyShopTab/mScrollMoneyShop/0/mLabName: Idle Pass");
+    }
+
     // Exp from a kill raises the level; the bag hides the talent tree (below floor 4) and the model choice (below level
     // 20); the Skill tab is refused until the first ability, chosen at the dialog, opens it; a raise without book or
     // insight is refused, then a book and insight raise it; a reset tome is given (its button shows at the tab's next

@@ -186,6 +186,7 @@ public class SideDungeonTests
         See("label mLabTower: 2");
         Run("click TowerWindow.OnClickExchange");
         See("label mLabCost: 50");
+        See("label mLabType: Basic Potion");
         Run("click TowerExchangeWindow.OnClickExchange");
         Run("click TowerExchangeWindow.OnClickExchange");
         See("Not enough tower points.");

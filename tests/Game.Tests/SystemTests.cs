@@ -64,6 +64,61 @@ public class SystemTests
         });
     }
 
+    // On mobile data the upload asks first (notice 88) and then sends; a new install signed in to the same account
+    // takes the bound game, asks again, downloads it and starts where the upload left it.
+    [Fact]
+    public void OnMobileDataTheUploadAsksAndTheSaveComesBackOnANewInstall()
+    {
+        ServerTests.WithServer(null, s => OnMobileData(() =>
+        {
+            TestGame.NewPlayer();
+            OpenSystem();
+            Click("SystemWindow.OnClickBindiCloud", "ShareSDKBindWindow.OnClickQQ");
+            Shows("Bind this game to the account");
+            Click("ConfirmWindow.OnClickOk");
+            Shows("The game is bound to the account.");
+            Click("SystemWindow.OnClickClose", "MainWindow/mTrWalkOp/btn1");
+            Shows("player at 3,8");
+            OpenSystem();
+            Click("SystemWindow.OnClickUp", "ConfirmWindow.OnClickOk");
+            Shows("You are on mobile data. Go on?");
+            Click("ConfirmWindow.OnClickOk");
+            Shows("The save is uploaded.");
+
+            TestGame.NewInstall();
+            Program.CreateScene();
+            Shows("[LoginWindow]");
+            Click("LoginWindow.OnClickSystem", "StartSystemWindow.OnClickiCloud", "ShareSDKBindWindow.OnClickQQ");
+            Shows("A game is bound to this account.");
+            Click("ConfirmWindow.OnClickOk");
+            Shows("replaced by the bound one");
+            Click("ConfirmWindow.OnClickOk");
+            Shows("You are on mobile data. Go on?");
+            Click("ConfirmWindow.OnClickOk");
+            Shows("The save is downloaded.");
+            Relaunch();
+            Assert.Contains("player at 3,8", Program.Screen());
+        }));
+    }
+
+    // On mobile data the secret area's rank board, once a name is registered, asks first (notice 127), then opens.
+    [Fact]
+    public void OnMobileDataTheRankBoardAsksThenOpens()
+    {
+        ServerTests.WithServer(null, s => OnMobileData(() =>
+        {
+            TestGame.NewPlayer();
+            TestGame.ChoiceDone(70, "label mLabMiJingStone");
+            Click("FamWindow.OnClickRank");
+            Name("Ayla", "The name is registered.");
+            Click("FamWindow.OnClickRank");
+            Shows("You are on mobile data. Open the rank board?");
+            Assert.DoesNotContain("[RankWindow]", Program.Screen());
+            Click("ConfirmWindow.OnClickOk");
+            Shows("label mLabMyRank: 1");
+        }));
+    }
+
     // On the login screen of a new install there is no save to send: the upload answers at once, each time.
     [Fact]
     public void AnUploadWithNothingToSendAnswersEachTime()
@@ -155,6 +210,14 @@ public class SystemTests
     {
         foreach (string target in _targets)
             Assert.Equal("clicked " + target, Program.Click(target, null));
+    }
+
+    static void OnMobileData(Action _test)
+    {
+        string network = Environment.GetEnvironmentVariable("GAME_NETWORK");
+        Environment.SetEnvironmentVariable("GAME_NETWORK", "carrier");
+        try { _test(); }
+        finally { Environment.SetEnvironmentVariable("GAME_NETWORK", network); }
     }
 
     // The system window, once its labels and toggles are set.
