@@ -99,6 +99,33 @@ public class DungeonTests
         Assert.Contains("map start (Old Town), player at 1,11", Program.Screen());
     }
 
+    // River Town's portal leads through floors 3 and 4 (each left by its portal at 6,8) to Hill Fort; the scroll then
+    // lists floors up to 4 and lands on floor 3's map, spent once.
+    [Fact]
+    public void FloorsThreeAndFourLeadToHillFortAndTheScrollLandsOnFloorThree()
+    {
+        TestGame.NewPlayerOn("town2", 2, 8);
+        Program.Tap(5, 11);
+        foreach ((string floor, string next) in new[] { ("scene3", "scene4"), ("scene4", "town4") })
+        {
+            TestGame.Until(() => stage != null && stage.tileMapName == floor);
+            TestGame.InMap();
+            for (int x = 2; x <= 5; x++) Press(1, () => player.xPos == x && Ready());
+            Press(0, () => player.yPos == 8 && Ready());
+            Press(1, () => PlayerStage.Instance.tileMapName == next);
+        }
+        TestGame.InMap();
+        Assert.Equal(4, PlayerInfo.instance.highestFloor);
+
+        ItemInfo scroll = BagManager.GetInst().AddItem(2100, 2);
+        UIManager.Instance.OpenWindow<TransferWindow>().OpenTransfer(scroll);
+        TestGame.Until(() => Program.Screen().Contains("label mScroll/4/mLabName: 4"));
+        Program.Execute("click TransferWindow/mScroll/3 TransferItemUI.OnClickItem", TextWriter.Null);
+        Program.Execute("click TransferWindow.OnClickTransfer", TextWriter.Null);
+        TestGame.Until(() => stage != null && stage.tileMapName == "scene3");
+        Assert.Equal(1, BagManager.GetInst().GetItemCount(2100));
+    }
+
     // A path runs over floor the player can walk: round the chest, not onto the buff stone, not to tiles the last
     // kill has yet to open.
     [Fact]
