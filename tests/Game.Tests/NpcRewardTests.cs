@@ -73,9 +73,9 @@ public class NpcRewardTests
     }
 
     // The red lotus takes 30 chain stones, 30 more for each try made; the offering takes the candles it asks, and the
-    // next asks more by how far the offered value moved; water and fire take both shards or neither; the seal takes
-    // two seal shards and the starter sword; a wish takes one coin more for each wish granted; the abyss report holds
-    // only at its wish count and with enough kills; the trial asks for a lore token.
+    // next asks more by how far the offered value moved; water and fire take both shards or neither; a wish takes one
+    // coin more for each wish granted; the abyss report holds only at its wish count and with enough kills; the trial
+    // asks for a lore token.
     [Fact]
     public void ItemCostsAreRefusedWhenShortAndSomeGrowWithEachPayment()
     {
@@ -97,19 +97,12 @@ public class NpcRewardTests
         Assert.False(TestGame.ChoiceDone(3512, "You need both a Water Shard and a Fire Shard.").canRecord);
         Assert.Equal(1, bag.GetItemCount(34020));
 
-        bag.AddItem(3505, 1);
-        bag.AddItem(40000, 1);
-        TestGame.ChoiceDone(3513, "Not enough items.");
-        bag.AddItem(3505, 1);
-        Assert.True(TestGame.ChoiceDone(3513).canRecord);
-        Assert.Equal((0, 0, 300), (bag.GetItemCount(3505), bag.GetItemCount(40000), (int)player.gold));
-
         player.anQiYuan = 2;
         bag.AddItem(3504, 1);
         TestGame.ChoiceDone(3510, "Not enough items.");
         bag.AddItem(3504, 1);
         Assert.True(TestGame.ChoiceDone(3510).canRecord);
-        Assert.Equal((3, 0, 500), ((int)player.anQiYuan, bag.GetItemCount(3504), (int)player.gold));
+        Assert.Equal((3, 0, 200), ((int)player.anQiYuan, bag.GetItemCount(3504), (int)player.gold));
         Assert.False(TestGame.ChoiceDone(3518).canRecord);
         player.anQiYuan = 1;
         TestGame.ChoiceDone(3518, "Kill more in the abyss first.");
@@ -119,19 +112,19 @@ public class NpcRewardTests
         TestGame.ChoiceDone(3516, "You have no Lore Token.");
     }
 
-    // The phantom blades give both shards and open their area's line; water and fire forge the blade. The Swordmaster's
-    // twelve blades open TaskEquipWindow with its six places: handed in short it only closes, with all six the
-    // armoury's line opens and its reward lands. The Man in Black takes the train gold and sends the player to the
-    // pen, where the goblin in the snare is caught on the first step.
+    // The phantom blades give both shards and open their area's line; water and fire pay 300 gold for both. The
+    // Swordmaster's twelve blades open TaskEquipWindow with its six places: handed in short it only closes, with all
+    // six the armoury's line opens and its reward lands. The Man in Black takes the train gold and sends the player
+    // to the pen, where the goblin in the snare is caught on the first step.
     [Fact]
     public void TheSwordmasterGivesBladesAndThePenGivesAMercenary()
     {
         TestGame.NewPlayerOn("guild", 4, 11);
         TestGame.ChoiceDone(3511, "The eight phantom blades flash past you and fade.");
         Do("click DialogWindow.OnClickCloseDialog");
-        TestGame.ChoiceDone(3512, "Water and fire meet in the blade.");
+        TestGame.ChoiceDone(3512, "Water and fire meet and fade.");
         Do("click DialogWindow.OnClickCloseDialog");
-        Assert.Equal((0, 0, 1), (bag.GetItemCount(34020), bag.GetItemCount(34021), bag.GetItemCount(34024)));
+        Assert.Equal((0, 0, 0, 300), (bag.GetItemCount(34020), bag.GetItemCount(34021), bag.GetItemCount(34024), (int)player.gold));
 
         Talk(5, 11, "Swordmaster", 4);
         TestGame.Until(() => Program.Screen().Contains("button mTrNode/node5 -> OnClickUI"));
@@ -141,7 +134,7 @@ public class NpcRewardTests
         player.shierZuilong = 63;
         Do("click TaskEquipWindow.OnClickSubmit", "The Swordmaster takes the twelve blades and opens the armoury.");
         Do("click DialogWindow.OnClickCloseDialog");
-        Assert.Equal(300, (int)player.gold);
+        Assert.Equal(600, (int)player.gold);
 
         player.gold = 1;
         TestGame.ChoiceDone(3507);

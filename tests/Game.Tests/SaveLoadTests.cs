@@ -14,13 +14,14 @@ public class SaveLoadTests
         return rat;
     }
 
-    // What the player's managers hold: hp, gold, exp, level, the sword and cap worn, a recorded dialog and the bag.
+    // What the player's managers hold: hp, gold, exp, level, the sword and cap (if any) worn, a recorded dialog and the
+    // bag.
     static string Progress()
     {
         PlayerInfo p = PlayerInfo.instance;
         var bag = BagManager.GetInst().GetItemList(i => true).Select(i => i.configId + "x" + i.count).OrderBy(s => s);
         return string.Join(" ", p.hp, p.gold, p.exp, p.level, p.GetEquip(ItemSubType.Sword).configId,
-            p.GetEquip(ItemSubType.Helmet).configId, DialogManager.GetInst().HasDialog(1), string.Join(",", bag));
+            p.GetEquip(ItemSubType.Helmet)?.configId, DialogManager.GetInst().HasDialog(1), string.Join(",", bag));
     }
 
     static string OpenFog()
@@ -68,6 +69,36 @@ public class SaveLoadTests
         Assert.Contains("map scene1 (Dungeon, Floor 1), player at 1,9", Program.Screen());
         Assert.Equal(fog, OpenFog());
         Assert.Equal(ratHp, Rat().hp);
+    }
+
+    // The Swordmaster's seal is refused while the Short Sword is worn; with the Spare Sword worn it takes the Short
+    // Sword from the bag for the Sleeping Blade. With the blade and then the Spare Sword worn, the next start (whose
+    // save check clears a save holding the blade beside a Short Sword) loads the same player on the same tile.
+    [Fact]
+    public void TheSealsBladeLeavesNoShortSwordAndTheNextStartKeepsThePlayer()
+    {
+        TestGame.NewPlayerOn("guild", 4, 11);
+        BagManager bag = BagManager.GetInst();
+        bag.AddItem(40001);
+        const string seal = "click DialogWindow/choices/DialogChoiceItemUI(Clone)#3 DialogChoiceItemUI.OnClickChoice";
+        Program.Tap(5, 11);
+        TestGame.Until(() => Program.Screen().Contains("Break the blade's seal"));
+        BagTests.Do(seal, "Not enough items.");
+        PlayerInfo.instance.WearEquip((EquipItemInfo)bag.GetItemInfobyConfigId(40001)[0]);
+        Program.Tap(5, 11);
+        TestGame.Until(() => Program.Screen().Contains("Break the blade's seal"));
+        BagTests.Do(seal);
+        TestGame.Until(() => bag.GetItemCount(34024) == 1);
+        Assert.Equal(0, bag.GetItemCount(40000));
+        PlayerInfo.instance.WearEquip((EquipItemInfo)bag.GetItemInfobyConfigId(34024)[0]);
+        PlayerInfo.instance.WearEquip((EquipItemInfo)bag.GetItemInfobyConfigId(40001)[0]);
+        string progress = Progress();
+        Program.Quit();
+
+        Start();
+        Assert.Equal(progress, Progress());
+        TestGame.InMap();
+        Assert.Contains("map guild (Guild Hall), player at 4,11", Program.Screen());
     }
 
     // The purchase save put back as it was one save ago (its key older than the one the keychain holds) is refused

@@ -22,7 +22,8 @@ static class TestGame
     static string SourceFile([CallerFilePath] string path = "") { return path; }
 
     // Destroys what the last test left in the scene, and what the game keeps in statics from stage to stage as a new
-    // process has them: no map, player, stage, save key, running timers and curves, or event listeners.
+    // process has them: no map, player, stage, save key, save check done, running timers and curves, or event
+    // listeners.
     public static void ClearScene()
     {
         foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
@@ -33,6 +34,7 @@ static class TestGame
         TileMapManager.player = null;
         Stage.curstage = null;
         typeof(MainGame).GetField("mSaveKey", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, "");
+        typeof(IapManager).GetField("hasCheckZuobi", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         foreach (Type type in new[] { typeof(TimerManager), typeof(Curve) })
             foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
             {
