@@ -39,7 +39,7 @@ public class BagTests
     public void ANewPlayerSellsBreaksDownUsesTheQuickBarAndLocks()
     {
         NewPlayerWithItems();
-        Do("click MainWindow.OpenBagWindow", "PlayerTab/mScrollViewBag/0/mLabNum: 10");
+        Do("click MainWindow.OpenBagWindow", "PlayerTab/mScrollViewBag/0/mTrItem/mLabNum: 10");
         Do("click " + Tab + "/mScrollViewBag/0 BagItemUI.OnClickItem", "mLabName: Iron Ore");
         Do("click " + Op + "2", "[NumberInputWindow]");
         Do("type NumberInputWindow/mInputNum 4");
@@ -77,6 +77,25 @@ public class BagTests
             Assert.Equal(left, Item(201)?.count ?? 0);
             PlayerInfo.instance.gold = 0;
         }
+    }
+
+    // The last of a stack sold empties its cell: the ore shows nowhere, the potions next to it move up and show once.
+    [Fact]
+    public void SellingTheLastOfAStackEmptiesItsCell()
+    {
+        NewPlayerWithItems();
+        BagManager.GetInst().AddItem(101, 3, false);
+        Do("click MainWindow.OpenBagWindow", "PlayerTab/mScrollViewBag/0/mTrItem/mLabNum: 10");
+        Do("click " + Tab + "/mScrollViewBag/0 BagItemUI.OnClickItem", "mLabName: Iron Ore");
+        Do("click " + Op + "2", "[NumberInputWindow]");
+        Do("type NumberInputWindow/mInputNum 10");
+        Do("click NumberInputWindow.OnInputChange");
+        Do("click NumberInputWindow.OnClickOk", "mLabGold: 50");
+        InCell(0, 101);
+        string screen = Program.Screen();
+        Assert.DoesNotContain("ore01", screen);
+        Assert.Single(screen.Split('\n'), l => l.Contains("mScrollViewBag/") && l.Contains("mLabNum: 3"));
+        Assert.DoesNotContain("mScrollViewBag/1/", screen);
     }
 
     // Four make one of the next: ten ore give two ingots and keep two; two are refused (notice 53), and the ingot, whose
