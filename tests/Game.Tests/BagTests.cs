@@ -39,12 +39,7 @@ public class BagTests
     public void ANewPlayerSellsBreaksDownUsesTheQuickBarAndLocks()
     {
         NewPlayerWithItems();
-        Do("click MainWindow.OpenBagWindow", "PlayerTab/mScrollViewBag/0/mTrItem/mLabNum: 10");
-        Do("click " + Tab + "/mScrollViewBag/0 BagItemUI.OnClickItem", "mLabName: Iron Ore");
-        Do("click " + Op + "2", "[NumberInputWindow]");
-        Do("type NumberInputWindow/mInputNum 4");
-        Do("click NumberInputWindow.OnInputChange");
-        Do("click NumberInputWindow.OnClickOk", "mLabGold: 20");
+        SellOre(4, 20);
         Assert.Equal(6, Item(201).count);
 
         Do("click " + Tab + "/Page/equip");
@@ -79,18 +74,24 @@ public class BagTests
         }
     }
 
+    // Opens the bag and sells that many of the 10 ore in its first cell, for the gold then held.
+    static void SellOre(int count, int gold)
+    {
+        Do("click MainWindow.OpenBagWindow", "PlayerTab/mScrollViewBag/0/mTrItem/mLabNum: 10");
+        Do("click " + Tab + "/mScrollViewBag/0 BagItemUI.OnClickItem", "mLabName: Iron Ore");
+        Do("click " + Op + "2", "[NumberInputWindow]");
+        Do("type NumberInputWindow/mInputNum " + count);
+        Do("click NumberInputWindow.OnInputChange");
+        Do("click NumberInputWindow.OnClickOk", "mLabGold: " + gold);
+    }
+
     // The last of a stack sold empties its cell: the ore shows nowhere, the potions next to it move up and show once.
     [Fact]
     public void SellingTheLastOfAStackEmptiesItsCell()
     {
         NewPlayerWithItems();
         BagManager.GetInst().AddItem(101, 3, false);
-        Do("click MainWindow.OpenBagWindow", "PlayerTab/mScrollViewBag/0/mTrItem/mLabNum: 10");
-        Do("click " + Tab + "/mScrollViewBag/0 BagItemUI.OnClickItem", "mLabName: Iron Ore");
-        Do("click " + Op + "2", "[NumberInputWindow]");
-        Do("type NumberInputWindow/mInputNum 10");
-        Do("click NumberInputWindow.OnInputChange");
-        Do("click NumberInputWindow.OnClickOk", "mLabGold: 50");
+        SellOre(10, 50);
         InCell(0, 101);
         string screen = Program.Screen();
         Assert.DoesNotContain("ore01", screen);
