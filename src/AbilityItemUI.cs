@@ -45,6 +45,7 @@ public class AbilityItemUI : BetterScrollObject
         if (info != null)
         {
             Utils.SetActive(mTrData, true);
+            Utils.SetActive(mTrLock, false);
             mSprIcon.spriteName = info.icon;
             mLabLevel.text = info.level.ToString();
             mBtn.normalSprite = info.upBkIcon;
