@@ -431,8 +431,8 @@ public class AbilityTab : UITabBase
 	public void OnAbilityUpgrade()
 	{
 		AudioSourceManager.Instance.PlaySound("click", false);
-		// In combat, toggling equip costs 5 mp, which is paid before the null and capacity checks.
-		// A failed equip there still costs mp.
+		// In combat, toggling equip costs 5 mp, which is checked first and paid only when the
+		// toggle succeeds.
 		if (MainGame.Instance.isInCombat)
 		{
 			if (PlayerInfo.instance.mp < 5)
@@ -440,12 +440,15 @@ public class AbilityTab : UITabBase
 				GameNotice.ShowNotcie(84, new string[0]);
 				return;
 			}
-			PlayerInfo.instance.mp -= 5;
 		}
 		if (AbilityTab.curAbilityInfo != null)
 		{
 			if (AbilityTab.curAbilityInfo.isEquip)
 			{
+				if (MainGame.Instance.isInCombat)
+				{
+					PlayerInfo.instance.mp -= 5;
+				}
 				AbilityTab.curAbilityInfo.isEquip = false;
 			}
 			else if (PlayerInfo.instance.GetEquipAbilityCount() >= PlayerInfo.instance.maxEquipAbilityCount)
@@ -454,6 +457,10 @@ public class AbilityTab : UITabBase
 			}
 			else
 			{
+				if (MainGame.Instance.isInCombat)
+				{
+					PlayerInfo.instance.mp -= 5;
+				}
 				AbilityTab.curAbilityInfo.isEquip = true;
 			}
 		}
