@@ -61,8 +61,9 @@ public class AnimationTrigger
             exeTrigger = false;
             if (trigger != null)
             {
-                trigger();
+                Action _t = trigger;
                 trigger = null;
+                _t();
             }
         }
 
@@ -72,8 +73,9 @@ public class AnimationTrigger
 
             if (complete != null)
             {
-                complete();
+                Action _c = complete;
                 complete = null;
+                _c();
             }
 
         }
@@ -89,8 +91,9 @@ public class AnimationTrigger
             exeTrigger = false;
             if (trigger != null)
             {
-                trigger();
+                Action _t = trigger;
                 trigger = null;
+                _t();
             }
         }
     }
