@@ -311,6 +311,7 @@ public class HeadTextNode : PerformNode
         actor = null;
         headText = "";
         hurtValue = 0;
+        mpValue = 0;
         color = Color.white;
     }
 }
@@ -1109,7 +1110,10 @@ public class BreakerNode : PerformNode
         },
         () =>
         {
-            mThingNode.lockThing = false;
+            if (mThingNode != null)
+            {
+                mThingNode.lockThing = false;
+            }
             if (actor != null)
             {
                 actor.PlayAnimation(actor.moveDir, "stand", 1.0f, null, null);
@@ -1125,6 +1129,10 @@ public class BreakerNode : PerformNode
 
         actor = null;
         breaker = null;
+        if (mThingNode != null)
+        {
+            mThingNode.lockThing = false;
+        }
         mThingNode = null;
     }
 }
