@@ -157,8 +157,8 @@ public class AdsOpenad : AdsBase, IRewardAdInteractionListener, IRewardVideoAdLi
     
     public void OnRewardVerify(bool _rewardVerify, int rewardAmount, string rewardName)
     {
-        // The SDK's own verify flag is ignored: any verify callback marks the view as rewarded.
-        rewardVerify = true;
+        // The SDK's own verify flag decides whether the view is marked as rewarded.
+        rewardVerify = _rewardVerify;
         Debug.Log("verify:" + _rewardVerify + " amount: " + rewardAmount + " name: " + rewardName);
     }
 
