@@ -95,31 +95,38 @@ public class AotoSellAwardNode
 			}
 			if (GameUtils.IsEquip((ItemSubType)configData.itemSubType))
 			{
-				// Equipment is created one piece at a time; the count only goes into the
-				// settlement entry.
+				// Equipment is created one piece at a time; each of the count pieces is added or
+				// sold.
 				EquipItemInfo equipItemInfo = (EquipItemInfo)ItemInfo.NewItemInfo((int)itemCount.id, 1, itemCount.quality);
 				HangUpSettlementItemInfo hangUpSettlementItemInfo = new HangUpSettlementItemInfo(equipItemInfo, (int)itemCount.count);
 				if (HangUpManager.GetInst().CanAoToSellEquip(equipItemInfo.quality, equipItemInfo.itemSubType, equipItemInfo.hasSuit))
 				{
-					RewardInfo rewardInfo = null;
-					// Qualities beyond the resolveIdRate table fall back to HarvestReward's
-					// default rate.
-					if ((int)equipItemInfo.quality < GameUtils.resolveIdRate.Length)
+					for (int k = 0; k < (int)itemCount.count; k++)
 					{
-						rewardInfo = Utils.HarvestReward(equipItemInfo.resolveId, 1, GameUtils.resolveIdRate[(int)equipItemInfo.quality]);
-					}
-					else
-					{
-						rewardInfo = Utils.HarvestReward(equipItemInfo.resolveId);
-					}
-					if (rewardInfo != null)
-					{
-						getItemList.AddRange(rewardInfo.GetFinalComonIconInfoList());
+						RewardInfo rewardInfo = null;
+						// Qualities beyond the resolveIdRate table fall back to HarvestReward's
+						// default rate.
+						if ((int)equipItemInfo.quality < GameUtils.resolveIdRate.Length)
+						{
+							rewardInfo = Utils.HarvestReward(equipItemInfo.resolveId, 1, GameUtils.resolveIdRate[(int)equipItemInfo.quality]);
+						}
+						else
+						{
+							rewardInfo = Utils.HarvestReward(equipItemInfo.resolveId);
+						}
+						if (rewardInfo != null)
+						{
+							getItemList.AddRange(rewardInfo.GetFinalComonIconInfoList());
+						}
 					}
 				}
 				else
 				{
 					BagManager.GetInst().AddItem(equipItemInfo);
+					for (int k = 1; k < (int)itemCount.count; k++)
+					{
+						BagManager.GetInst().AddItem(ItemInfo.NewItemInfo((int)itemCount.id, 1, itemCount.quality));
+					}
 					getItemList.Add(hangUpSettlementItemInfo);
 				}
 				// The display list shows the equipment even when it was sold, while getItemList
