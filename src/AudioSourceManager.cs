@@ -358,6 +358,8 @@ public class AudioSound : AudioBase
         base.SetMute(_mute);
         if (audioSound != null)
             audioSound.mute = _mute;
+        foreach (AudioSource le in mListAllLoopedAudioSources)
+            le.mute = _mute;
     }
 
     public override void SetVolume(float _volume)
@@ -365,6 +367,8 @@ public class AudioSound : AudioBase
         base.SetVolume(_volume);
         if (audioSound != null)
             audioSound.volume = _volume;
+        foreach (AudioSource le in mListAllLoopedAudioSources)
+            le.volume = _volume;
     }
 
     /// <summary>
