@@ -118,7 +118,7 @@ public class BoltPath
             }
             else
             {
-                shengdi = false;
+                return false;
             }
         }
         return shengdi;
