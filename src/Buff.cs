@@ -35,8 +35,12 @@ public class Buff : TileAssembly
     public override void Destroy()
     {
         base.Destroy();
-        // Still called after UseBuff has returned the particle to the pool.
-        PoolCtrl.Revert(particleCtrl);
+        // Skipped once UseBuff has returned the particle to the pool.
+        if (particleCtrl != null)
+        {
+            PoolCtrl.Revert(particleCtrl);
+            particleCtrl = null;
+        }
     }
 
     public int[] buffId
@@ -59,5 +63,6 @@ public class Buff : TileAssembly
     {
         sceneObjDynamic.boolParam = true;
         PoolCtrl.Revert(particleCtrl);
+        particleCtrl = null;
     }
 }
