@@ -704,7 +704,7 @@ public class ShuaiRuoImpact : ShuXingImpact
         {
             AddBuffNode addBuff = NodePool.GetNode<AddBuffNode>();
             addBuff.SetBuffInfo(_attacker, actor, buffInfo.configId);
-            actor.tallyBook.AddBuffProperty(buffInfo.configId);
+            _attacker.tallyBook.AddBuffProperty(buffInfo.configId);
             _performNode = addBuff;
         }
 
