@@ -47,6 +47,7 @@ public class BuffItemChooseUI : BetterScrollObject
             if (uiData.impact != null)
             {
                 mTrBuff.SetActive(true);
+                mTrLock.SetActive(false);
                 mSprIcon.spriteName = uiData.impact.buffInfo.icon;
                 mLabName.text = uiData.impact.buffInfo.name;
                 mLabDes.text = uiData.impact.des;
