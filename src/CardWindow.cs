@@ -164,10 +164,12 @@ public class CardWindow : MyWindow
 
     protected override void OnUpdate()
     {
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.F1))
         {
             OnResult(true);
         }
+#endif
     }
 
     protected void OnResult(bool _success)
