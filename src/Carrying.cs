@@ -24,8 +24,8 @@ public class Carrying : TileAssembly
         // before indexing.
         int index = spriteCanvas.spriteId & 0xFFFFFF;
         tk2dSpriteDefinition def = spriteCanvas.collectionData.spriteDefinitions[index];
-        // Only sprites that define a front part get a front canvas; without one, SitToCarrying and
-        // Destroy use a null frontCanvas.
+        // Only sprites that define a front part get a front canvas; without one, frontCanvas stays
+        // null and SitToCarrying seats the player at the cart's origin.
         if (def.frontSprite.Count > 0)
         {
             tk2dAttchSprite fsp = def.frontSprite[0];
@@ -61,9 +61,12 @@ public class Carrying : TileAssembly
     {
         Utils.SetTransParent(_player.canvas.gameObject, this.canvas.transform);
 
-        int index = frontCanvas.spriteId & 0xFFFFFF;
-        var fsp = frontCanvas.collectionData.spriteDefinitions[index];
-        _player.canvas.transform.localPosition = fsp.putPoint;
+        if (frontCanvas != null)
+        {
+            int index = frontCanvas.spriteId & 0xFFFFFF;
+            var fsp = frontCanvas.collectionData.spriteDefinitions[index];
+            _player.canvas.transform.localPosition = fsp.putPoint;
+        }
         _player.canvas.SetObstacleLayer(_player.xPos, _player.yPos, CanvasWeight.Weight2);
         // A ride cut off mid-move keeps its saved destination and direction.
         if (sceneObjDynamic.carmoving)
