@@ -5,6 +5,7 @@ public class ChallengeLevelCtrl
     private ChallengeLevelInfo challengeLevelInfo;
     private ChallengeCondition challengeCondition;//挑战条件监听
     private ChallengeGoal challengeGoal;//挑战目标监听
+    private bool hasFailed;
 
     public Action<bool> challengeResult;
 
@@ -74,6 +75,7 @@ public class ChallengeLevelCtrl
         {
             challengeLevelInfo.hasPass = ChallengeState.Fail;
         }
+        hasFailed = true;
         challengeLevelInfo.curChallengeResult = ChallengeState.Fail;
     }
 
@@ -94,9 +96,8 @@ public class ChallengeLevelCtrl
         if(challengeCondition != null)
         {
             // Conditions that fail only through events return true here, so reaching the goal
-            // passes unless FailNotif has already set Fail. curChallengeResult is overwritten
-            // here, though.
-            bool _result = challengeCondition.GetResult();
+            // passes unless FailNotif has already fired during this attempt.
+            bool _result = !hasFailed && challengeCondition.GetResult();
             if(challengeLevelInfo.hasPass != ChallengeState.Pass)
             {
                 challengeLevelInfo.hasPass = _result ? ChallengeState.Pass : ChallengeState.Fail;
