@@ -336,6 +336,7 @@ public class Curve
         }
         else
         {
+            lockRemveCurve.Remove(curveValueInfo);
             curveValueInfo.StartCurve(_curveName, _type, duration, notify, endnotify, _delay);
         }
     }
@@ -362,6 +363,7 @@ public class Curve
         }
         else
         {
+            lockRemveCurve.Remove(curveValueInfo);
             curveValueInfo.StartCurve(_curveName, _type, duration, notify, endnotify, _delay);
         }
     }
