@@ -231,22 +231,27 @@ public class CurveNode
 
     public void ResetToEnd()
     {
-        // The node's own tweenType is passed to its children too, so each child is reset as this
-        // node's tween kind, not its own, and only one level of children is reset.
-        CurvePlay(tweenType, null, false, true);
+        // Each child is reset as its own tween kind, and only one level of children is reset.
+        if (tweenType == TweenType.CustomTween || gameobject != null)
+            CurvePlay(tweenType, null, false, true);
         for (int i = 0; i < nextTweenNode.Count; i++)
         {
-            nextTweenNode[i].CurvePlay(tweenType, null, false, true);
+            CurveNode node = nextTweenNode[i];
+            if (node.tweenType == TweenType.CustomTween || node.gameobject != null)
+                node.CurvePlay(node.tweenType, null, false, true);
         }
     }
 
     public void ResetToStar()
     {
         // Same as ResetToEnd but snaps this node and its direct children to their start values.
-        CurvePlay(tweenType, null, true, true);
+        if (tweenType == TweenType.CustomTween || gameobject != null)
+            CurvePlay(tweenType, null, true, true);
         for (int i = 0; i < nextTweenNode.Count; i++)
         {
-            nextTweenNode[i].CurvePlay(tweenType, null, true, true);
+            CurveNode node = nextTweenNode[i];
+            if (node.tweenType == TweenType.CustomTween || node.gameobject != null)
+                node.CurvePlay(node.tweenType, null, true, true);
         }
     }
 }
