@@ -376,8 +376,8 @@ public class DialogChoiceInfo
                 }
                 break;
             case "daogao":
-                // strs[3] is read below, but only three fields are checked for here.
-                if (strs.Length < 3) return;
+                // strs[3] is read below, so four fields are required here.
+                if (strs.Length < 4) return;
                 var daogaocost = int.Parse(strs[1]);
                 if (PlayerInfo.instance.gold > daogaocost)
                 {
