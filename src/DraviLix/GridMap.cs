@@ -342,11 +342,13 @@ namespace DraviLix
         /// <returns></returns>
         public bool CanWalk(int _x, int _y)
         {
-            if (navMeshLayer != null && navMeshLayer.Length > _x * _y)
+            int _index = _y * width + _x;
+            if (navMeshLayer != null && _index >= 0 && navMeshLayer.Length > _index)
             {
-                return navMeshLayer[_y * width + _x] == GridMap.WALK_VISIBLE;
+                return navMeshLayer[_index] == GridMap.WALK_VISIBLE;
             }
-            navMeshLayer = new byte[width*heigth];
+            if (navMeshLayer == null)
+                navMeshLayer = new byte[width*heigth];
             return false;
         }
 
@@ -358,13 +360,16 @@ namespace DraviLix
         /// <param name="_walk"></param>
         public void SetWalk(int _x, int _y, bool _walk)
         {
-            if (navMeshLayer != null && navMeshLayer.Length > _x * _y)
+            int _index = _y * width + _x;
+            if (navMeshLayer != null && _index >= 0 && navMeshLayer.Length > _index)
             {
-                navMeshLayer[_y * width + _x] = (_walk ? GridMap.WALK_VISIBLE : GridMap.UNWALK_INVISIBLE);
+                navMeshLayer[_index] = (_walk ? GridMap.WALK_VISIBLE : GridMap.UNWALK_INVISIBLE);
                 return;
             }
-            navMeshLayer = new byte[width * heigth];
-            navMeshLayer[_y * width + _x] = (_walk ? GridMap.WALK_VISIBLE : GridMap.UNWALK_INVISIBLE);
+            if (navMeshLayer == null)
+                navMeshLayer = new byte[width * heigth];
+            if (_index >= 0 && navMeshLayer.Length > _index)
+                navMeshLayer[_index] = (_walk ? GridMap.WALK_VISIBLE : GridMap.UNWALK_INVISIBLE);
         }
     }
 
