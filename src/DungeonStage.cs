@@ -150,7 +150,7 @@ public class DungeonStage : PlayerStage {
             {
                 slaveInfos[i].hp = slaveInfos[i].maxHp;
                 slaveInfos[i].mp = slaveInfos[i].maxMp;
-                if (playerInfo != null)
+                if (playerInfo == null)
                 {
                     playerInfo = slaveInfos[i];
                 }
@@ -266,6 +266,7 @@ public class DungeonStage : PlayerStage {
         // shows if no sword is equipped.
         if(mAoToTimeStart > 0 && Time.realtimeSinceStartup - mAoToTimeStart > 500)
         {
+            mAoToTimeStart = 0;
             PlayerInfo.instance.isAotoCombat = false;
             var itemSwordInfo = PlayerInfo.instance.GetEquip(ItemSubType.Sword);
             if (itemSwordInfo == null)
