@@ -394,21 +394,23 @@ public class EquipAdvancedWindow : MyWindow
         }
         for (int i = 0; i < mListSelectEquip.Count; i++)
         {
-            // Items are removed one at a time; if one fails, the loop stops, and the items already
-            // removed stay removed.
-            if (!BagManager.GetInst().RemoveItem(mListSelectEquip[i], false))
+            // Every material must still be in the bag before any is removed.
+            if (!BagManager.GetInst().HasItem(mListSelectEquip[i].instatceId))
             {
                 remove = false;
-                break;
             }
         }
         if (GameParamData.Instance.protectEquipAdvancedCostGold > PlayerInfo.instance.gold)
         {
             remove = false;
         }
-        else
+        else if (remove)
         {
-            // Gold is taken even when item removal failed, so a failed merge still costs gold.
+            // The materials and the gold are taken only when all of them are there.
+            for (int i = 0; i < mListSelectEquip.Count; i++)
+            {
+                BagManager.GetInst().RemoveItem(mListSelectEquip[i], false);
+            }
             PlayerInfo.instance.gold = (int)((ProtectInt)PlayerInfo.instance.gold - GameParamData.Instance.protectEquipAdvancedCostGold);
         }
 
