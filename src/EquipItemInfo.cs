@@ -768,7 +768,7 @@ public class EquipItemInfo : ItemInfo
         }
         mEatConfig = _e.configId;
         mQyality = (int)_e.quality;
-        foreach (var _p in _e.baseAttributeSet)
+        foreach (var _p in _e.mInitProperty)
         {
             if (_p.Value > 0 && mInitProperty.GetAttributeValue(_p.Key) == 0)
             {
