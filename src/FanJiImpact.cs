@@ -9,8 +9,9 @@ public class FanJiImpact : AbilityImpact {
     public override void OnHurt(Actor _attacker, ref DamageValue _damagValue, out PerformNode _performNode)
     {
         _performNode = null;
-        // Cleared on every hit so a failed roll cannot reuse an older attacker.
-        mAttacker = null;
+        // Cleared on hits with no counterattack queued so a failed roll cannot reuse an older attacker.
+        if (!actor.tallyBook.counterattack)
+            mAttacker = null;
         if (!actor.tallyBook.counterattack && !actor.tallyBook.isDeath && !actor.tallyBook.isImmobility && IsProbability())
         {
             int xdis = Mathf.Abs(_attacker.tallyBook.curXpos - actor.tallyBook.curXpos);
