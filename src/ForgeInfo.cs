@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// The value range for one property after the item's multiplier is applied.
@@ -95,12 +96,12 @@ public class ForgeInfo
         {
             float multipleMinValue = 1f, multipleMaxValue = 1f;
             // The format is "min,max". A single value is used for both ends. float.Parse uses the
-            // current culture.
+            // invariant culture.
             if (!string.IsNullOrEmpty(mItemData.propertyMultiple))
             {
                 string[] multipleRangeString = mItemData.propertyMultiple.Split(',');
-                multipleMinValue = float.Parse(multipleRangeString[0]);
-                multipleMaxValue = float.Parse(multipleRangeString[multipleRangeString.Length - 1]);
+                multipleMinValue = float.Parse(multipleRangeString[0], CultureInfo.InvariantCulture);
+                multipleMaxValue = float.Parse(multipleRangeString[multipleRangeString.Length - 1], CultureInfo.InvariantCulture);
             }
             var enumerator = propertyData.attributeSet.GetEnumerator();
             while (enumerator.MoveNext())
