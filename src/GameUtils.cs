@@ -63,6 +63,7 @@ public class GameUtils
         // Only properties with a combatValue above zero get an entry. Other keys read back as 0
         // through GetCombatValueParam.
         combatValueParam.Clear();
+        showPropertyList.Clear();
         List<PropertyNameData> list = LoaderManager.Instance.GetAllStringConfigData<PropertyNameData>();
         for (int i = 0; i < list.Count; ++i)
         {
@@ -923,9 +924,9 @@ public class GameUtils
 
     protected static IEnumerator DeadCycleCoroutine(int _noticeID)
     {
+        bool hasclick = false;
         while (true)
         {
-            bool hasclick = false;
             if (!hasclick)
             {
                 hasclick = true;
