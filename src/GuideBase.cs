@@ -292,16 +292,22 @@ public class GuideBreakerAttack : GuideBase
     {
         // Subscribed here and removed in OnFinish. The break callback is what sets the finish
         // flag.
-        mBreaker.onBreak += OnBreak;
-        mBreaker.ShowGunsight();
+        if (mBreaker != null)
+        {
+            mBreaker.onBreak += OnBreak;
+            mBreaker.ShowGunsight();
+        }
         GuideWindow wnd = UIManager.Instance.OpenWindow<GuideWindow>(_usenode:false);
         wnd.OnRefreshGuide();
     }
 
     protected override void OnFinish()
     {
-        mBreaker.onBreak -= OnBreak;
-        mBreaker.HideGunsight();
+        if (mBreaker != null)
+        {
+            mBreaker.onBreak -= OnBreak;
+            mBreaker.HideGunsight();
+        }
         UIManager.Instance.CloseWindow<GuideWindow>(_usenode: false);
     }
     
@@ -881,14 +887,20 @@ public  class GuideNpcTalk : GuideBase
     protected override void OnShow()
     {
         RegisterEvent(GeneratorType.NpcTalkTriggle, OnNpcTalkTriggle);
-        mNpc.ShowGunsight();
+        if (mNpc != null)
+        {
+            mNpc.ShowGunsight();
+        }
         GuideWindow wnd = UIManager.Instance.OpenWindow<GuideWindow>(_usenode: false);
         wnd.OnRefreshGuide();
     }
 
     protected override void OnFinish()
     {
-        mNpc.HideGunsight();
+        if (mNpc != null)
+        {
+            mNpc.HideGunsight();
+        }
         UIManager.Instance.CloseWindow<GuideWindow>(_usenode: false);
     }
 
