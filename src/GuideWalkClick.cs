@@ -102,7 +102,7 @@ public class GuideWalkClick : GuideBase
 
     protected void OnPlayerCordinateChange(SceneObj _obj, int _x, int _y)
     {
-        if (_obj.xPos == mLx && _obj.yPos >= mLy)
+        if (_obj.xPos == mLx && _obj.yPos == mLy)
         {
             mHasArrive = true;
             // Lets the manager re-evaluate now, which reads CanFinsh.
