@@ -49,9 +49,8 @@ public class HurtAddBuffImpact : BuffOverlayImpact
                     _performNode = _performNode2;
                 }
                 else { _performNode = _addBuffNode; }
-                if (_buffData != null && _buffData.buffStatus == BuffStatus.JiYun)
+                if (_buffData != null && _buffData.buffStatus == BuffStatus.JiYun && targetActor != null)
                 {
-                    // targetActor is not null-checked on this path.
                     targetActor.PerformStunning();
                 }
             }
