@@ -30,7 +30,7 @@ public class JiaoHuaThreeImpact : AbilityImpact
     public override void OnBehaviorAI(out PerformNode _performNode, out bool _behaviorAI)
     {
         _performNode = null;
-        _behaviorAI = true;
+        _behaviorAI = false;
         if (!hurt || actor.isMabi)
         {
             _performNode = null;
