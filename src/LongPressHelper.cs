@@ -109,6 +109,7 @@ public class LongPressHelper
         mbPress = _press;
         if (mbPress)
         {
+            mCallCount = 0;
             // Repeating starts next frame. The flag is checked again, so a release within that
             // frame starts nothing.
             TimerManager.StartFramer(1, TimeMode.Once, () =>
@@ -121,7 +122,9 @@ public class LongPressHelper
         }
         else
         {
+            int vCallCount = mCallCount;
             ReSet();
+            mCallCount = vCallCount;
         }
     }
 
