@@ -82,6 +82,8 @@ public class LotteryWindow : MyWindow
     private int[] GetRandomValues(LotteryData data, List<LotteryRewardPack> packs)
     {
         sameRateList.Clear();
+        trebleActived = false;
+        doubleActived = false;
         int[] result = new int[3];
         doubleRate = data.doubleRate;
         trebleRate = data.trebleRate;
@@ -218,8 +220,7 @@ public class LotteryWindow : MyWindow
         {
             return;
         }
-        // The multiplier flags are only cleared here, so they carry over to the next spin unless
-        // the window is closed this way.
+        // The multiplier flags are also cleared here, as well as at the start of each spin.
         trebleActived = false;
         doubleActived = false;
         isRunning = false;
