@@ -97,7 +97,18 @@ public class MaskWindow : MyWindow
                 }
                 break;
             case PropertyName.HeiAnState:
-                RangeChange(eve.param2.intValue);
+                if (eve.param2.intValue > 0)
+                {
+                    RangeChange(eve.param2.intValue);
+                }
+                else if (PlayerInfo.instance.torchRound > 0)
+                {
+                    RangeToMax();
+                }
+                else
+                {
+                    RangeToMin();
+                }
                 break;
         }
 
