@@ -205,7 +205,7 @@ public class PlayerInfo : ActorInfo
         int newCompassCount = _compassCount | delicacy;
         if (mCompassCount != newCompassCount)
         {
-            PropertyValueParam param = new PropertyValueParam(((int)this.mCompassCount & 0xffff), this.compassCount);
+            PropertyValueParam param = new PropertyValueParam((newCompassCount & 0xffff), this.compassCount);
             param.propertyName = PropertyName.CompassCount;
             mCompassCount = newCompassCount;
             this.FireAttributeEvent(param);
@@ -1310,7 +1310,7 @@ public class PlayerInfo : ActorInfo
         _msg.hasChooseInitAbility = hasChooseInitAbility ? 1 : 0;
         _msg.torchRound = torchRound;
         _msg.secreAreaRound = secreAreaRound;
-        _msg.compassCount = compassCount;
+        _msg.compassCount = (int)mCompassCount;
         _msg.towerLevel = towerLevel;
 
         foreach (var item in additionalProperty)
