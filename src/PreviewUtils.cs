@@ -22,13 +22,13 @@ public class PreviewUtils : MonoBehaviour
     protected Preview GetPreview()
     {
         // Previews are reused from the free list first. Each active one is offset 50 units on x by
-        // its index so that cameras do not see each other's actors.
+        // a slot index no other active one holds so that cameras do not see each other's actors.
         if(mListPreviewPool.Count > 0)
         {
             Preview result = mListPreviewPool[0];
             result.gameObject.SetActive(true);
             mListPreviewPool.RemoveAt(0);
-            result.transform.localPosition = new Vector3(mCurPreview.Count * 50, 0, 0);
+            result.transform.localPosition = new Vector3(GetFreeOffset(), 0, 0);
             mCurPreview.Add(result);
             return result;
         }
@@ -36,9 +36,19 @@ public class PreviewUtils : MonoBehaviour
         GameObject go = Instantiate(Resources.Load<GameObject>("Preview/Preview")) as GameObject;
         Preview retPre = go.GetComponent<Preview>();
         Utils.SetTransParent(retPre.gameObject, Instance.transform);
-        retPre.transform.localPosition = new Vector3(mCurPreview.Count * 50, 0, 0);
+        retPre.transform.localPosition = new Vector3(GetFreeOffset(), 0, 0);
         mCurPreview.Add(retPre);
         return retPre;
+    }
+
+    private float GetFreeOffset()
+    {
+        int slot = 0;
+        while (mCurPreview.Exists(p => Mathf.Approximately(p.transform.localPosition.x, slot * 50)))
+        {
+            slot++;
+        }
+        return slot * 50;
     }
     
     protected List<Preview> mListPreviewPool = new List<Preview>();
