@@ -231,7 +231,10 @@ public class RoundBase
         for (int j = 0; j < maxAttackCount; j++)
         {
             int atkIndex = j;
-            _ = _list[j].acttackCount;
+            for (int i = 0; i < _list.Count; i++)
+            {
+                _ = _list[i].acttackCount;
+            }
         }
 
         return performNodes;
