@@ -34,10 +34,14 @@ internal static class SGRepeater
     }
 
     /// <summary>
-    /// Drops every instance without calling Release, so their listeners stay registered.
+    /// Releases every instance, unregistering their listeners, then drops them.
     /// </summary>
     public static void Release()
     {
+        foreach (SGRepeaterBase _value in reperters.Values)
+        {
+            _value.Release();
+        }
         reperters.Clear();
     }
 }
