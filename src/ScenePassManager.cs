@@ -82,12 +82,13 @@ public class ScenePassManager : GameDataBase
 	}
 
 	/// <summary>
-	/// mMobRewardID is not cleared here, so claimed mob rewards persist across Clear.
+	/// Empties cleared scenes, opened relation areas and claimed mob rewards.
 	/// </summary>
 	public override void Clear()
 	{
 		mPassScene.Clear();
 		mOpenRelationAreaID.Clear();
+		mMobRewardID.Clear();
 	}
 
 	public void SetSceneName(string _sceneName)
