@@ -27,7 +27,8 @@ public class ShowAwardWindow : MyWindow
     {
         mList = _params[0] as List<HangUpSettlementItemInfo>;
         mInfo = _params[1] as string;
-        // Without a third parameter the previous callback is kept.
+        // Without a third parameter no callback is run on claim.
+        actionCallback = null;
         if (_params.Count > 2)
         {
             actionCallback = _params[2] as System.Action;
