@@ -97,8 +97,8 @@ public class SignAwardItemUI : BetterScrollObject
         DaySignAwardData info = nowInfo;
         if (info != null)
         {
-            // Days before signNowDay show as claimed. The current day shows the claimed mark and
-            // also the claim icon while signCanGet is true. Later days show neither.
+            // Days before signNowDay show as claimed. The current day shows the claim icon
+            // while signCanGet is true and the claimed mark otherwise. Later days show neither.
             if (info.id < IapManager.GetInst().signNowDay)
             {
                 Utils.SetActive(mTrAward, false);
@@ -107,7 +107,7 @@ public class SignAwardItemUI : BetterScrollObject
             else if (info.id == IapManager.GetInst().signNowDay)
             {
                 Utils.SetActive(mTrAward, IapManager.GetInst().signCanGet);
-                Utils.SetActive(mTrHasGet, true);
+                Utils.SetActive(mTrHasGet, !IapManager.GetInst().signCanGet);
             }
             else
             {
