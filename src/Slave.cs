@@ -194,7 +194,7 @@ public class Slave : Actor {
                 List<XyNode> enemyToSlaveList = listEnemy[i].tallyBook.GetToActorPath(this);
                 // Keeps only enemies at most one step from the slave whose next step also lands
                 // next to the player.
-                if (enemyToSlaveList != null && enemyToSlaveList.Count > 0 && enemyToSlaveList.Count <= 2 && Mathf.Abs(enemyToSlaveList[1].x - player.xPos) <= 1 && Mathf.Abs(enemyToSlaveList[1].y - player.yPos) <= 1) {
+                if (enemyToSlaveList != null && enemyToSlaveList.Count > 1 && enemyToSlaveList.Count <= 2 && Mathf.Abs(enemyToSlaveList[1].x - player.xPos) <= 1 && Mathf.Abs(enemyToSlaveList[1].y - player.yPos) <= 1) {
                     path.Add(new KeyValuePair<Actor, List<XyNode>>(listEnemy[i], enemyToSlaveList));
                 }
             }
