@@ -960,6 +960,7 @@ public class SlaveInfo : ActorInfo
     public void WashSlave()
     {
         ResetSlaveProperty();
+        UpdatePointAttributeSet();
         EventGenerator.FireEvent(GeneratorType.SlaveWashSucess, this);
     }
 
