@@ -292,6 +292,9 @@ public class SlaveTab : UITabBase
         // silently.
         if (param.param1 == curSlaveInfo)
         {
+            if (curSlaveInfo != null)
+                OnRefreshProperty();
+
             if (!param.param2)
             {
                 List<AttributeNoticeNode> list = new List<AttributeNoticeNode>();
