@@ -48,9 +48,10 @@ public class SlaveUpWindow : MyWindow
         mSlaveInfo = _slave;
         SlaveData nextdata = _slave.GetUpSlaveData();
         // A companion with no next stage leaves the labels showing the previous companion's
-        // values, but mSlaveInfo is still replaced.
+        // values, and mSlaveInfo is cleared so nothing can be promoted.
         if (nextdata ==  null)
         {
+            mSlaveInfo = null;
             return;
         }
         mLabNowName.text = mSlaveInfo.configName;
