@@ -345,18 +345,26 @@ public class Stage : FSMBase
             hasdownload = false;
 
             AssetBundle sceneasset = null;
+            // Read in the callback: the loader unloads the bundle right after it.
+            bool sceneloaded = false;
             AssetLoader.Instance.DownLoad("Scene/" + _name + ".unity3d", (_www, _result) =>
             {
                 // The flag is set even if the download result is a failure, so the wait below
                 // always ends once the callback fires.
                 hasdownload = true;
                 sceneasset = _www.assetBundle;
+                sceneloaded = sceneasset != null;
             }, (_process) =>
             {
             });
             while (hasdownload == false)
             {
                 yield return null;
+            }
+            if (!sceneloaded)
+            {
+                UIManager.Instance.DistoryWindow<LoadingWindow>();
+                yield break;
             }
             // The same flag is reused to wait for PreLoading to complete.
             hasdownload = false;
