@@ -36,6 +36,7 @@ public class Target
         {
             PoolCtrl.Revert(Target.spriteCanvas);
             Target.spriteCanvas = null;
+            Target.sceneObj = null;
         }
     }
 
