@@ -384,7 +384,8 @@ public class TileData
         this.spriteId = _tileData.spriteId;
         if (_tileData.sceneObjData != null)
             this.mSceneObjData = new SenenObjData(_tileData.sceneObjData);
-        dynamicData = new SenenObjDynamic(_tileData.dynamicData);
+        if (_tileData.dynamicData != null)
+            dynamicData = new SenenObjDynamic(_tileData.dynamicData);
     }
 
     /// <summary>
