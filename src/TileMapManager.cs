@@ -1285,11 +1285,11 @@ public class TileMapManager
 		};
 		for (int i = 0; i < array.Length; i++)
 		{
-			if (GetSceneObj(0, (int)array[i].x, (int)array[i].y).sceneObjType == SceneObjType.Gravel)
+			if (GetSceneObj(3, (int)array[i].x, (int)array[i].y)?.sceneObjType == SceneObjType.Gravel)
 			{
 				return true;
 			}
-			if (GetSceneObj(0, (int)array[i].x, (int)array[i].y).sceneObjType == SceneObjType.Fracture)
+			if (GetSceneObj(1, (int)array[i].x, (int)array[i].y)?.sceneObjType == SceneObjType.Fracture)
 			{
 				return true;
 			}
