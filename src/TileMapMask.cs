@@ -171,6 +171,7 @@ public class TileMapMask : CanvasBase
 
     public void SetSortingOrder(int _sorting)
     {
+        this.sortOrder = _sorting;
         for (int i = 0; i < this.warchunk.Count; i++)
         {
             this.warchunk[i].SetSortOrder(_sorting);
