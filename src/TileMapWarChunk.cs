@@ -186,7 +186,13 @@ public class TileMapWarChunk
             color = mat.color;
             color.a = v;
             mat.color = color;
-        }, null, 0f);
+        }, delegate
+        {
+            if (_complete != null)
+            {
+                _complete();
+            }
+        }, 0f);
     }
 
     public void SetAlphe(float _alphe)
