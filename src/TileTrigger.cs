@@ -13,7 +13,9 @@ public class TileTrigger : TileAssembly {
         }
         // A tile that has already fired is restored at its last frame and drawn on a lower layer.
         if (this.sceneObjDynamic.boolParam) {
-            spriteAnimator.PlayerToEnd();
+            if (spriteAnimator != null) {
+                spriteAnimator.PlayerToEnd();
+            }
             if (this.canvas != null) {
                 this.canvas.SetObstacleLayer(this.xPos, this.yPos, CanvasWeight.Weight0);
             }
