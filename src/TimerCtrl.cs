@@ -69,7 +69,7 @@ public class TimerCtrl
 
     public void StopAll()
     {
-        // Removers skips the pool, so these timers are not reused.
+        // Removers skips the pool outside a tick pass; during one the ids are queued as Remover does.
         TimerManager.Removers(removeId.ToArray());
     }
 }

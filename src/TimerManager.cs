@@ -26,10 +26,14 @@ public class TimerManager
 
     public static void Removers(long[] ids)
     {
-        // Drops entries directly, with no pooling and no check of timerLock.
+        // Outside a tick pass, drops entries directly, with no pooling; during a pass, queues them as Remover does.
         for (int i = 0; i < ids.Length; i++)
         {
-            if (timerList.ContainsKey(ids[i]))
+            if (timerLock)
+            {
+                Remover(ids[i]);
+            }
+            else if (timerList.ContainsKey(ids[i]))
             {
                 timerList.Remove(ids[i]);
             }
@@ -142,6 +146,7 @@ public class TimerManager
         }
         else
         {
+            lockRemveTimer.RemoveAll(t => t == tempTimer);
             (tempTimer as Timer).Start(_time, _timeMode, _onComplete);
         }
 
@@ -181,6 +186,7 @@ public class TimerManager
         }
         else
         {
+            lockRemveTimer.RemoveAll(t => t == tempTimer);
             (tempTimer as Framer).Start(_frameCount, _timeMode, _onComplete);
         }
 
