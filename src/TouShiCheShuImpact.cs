@@ -10,7 +10,7 @@ public class TouShiCheShuImpact : AbilityImpact
     public PerformNode OnPerformDamage(Actor _target)
     {
         var parallelNode = NodePool.GetNode<ParallelNode>();
-        var hurtValue = actor.GetProperty(PropertyType.FireAttack) * rateParam / 100 + intParam - _target.tallyBook.GetProperty(PropertyType.FireDefense);
+        var hurtValue = Math.Max(0, actor.GetProperty(PropertyType.FireAttack) * rateParam / 100 + intParam - _target.tallyBook.GetProperty(PropertyType.FireDefense));
         PerformNode performHp = _target.PerformHp(-hurtValue, GameUtils.fireDamageColor, HurtText.MoveType.Middle, 32);
         parallelNode.AddNode(performHp);
         if (upIntParam > 0 && !_target.tallyBook.isDeath && GameUtils.Random(0, 100) < upIntParam)
