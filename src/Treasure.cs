@@ -31,7 +31,9 @@ public class Treasure : TileAssembly {
             }
         } else {
             TimerManager.StartFramer(1, TimeMode.Once, () => {
-                spriteAnimator.PlayerToEnd();
+                if (spriteAnimator != null) {
+                    spriteAnimator.PlayerToEnd();
+                }
                 this.OnAnimationComplete(null, null);
                 PlayerStage.tileMapMng.RemoverMinMapIcon(this);
             });
@@ -45,8 +47,12 @@ public class Treasure : TileAssembly {
             return;
         }
         SpriteAnimCanvas spriteAnimator = this.canvas as SpriteAnimCanvas;
-        spriteAnimator.Play();
-        this.sceneObjDynamic.boolParam = true;
+        if (spriteAnimator != null) {
+            spriteAnimator.Play();
+        }
+        if (this.sceneObjDynamic != null) {
+            this.sceneObjDynamic.boolParam = true;
+        }
         ParticleCtrl ctrl = ParticlePool.Instance.GetObject("Prefabs/Effect/TreasureEffct");
         ctrl.TurnOn = true;
         ctrl.SetObstacleLayer(this.xPos, this.yPos, CanvasWeight.Weight2);
@@ -76,6 +82,9 @@ public class Treasure : TileAssembly {
         }
 
         PlayerStage.tileMapMng.RemoverMinMapIcon(this);
+        if (spriteAnimator == null) {
+            this.OnAnimationComplete(null, null);
+        }
     }
 
     protected void OnAnimationComplete(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip) {
