@@ -8,6 +8,10 @@ public class UIBuff : MonoBehaviour {
     private BuffImpact buffImpact;
 
     public void RefreshBuff(BuffImpact _buffImpact) {
+        if (buffImpact != null) {
+            buffImpact.roundChange -= BuffProgress;
+            buffImpact.overlayCountChange -= OverlayChange;
+        }
         buffImpact = _buffImpact;
         icon.spriteName = _buffImpact.buffInfo.icon;
 
@@ -22,8 +26,7 @@ public class UIBuff : MonoBehaviour {
 
         OverlayChange();
 
-        // Unsubscribed only in OnDestroy; calling RefreshBuff again subscribes twice and keeps the
-        // old buff's handlers.
+        // Unsubscribed when RefreshBuff is called again and in OnDestroy.
         _buffImpact.roundChange += BuffProgress;
         _buffImpact.overlayCountChange += OverlayChange;
     }
