@@ -244,7 +244,7 @@ public class UIGroup : UIWidgetContainer
         else
         {
             label = GroupContainer.TakeOutLabel();
-            curUserLabel.Add(label);
+            if (label != null) curUserLabel.Add(label);
         }
         // A null here means neither the local pool nor GroupContainer had a label, so a new one is
         // built and configured from scratch.
@@ -252,6 +252,7 @@ public class UIGroup : UIWidgetContainer
         {
             Utils.SetTransParent(label.gameObject, this.transform);
             label.gameObject.SetActive(true);
+            label.ambigiousFont = mTrueTypeFont;
             // Labels sit two above the group depth so they draw over sprites; RefreshDepth keeps
             // this offset.
             label.depth = mDepth + 2;
@@ -292,7 +293,7 @@ public class UIGroup : UIWidgetContainer
         else
         {
             sprite = GroupContainer.TakeOutSprite();
-            curUserSprite.Add(sprite);
+            if (sprite != null) curUserSprite.Add(sprite);
         }
         if (sprite != null)
         {
@@ -332,7 +333,7 @@ public class UIGroup : UIWidgetContainer
         else
         {
             gif = GroupContainer.TakeOutGif();
-            curUserGif.Add(gif);
+            if (gif != null) curUserGif.Add(gif);
         }
         if (gif != null)
         {
@@ -398,6 +399,9 @@ public class UIGroup : UIWidgetContainer
         // empty or fully filtered element list reports the old size.
         if (rowLines.Count == 0)
         {
+            ReplacePoolLabel();
+            ReplacePoolSpreite();
+            ReplacePoolGif();
             return;
         }
         int y = 0;
