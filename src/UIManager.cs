@@ -561,6 +561,7 @@ public class UIManager : MonoBehaviour
         {
             GameObject.Destroy(window.gameObject);
             mDicWnd.Remove(_winName);
+            mListRemoveWnd.Remove(window);
         }
     }
 
