@@ -139,6 +139,9 @@ public class UIPolygon : UIWidget
 			if (mSides != value)
 			{
 				mSides = value;
+				ChangeSidesRatioCount();
+				ChangeSidesColorCount();
+				ChangeTempSidesRatioCount();
 				MarkAsChanged();
 			}
 		}
@@ -204,7 +207,7 @@ public class UIPolygon : UIWidget
 
 	/// <summary>
 	/// Pads with 1 or trims from the end until there are exactly mSides entries, because SimpleFill
-	/// indexes this list by corner. It runs from OnInit, not from the sides setter.
+	/// indexes this list by corner. It runs from OnInit and from the sides setter.
 	/// </summary>
 	void ChangeSidesRatioCount()
 	{
@@ -527,9 +530,9 @@ public class UIPolygon : UIWidget
 			// UVs trace a fixed circle inside the sprite, so ratios and centerOffset stretch the
 			// image instead of cropping it.
 			uvs.Add( uv_center + uv * radius );
-			// Corner colours are used as stored, without finalAlpha or premultiplication. Only the
-			// centre vertices get those.
-			cols.Add( mVertexColor[i] );
+			// Corner colours have their alpha scaled by finalAlpha and are premultiplied when the
+			// atlas uses premultiplied alpha, as the centre vertices are.
+			cols.Add( CornerColor(mVertexColor[i]) );
 
 			//最後の頂点
 			if(i == mSides - 1)
@@ -543,7 +546,7 @@ public class UIPolygon : UIWidget
 				rad = (weightdPos - center).magnitude;
 				verts.Add( center +  pos * rad * mSidesRatio[0] );
 				uvs.Add( uv_center + uv * radius );
-				cols.Add( mVertexColor[0] );
+				cols.Add( CornerColor(mVertexColor[0]) );
 			}
 			else
 			{ //その他の頂点
@@ -556,7 +559,7 @@ public class UIPolygon : UIWidget
 				rad = (weightdPos - center).magnitude;
 				verts.Add( center +  pos * rad * mSidesRatio[i+1] );
 				uvs.Add( uv_center + uv * radius );
-				cols.Add( mVertexColor[ i + 1] );
+				cols.Add( CornerColor(mVertexColor[ i + 1]) );
 			}
 
 			verts.Add( center );
@@ -566,6 +569,13 @@ public class UIPolygon : UIWidget
 			cols.Add( colorOffset );
 			cols.Add( colorOffset );
 		}
+	}
+
+	private Color32 CornerColor(Color c)
+	{
+		c.a *= finalAlpha;
+		Color32 result = atlas.premultipliedAlpha ? NGUITools.ApplyPMA(c) : c;
+		return result;
 	}
 
 	#endregion
