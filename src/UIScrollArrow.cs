@@ -39,6 +39,7 @@ public class UIScrollArrow : MonoBehaviour
     /// </summary>
     void OnDragFinished()
     {
+        if (mScrollView == null) return;
         BetterScrollView.Movement type = mScrollView.movement;
         if (type == BetterScrollView.Movement.Horizontal)
         {
