@@ -33,7 +33,7 @@ public class UITweenControl
         // Resets both completion trackers so a replay does not count completions left over from an
         // earlier play.
         playCount = 0;
-        customOpenCurve = false;
+        customOpenCurve = openAnimation == null;
         if (tweenList.Count > 0)
         {
             for (int i = 0; i < tweenList.Count; i++)
@@ -67,7 +67,7 @@ public class UITweenControl
     public void Close(EventDelegate.Callback _callback)
     {
         playCount = 0;
-        custonCloseCurve = false;
+        custonCloseCurve = closeAnimation == null;
         if (tweenList.Count > 0)
         {
             for (int i = 0; i < tweenList.Count; i++)
