@@ -247,6 +247,7 @@ public class UploadData {
 
             foreach (var item in files)
 			{
+				Directory.CreateDirectory(Path.GetDirectoryName(GameDataBase.dontClearChacePath + "/" + item.Key));
 				FileStream stearm = new FileStream(GameDataBase.dontClearChacePath + "/" + item.Key, FileMode.Create);
 				stearm.Write(item.Value, 0, item.Value.Length);
 				stearm.Close();
