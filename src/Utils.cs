@@ -1308,6 +1308,7 @@ public static class Utils
                 {
                     condition = (bool)condition || _conditionOne;
                 }
+                relation = "";
             }
             else if (c == '&')
             {
