@@ -33,6 +33,6 @@ public class ValueCurveInfo {
 		} else {
 			val = this.animationCurve.Evaluate (_val);
 		}
-		return this.to * (1 - val) + this.from * val;
+		return this.from * (1 - val) + this.to * val;
 	}
 }
