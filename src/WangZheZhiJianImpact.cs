@@ -50,6 +50,7 @@ public class WangZheZhiJianImpact : AbilityImpact
                 // For example, 60 thunder attack, rateParam 150, intParam 10 and 20 defense give
                 // 90 + 10 - 20 = 80.
                 var hurtValue = actor.GetProperty(PropertyType.ThunderAttack) * rateParam / 100 + intParam - actorList[i].tallyBook.GetProperty(PropertyType.ThunderDefense);
+                if (hurtValue < 0) hurtValue = 0;
                 PerformNode performHp = actorList[i].PerformHp(-hurtValue, GameUtils.thunderDamageColor, HurtText.MoveType.Middle, 32);
                 sequenceNode.AddNode(performHp);
                 if (upIntParam > 0 && GameUtils.Random(0, 100, (int)PlayerInfo.instance.wangZheZhiJian, ref PlayerInfo.instance.wangZheZhiJian) < upIntParam)
