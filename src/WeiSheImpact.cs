@@ -30,13 +30,13 @@ public  class WeiSheImpact : BuffOverlayImpact
                 node.SetBuffInfo(target, actor, this.abilityInfo.buffId, 1);
                 // The stack count is only raised below protectMaxOverlay; the AddBuffNode is
                 // queued either way.
-                if ((int)target.GetBuffOverlay(this.abilityInfo.buffId) < buffData.protectMaxOverlay)
+                if (null != buffData && (int)target.GetBuffOverlay(this.abilityInfo.buffId) < buffData.protectMaxOverlay)
                 {
                     target.tallyBook.AddBuffProperty(this.abilityInfo.buffId, 1);
                 }
+                _performNode = node;
             }
-            _performNode = node;
-            if (null != buffData && buffData.buffStatus == BuffStatus.JiYun)
+            if (null != target && null != buffData && buffData.buffStatus == BuffStatus.JiYun)
             {
                 target.PerformStunning();
             }
