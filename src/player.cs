@@ -287,7 +287,7 @@ public class Player : Actor
 	{
 		if (this.hp > 1)
 		{
-			int num = (int)Math.Max(1L, (long)(this.maxHp / 100));
+			int num = (int)Math.Min(Math.Max(1L, (long)(this.maxHp / 100)), (long)(this.hp - 1));
 			this.hp -= num;
 			this.SetHurtValue(num.ToString(), Color.red, HurtText.MoveType.Middle, 33);
 		}
