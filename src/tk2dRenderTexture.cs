@@ -69,7 +69,7 @@ public class tk2dRenderTexture : MonoBehaviour {
         // from the top left.
         mesh.SetTriangles(new int[] { 0, 1, 2, 0, 2, 3, }, 0);
 
-        BuildMesh(Vector3.zero, mRate);
+        BuildMesh(mOrigin, mRate);
         mat.mainTexture = mTexture;
     }
 
