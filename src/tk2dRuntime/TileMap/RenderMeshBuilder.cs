@@ -188,6 +188,12 @@ namespace tk2dRuntime.TileMap
                         else
                         {
                             // generate mesh
+                            if (chunk.actorGo[tileIdx] != null)
+                            {
+                                // Destroy render data
+                                tk2dUtil.DestroyImmediate(chunk.actorGo[tileIdx]);
+                                chunk.actorGo[tileIdx] = null;
+                            }
                             if (tileInfo.replaceSpriteCollection != null)
                             {
                                 // The replacement sprite's geometry, UVs and material are used for
