@@ -50,6 +50,7 @@ public class Carrying : TileAssembly
         base.Destroy();
         // The front canvas is pooled, so it goes back to the pool with the cart.
         PoolCtrl.Revert(frontCanvas);
+        frontCanvas = null;
     }
 
 

@@ -27,6 +27,7 @@ public class ClearBuffTower : TileAssembly
         base.Destroy();
 
         PoolCtrl.Revert(mParticleCtrl);
+        mParticleCtrl = null;
     }
 
     public void UseBuff()
