@@ -16,7 +16,11 @@ public class Electricity :TileAssembly
     {
         base.OnInit();
         spriteCanvas = canvas as SpriteCanvas;
-        (canvas as SpriteAnimCanvas).Play();
+        SpriteAnimCanvas spriteAnimator = canvas as SpriteAnimCanvas;
+        if (spriteAnimator != null)
+        {
+            spriteAnimator.Play();
+        }
         // The bolt start point sits at the sprite's put point and moves with the canvas.
         sendPoint = new GameObject();
         sendPoint.transform.parent = canvas.transform;
