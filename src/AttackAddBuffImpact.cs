@@ -65,8 +65,8 @@ public class AttackAddBuffImpact : BuffOverlayImpact {
                     {
                         node.SetBuffInfo(buffActor, actor, abilityInfo.buffId, 1);
                         // Stat stacks stop at protectMaxOverlay while the buff node is still
-                        // queued.
-                        if (buffActor.GetBuffOverlay(abilityInfo.buffId) < data.protectMaxOverlay)
+                        // queued; with no target none is queued.
+                        if (data != null && buffActor.GetBuffOverlay(abilityInfo.buffId) < data.protectMaxOverlay)
                         {
                             buffActor.tallyBook.AddBuffProperty(abilityInfo.buffId, 1);
                         }
@@ -74,10 +74,10 @@ public class AttackAddBuffImpact : BuffOverlayImpact {
                     if (pnode != null)
                     {
                         // Mana change and buff show together when there was a cost.
-                        pnode.AddNode(node);
+                        if (buffActor != null) pnode.AddNode(node);
                         _performNode = pnode;
                     }
-                    else
+                    else if (buffActor != null)
                     {
                         _performNode = node;
                     }

@@ -25,15 +25,13 @@ public class CriticaAddBuffImpact : BuffOverlayImpact
             if (_target != null)
             {                
                 _addBuffNode.SetBuffInfo(_target, actor, abilityInfo.buffId);
-                // Tally properties are only added while below protectMaxOverlay, and _buffData is
-                // not null-checked here.
-                if ((int)_target.GetBuffOverlay(abilityInfo.buffId) < _buffData.protectMaxOverlay)
+                // Tally properties are only added while below protectMaxOverlay.
+                if (_buffData != null && (int)_target.GetBuffOverlay(abilityInfo.buffId) < _buffData.protectMaxOverlay)
                 {
                     _target.tallyBook.AddBuffProperty(abilityInfo.buffId);
                 }
+                _performNode = _addBuffNode;
             }
-            // The node is returned even when no target was found.
-            _performNode = _addBuffNode;
             if (_buffData != null && _buffData.buffStatus == BuffStatus.JiYun)
             {
                 _hurter.PerformStunning();

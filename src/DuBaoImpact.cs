@@ -31,18 +31,17 @@ public class DuBaoImpact : BuffOverlayImpact
                 if (null != target)
                 {
                     node.SetBuffInfo(target, actor, this.abilityInfo.buffId, 1);
-                    // buffData is read here without a null check, unlike the XuanGuang test above.
-                    if ((int)target.GetBuffOverlay(this.abilityInfo.buffId) < buffData.protectMaxOverlay)
+                    if (null != buffData && (int)target.GetBuffOverlay(this.abilityInfo.buffId) < buffData.protectMaxOverlay)
                     {
                         target.tallyBook.AddBuffProperty(this.abilityInfo.buffId, 1);
                     }
                 }
                 if (null != pnode)
                 {
-                    pnode.AddNode(node);
+                    if (null != target) pnode.AddNode(node);
                     _performNode = pnode;
                 }
-                else
+                else if (null != target)
                 {
                     _performNode = node;
                 }

@@ -36,7 +36,7 @@ public class HurtAddBuffImpact : BuffOverlayImpact
                 if (targetActor != null)
                 {
                     _addBuffNode.SetBuffInfo(targetActor, actor, abilityInfo.buffId);
-                    if ((int)targetActor.GetBuffOverlay(abilityInfo.buffId) < _buffData.protectMaxOverlay)
+                    if (_buffData != null && (int)targetActor.GetBuffOverlay(abilityInfo.buffId) < _buffData.protectMaxOverlay)
                     {
                         targetActor.tallyBook.AddBuffProperty(abilityInfo.buffId);
                     }
@@ -45,10 +45,10 @@ public class HurtAddBuffImpact : BuffOverlayImpact
                 // shown together.
                 if (_performNode2 != null)
                 {
-                    _performNode2.AddNode(_addBuffNode);
+                    if (targetActor != null) _performNode2.AddNode(_addBuffNode);
                     _performNode = _performNode2;
                 }
-                else { _performNode = _addBuffNode; }
+                else if (targetActor != null) { _performNode = _addBuffNode; }
                 if (_buffData != null && _buffData.buffStatus == BuffStatus.JiYun && targetActor != null)
                 {
                     targetActor.PerformStunning();

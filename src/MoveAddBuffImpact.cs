@@ -15,13 +15,12 @@ public class MoveAddBuffImpact : BuffOverlayImpact {
             Actor buffActor = GetTargetActor(_mover);
             if (buffActor != null) {
                 node.SetBuffInfo(buffActor, actor, abilityInfo.buffId, 1);
-                if (buffActor.GetBuffOverlay(abilityInfo.buffId) < buffData.protectMaxOverlay)
+                if (buffData != null && buffActor.GetBuffOverlay(abilityInfo.buffId) < buffData.protectMaxOverlay)
                 {
                     buffActor.tallyBook.AddBuffProperty(abilityInfo.buffId, 1);
                 }
+                _performNode = node;
             }
-			// The node returns even without a target, with no buff info set.
-			_performNode = node;
 		}
 	}
 }

@@ -15,12 +15,12 @@ public class ShanBiAddBuffImpact : BuffOverlayImpact
             {
                 _addBuffNode.SetBuffInfo(_target, actor, abilityInfo.buffId);
                 // Tally properties are only added while below protectMaxOverlay.
-                if ((int)_target.GetBuffOverlay(abilityInfo.buffId) < _buffData.protectMaxOverlay)
+                if (_buffData != null && (int)_target.GetBuffOverlay(abilityInfo.buffId) < _buffData.protectMaxOverlay)
                 {
                     _target.tallyBook.AddBuffProperty(abilityInfo.buffId);
                 }
+                _performNode = _addBuffNode;
             }
-            _performNode = _addBuffNode;
         }
     }
 }

@@ -63,7 +63,7 @@ public class TianShenXiaFanImpact : AbilityImpact
             int buffId = this.intParam;
             int curOverlay = this.actor.GetBuffOverlay(buffId);
             BuffData bData = LoaderManager.Instance.GetConfigData<BuffData>(buffId);
-            if (curOverlay < (int)bData.protectMaxOverlay)
+            if (bData != null && curOverlay < (int)bData.protectMaxOverlay)
             {
                 AddBuffNode cBuffNode = NodePool.GetNode<AddBuffNode>();
                 cBuffNode.SetBuffInfo(actor, actor, buffId, 1);
