@@ -369,11 +369,11 @@ public static class Utils
         if (!string.IsNullOrEmpty(_data))
         {
             // Empty entries are dropped, so "1,,2" gives two values. float.Parse throws on any
-            // other malformed entry and uses the current culture's decimal separator.
+            // other malformed entry and reads the dot as the tables write it, in any culture.
             string[] sArray = _data.Split(defineCommaSplitChar, StringSplitOptions.RemoveEmptyEntries);
             foreach (string item in sArray)
             {
-                list.Add(float.Parse(item));
+                list.Add(float.Parse(item, System.Globalization.CultureInfo.InvariantCulture));
             }
         }
         return list;
