@@ -117,6 +117,28 @@ public class EquipTests
         Assert.Equal(306, Worn(ItemSubType.Ring).configId);
     }
 
+    // A ring put in leaves the bag while the merge's effect plays: the merge does not go ahead, and the gold and the
+    // other rings are all still there.
+    [Fact]
+    public void AMaterialGoneDuringTheEffectTakesNeitherGoldNorTheOthers()
+    {
+        Ready();
+        var rings = BagManager.GetInst().GetItemInfobyConfigId(305);
+        UIManager.Instance.OpenWindow<DetailWindow>().RefreshDetail(rings[0]);
+        Do("click " + Op + "2", "mLabCost: 50/100");
+        foreach (ItemInfo ring in rings.Skip(1))
+        {
+            UIManager.Instance.OpenWindow<DetailWindow>().RefreshDetail(ring, ItemDetailOpenFrom.select);
+            Do("click " + Op + "1");
+        }
+        Do("click EquipAdvancedWindow.OnClickCombin");
+        Assert.True(BagManager.GetInst().RemoveItem(rings[3]));
+        Program.RunFor(1);
+        Assert.Equal(100, PlayerInfo.instance.gold);
+        Assert.Equal(3, BagManager.GetInst().GetItemInfobyConfigId(305).Count);
+        Assert.Null(Item(306));
+    }
+
     // The result's quality is drawn from the materials' qualities by their weights at that rank (equipAdvancedParam
     // "0,4,2,1": green weighs 2, blue 1), so two green and two blue rings give green 2/3 and blue 1/3, never another.
     [Fact]
