@@ -57,6 +57,20 @@ public class CombatTests
         Assert.Equal((900, 17), (golem.tallyBook.curHp, rat.tallyBook.curHp));
     }
 
+    // Bats out of a crock bite 1% of max hp but never the last point: at 2 hp of 300 a bite leaves 1, and a bite at 1
+    // leaves 1 (no crock is in the data, so the bite is called as the crock's opening calls it).
+    [Fact]
+    public void ABatBiteNeverTakesTheLastHp()
+    {
+        DungeonTests.ToFloorOne();
+        PlayerInfo.instance.AdditionalProperty(70030, 20);
+        PlayerInfo.instance.hp = 2;
+        player.HurtByBat();
+        Assert.Equal((1, 300), (player.hp, player.maxHp));
+        player.HurtByBat();
+        Assert.Equal(1, player.hp);
+    }
+
     // Dead, the player is offered a revive: refused without a Revive Stone (the shop opens, and closing it asks
     // again), granted with one; declined, it costs gold and exp and wakes the player in town; with no revives
     // left the only way is back to town.
