@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 // The side dungeons: a challenge level, the climbing tower and its exchange, the secret area, its bonus levels and
@@ -144,6 +145,39 @@ public class SideDungeonTests
             PlayerInfo.instance.maxHp, PlayerInfo.instance.hp, BagManager.GetInst().GetItemCount(17)));
         ChallengeLevelManger.GetInst().PassChallengeLevel(1);
         Assert.Equal((1, gold + 100), ((int)ChallengeLevelManger.GetInst().challengePoint, (int)PlayerInfo.instance.gold));
+    }
+
+    // A trial failed on its rounds stays failed: the rat is struck below half, then kept away from till the eighth round
+    // fails the trial, and killed by the one press still taken after; no win shows, nothing is paid, it is not passed.
+    [Fact]
+    public void AChallengeFailedOnItsRoundsStaysFailedWhenTheRatDiesAfter()
+    {
+        TestGame.NewPlayer();
+        Enter("scene2", 1, 10);
+        PlayerStage.ChangeStage("town2", new StageParam(2, 8) { isPass = true });
+        EnterTown();
+        Run("click MinMapWindow.OnClickChallenge");
+        See("label mScroll/0/mLabName: Rat Trial");
+        Run("click ChallengeWindow/mScroll/0 ChallengeLevelItemUI.OnClickChallenge");
+        TestGame.Until(() => Stage.curstage is ChallengeStage);
+        TestGame.InMap();
+        Mob rat = At<Mob>(3, 7);
+        while (rat.actorInfo.hp * 2 > rat.actorInfo.maxHp) Walk(1);
+        int[] dx = { 0, 1, 0, -1 }, dy = { 1, 0, -1, 0 };
+        for (int i = 0; i < 8 && !Program.Screen().Contains("[ChallengeFailWindow]"); i++)
+            Walk(Enumerable.Range(0, 4).Where(b => At<SceneObj>(player.xPos + dx[b], player.yPos + dy[b]) == null
+                && PlayerStage.Instance.GetSceneObj(player.xPos + dx[b], player.yPos + dy[b], 1) != null)
+                .OrderBy(b => -System.Math.Abs(rat.xPos - player.xPos - dx[b]) - System.Math.Abs(rat.yPos - player.yPos - dy[b])).First());
+        See("label conditionText: Rounds: 8/8");
+        int gold = PlayerInfo.instance.gold;
+        Strike(rat);
+        Program.RunFor(1);
+        ChallengeLevelInfo trial = ChallengeLevelManger.GetInst().GetChallengeLevelInfo(1);
+        Assert.Equal((ChallengeState.Fail, ChallengeState.Fail), (trial.curChallengeResult, trial.hasPass));
+        Assert.DoesNotContain("[ChallengeResultWindow]", Program.Screen());
+        Run("click ChallengeFailWindow.OnClickClose");
+        EnterTown();
+        Assert.Equal((0, gold), ((int)ChallengeLevelManger.GetInst().challengePoint, (int)PlayerInfo.instance.gold));
     }
 
     // The tower lets in a handbook filled on the maps. Floor 1 of the tower: the bat's points (and its entry), the
