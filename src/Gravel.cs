@@ -12,9 +12,9 @@ public class Gravel : TileAssembly
     }
 
     /// <summary>
-    /// Despite the name, true means the gravel has no fire-dissolve form.
+    /// True when the gravel has no fire-dissolve form.
     /// </summary>
-    public bool HasDissolve()
+    public bool HasNoDissolve()
     {
         return GetReplaceSprite(TileBehaviorType.FireDissolve) == null;
     }

@@ -954,7 +954,7 @@ public class TileMapManager
 		{
 			for (int i = 0; i < sceneObjs.Count; i++)
 			{
-				if (sceneObjs[i].sceneObjType == SceneObjType.Gravel && (sceneObjs[i] as Gravel).HasDissolve())
+				if (sceneObjs[i].sceneObjType == SceneObjType.Gravel && (sceneObjs[i] as Gravel).HasNoDissolve())
 				{
 					return sceneObjs[i];
 				}
