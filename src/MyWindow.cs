@@ -175,16 +175,15 @@ public class MyWindow : MonoBehaviour  {
         if (arrPanels.Length > mListOrderPanel.Count) {
             int nOldDepth = depth;
             for (int i = 0; i < arrPanels.Length; ++i) {
-                bool bIsNew = false;
+                bool bIsKnown = false;
                 foreach (KeyValuePair<int, UIPanel> pair in mListOrderPanel) {
                     if (pair.Value == arrPanels[i]) {
-                        // The flag actually means the panel is already known; only unknown panels
-                        // are appended.
-                        bIsNew = true;
+                        // Only unknown panels are appended.
+                        bIsKnown = true;
                         break;
                     }
                 }
-                if (!bIsNew) {
+                if (!bIsKnown) {
                     mListOrderPanel.Add(new KeyValuePair<int, UIPanel>(arrPanels[i].depth, arrPanels[i]));
                 }
             }
