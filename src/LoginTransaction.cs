@@ -52,15 +52,15 @@ public class LoginPlatformStep : LoginStep
         base.Being();
         if (bind)
         {
-            PlatformLoginManager.Instance.DoLogin(mPlatformType, OnPlatformReqCallback);
+            PlatformLoginManager.Instance.DoLogin(mPlatformType, OnBindAccountCallback);
         }
         else
         {
-            PlatformLoginManager.Instance.DoLogin(mPlatformType, OnPlatformReqCallback2);
+            PlatformLoginManager.Instance.DoLogin(mPlatformType, OnSyncAccountCallback);
         }
     }
 
-    private void OnPlatformReqCallback(PlatformLoginState loginInfo)
+    private void OnBindAccountCallback(PlatformLoginState loginInfo)
     {
         if (bFailed)
         {
@@ -88,7 +88,7 @@ public class LoginPlatformStep : LoginStep
         });
     }
 
-    private void OnPlatformReqCallback2(PlatformLoginState loginInfo)
+    private void OnSyncAccountCallback(PlatformLoginState loginInfo)
     {
         if (bFailed)
         {
