@@ -152,7 +152,7 @@ public class AttributeProtectSet
     /// The product is widened to long before dividing, so value * _mul cannot overflow first. For
     /// example, 150 * 3 / 2 gives 225. _div must not be 0.
     /// </summary>
-    public void Multiply2(int _mul, int _div)
+    public void MultiplyByRatio(int _mul, int _div)
     {
         Dictionary<int, ProtectInt> _set = new Dictionary<int, ProtectInt>(mDicWinAttribute);
         foreach (KeyValuePair<int, ProtectInt> pair in _set)

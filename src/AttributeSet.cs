@@ -142,7 +142,7 @@ public class AttributeSet
     /// Widening to long keeps value * _mul from overflowing before the divide. For example, 150 * 3
     /// / 2 gives 225.
     /// </summary>
-    public void Multiply2(int _mul,int _div)
+    public void MultiplyByRatio(int _mul,int _div)
     {
         Dictionary<int, int> _set = new Dictionary<int, int>(mDicWinAttribute);
         foreach (KeyValuePair<int, int> pair in _set)

@@ -313,9 +313,9 @@ public class EquipItemInfo : ItemInfo
                 if (propertyData != null)
                 {
                     mStrengthenProperty.SetAttributeProtectSet(propertyData.attributeSet);
-                    // Enhancement bonus is the config set scaled by level/100 through Multiply2; a
+                    // Enhancement bonus is the config set scaled by level/100 through MultiplyByRatio; a
                     // plain enhancement config takes priority over the shiling one.
-                    mStrengthenProperty.Multiply2(strengthenLevel, 100);
+                    mStrengthenProperty.MultiplyByRatio(strengthenLevel, 100);
                 }
             }
             else if(CanShiling())
@@ -324,7 +324,7 @@ public class EquipItemInfo : ItemInfo
                 if (propertyData != null)
                 {
                     mStrengthenProperty.SetAttributeProtectSet(propertyData.attributeSet);
-                    mStrengthenProperty.Multiply2(strengthenLevel, 100);
+                    mStrengthenProperty.MultiplyByRatio(strengthenLevel, 100);
                 }
             }
             mBaseProperty.AddAttributeProtectSet(mStrengthenProperty);
@@ -355,7 +355,7 @@ public class EquipItemInfo : ItemInfo
             if (propertyData != null)
             {
                 strengthenSet.SetAttributeSet(propertyData.attributeSet);
-                strengthenSet.Multiply2(_strengthenLevel, 100);
+                strengthenSet.MultiplyByRatio(_strengthenLevel, 100);
             }
         }
         strengthenSet.AddAttributeSet(mInitProperty);

@@ -2662,7 +2662,7 @@ public class PlayerInfo : ActorInfo
             // slaveCombinMin and slaveCombinMax and capped at the master's maximum. For example,
             // 40 and 60 average 50, and at 110% that becomes 55.
             _growSet.Divide(2);
-            _growSet.Multiply2(UnityEngine.Random.Range(GameParamData.Instance.slaveCombinMin, GameParamData.Instance.slaveCombinMax), 100);
+            _growSet.MultiplyByRatio(UnityEngine.Random.Range(GameParamData.Instance.slaveCombinMin, GameParamData.Instance.slaveCombinMax), 100);
             _growSet.MinAttributeProtectSet(_master.maxGrowSet);
             _master.growSet = _growSet;
 
