@@ -118,11 +118,11 @@ public class Player : Actor
 		// for example 0x01000005 selects definition 5.
 		tk2dSpriteDefinition spriteDef = _tileMap.SpriteCollectionInst.spriteDefinitions[this.spriteId & 16777215];
 		this.spriteDef = spriteDef;
-		ActorCanvas @object = ActorCanvasPool.Instance.GetObject("Actor/" + PlayerInfo.instance.viewModelName);
-		Utils.SetTransParent(@object.gameObject, _tileMap.transform);
-		@object.sceneObj = this;
-		@object.SetLayer(0);
-		return @object;
+		ActorCanvas modelCanvas = ActorCanvasPool.Instance.GetObject("Actor/" + PlayerInfo.instance.viewModelName);
+		Utils.SetTransParent(modelCanvas.gameObject, _tileMap.transform);
+		modelCanvas.sceneObj = this;
+		modelCanvas.SetLayer(0);
+		return modelCanvas;
 	}
 
 	/// <summary>
@@ -291,15 +291,15 @@ public class Player : Actor
 			this.hp -= num;
 			this.SetHurtValue(num.ToString(), Color.red, HurtText.MoveType.Middle, 33);
 		}
-		ParticleCtrl @object = ParticlePool.Instance.GetObject("Prefabs/effect/bathit");
-		if (@object != null)
+		ParticleCtrl hitEffect = ParticlePool.Instance.GetObject("Prefabs/effect/bathit");
+		if (hitEffect != null)
 		{
-			@object.SetObstacleLayer(this.xPos, this.yPos, CanvasWeight.Weight3);
+			hitEffect.SetObstacleLayer(this.xPos, this.yPos, CanvasWeight.Weight3);
 			// A near-zero duration lets the particle play once and end.
-			@object.duration = Mathf.Epsilon;
-			@object.TurnOn = true;
-			Utils.SetTransParent(@object.gameObject, this.canvas.transform);
-			@object.transform.position = this.position + new Vector3(0f, 1f, 0f);
+			hitEffect.duration = Mathf.Epsilon;
+			hitEffect.TurnOn = true;
+			Utils.SetTransParent(hitEffect.gameObject, this.canvas.transform);
+			hitEffect.transform.position = this.position + new Vector3(0f, 1f, 0f);
 		}
 		AudioSourceManager.Instance.PlaySound("hurt", false);
 		EventGenerator.FireEvent<AchievementType, int, AchievementUpdateType, int>(GeneratorType.AchievementUpdate, AchievementType.batAttack, 1, AchievementUpdateType.add, 0);
@@ -317,11 +317,11 @@ public class Player : Actor
 		{
 		case PropertyName.Level:
 			AudioSourceManager.Instance.PlaySound("levelup", false);
-			ParticleCtrl @object = ParticlePool.Instance.GetObject("Prefabs/Effect/Level");
-			Utils.SetLayer(@object.gameObject, LayerManager.defaultLayer);
-			@object.TurnOn = true;
-			Utils.SetTransParent(@object.gameObject, this.actorCanvas.fbxRoot.transform);
-			@object.SetObstacleLayer(this, CanvasWeight.Weight2);
+			ParticleCtrl levelEffect = ParticlePool.Instance.GetObject("Prefabs/Effect/Level");
+			Utils.SetLayer(levelEffect.gameObject, LayerManager.defaultLayer);
+			levelEffect.TurnOn = true;
+			Utils.SetTransParent(levelEffect.gameObject, this.actorCanvas.fbxRoot.transform);
+			levelEffect.SetObstacleLayer(this, CanvasWeight.Weight2);
 			break;
 		case PropertyName.Money:
 			if (eventArgs.param2.intdelta > 0)
@@ -460,11 +460,11 @@ public class Player : Actor
 		GameSettingData configData = LoaderManager.Instance.GetConfigData<GameSettingData>((int)eventArgs.param1);
 		if (configData != null)
 		{
-			string @string = LanguageManager.Instance.GetLanguage(104, new object[]
+			string reminder = LanguageManager.Instance.GetLanguage(104, new object[]
 			{
 				LanguageManager.Instance.GetLanguage(configData.nameLid, new object[0])
 			});
-			UIManager.Instance.OpenWindow<FloatReminderWindow>(false).ShowBlackReminder(@string, configData.icon);
+			UIManager.Instance.OpenWindow<FloatReminderWindow>(false).ShowBlackReminder(reminder, configData.icon);
 		}
 	}
 
@@ -473,11 +473,11 @@ public class Player : Actor
 		EventArgs<AchievementInfo> eventArgs = _e as EventArgs<AchievementInfo>;
 		if (eventArgs != null && eventArgs.param1.isNew)
 		{
-			string @string = LanguageManager.Instance.GetLanguage(85, new object[]
+			string reminder = LanguageManager.Instance.GetLanguage(85, new object[]
 			{
 				eventArgs.param1.name
 			});
-			UIManager.Instance.OpenWindow<FloatReminderWindow>(false).ShowBlackReminder(@string, string.Empty);
+			UIManager.Instance.OpenWindow<FloatReminderWindow>(false).ShowBlackReminder(reminder, string.Empty);
 		}
 	}
 
@@ -613,13 +613,13 @@ public class Player : Actor
 	{
 		if (_equipItemInfo != null)
 		{
-			GameObject @object = GameObjectPool.Instance.GetObject("Weapon/" + _equipItemInfo.equipSpriteName);
-			GameObject object2 = null;
+			GameObject weapon = GameObjectPool.Instance.GetObject("Weapon/" + _equipItemInfo.equipSpriteName);
+			GameObject rightWeapon = null;
 			if (!string.IsNullOrEmpty(_equipItemInfo.equipRSpriteName))
 			{
-				object2 = GameObjectPool.Instance.GetObject("Weapon/" + _equipItemInfo.equipRSpriteName);
+				rightWeapon = GameObjectPool.Instance.GetObject("Weapon/" + _equipItemInfo.equipRSpriteName);
 			}
-			this.actorCanvas.AddWeapon(@object, object2);
+			this.actorCanvas.AddWeapon(weapon, rightWeapon);
 		}
 		else
 		{
