@@ -1320,13 +1320,13 @@ public class TileMapManager
 				{
 					SceneObj sceneObj = NewSceneObj(tileData);
 					AddSceneObj(sceneObj);
-					List<SceneObj> value2 = null;
-					if (!dictionary.TryGetValue(layer, out value2))
+					List<SceneObj> layerList = null;
+					if (!dictionary.TryGetValue(layer, out layerList))
 					{
-						value2 = new List<SceneObj>();
-						dictionary[layer] = value2;
+						layerList = new List<SceneObj>();
+						dictionary[layer] = layerList;
 					}
-					value2.Add(sceneObj);
+					layerList.Add(sceneObj);
 				}
 			}
 		}
@@ -1340,51 +1340,51 @@ public class TileMapManager
 				return coordinateDistance.CompareTo(Utils.GetCoordinateDistance(b.xPos, xPos, b.yPos, yPos));
 			});
 		}
-		float num = 0f;
+		float delay = 0f;
 		int key = 1;
-		List<SceneObj> value3 = null;
-		int num2 = 0;
-		if (dictionary.TryGetValue(key, out value3))
+		List<SceneObj> floorObjs = null;
+		int lastRing = 0;
+		if (dictionary.TryGetValue(key, out floorObjs))
 		{
-			for (int j = 0; j < value3.Count; j++)
+			for (int j = 0; j < floorObjs.Count; j++)
 			{
-				value3[j].CurveCanvas(tileMap, num, delegate(SceneObj obj)
+				floorObjs[j].CurveCanvas(tileMap, delay, delegate(SceneObj obj)
 				{
 					CreateSceneObj(obj);
 				});
-				int coordinateDistance2 = Utils.GetCoordinateDistance(value3[j].xPos, xPos, value3[j].yPos, yPos);
-				if (coordinateDistance2 - num2 >= 1)
+				int ring = Utils.GetCoordinateDistance(floorObjs[j].xPos, xPos, floorObjs[j].yPos, yPos);
+				if (ring - lastRing >= 1)
 				{
-					num += 0.2f;
-					num2 = coordinateDistance2;
+					delay += 0.2f;
+					lastRing = ring;
 				}
 			}
 		}
-		// The layer 1 pass advances num by 0.2 each time the distance from the origin grows by at
+		// The layer 1 pass advances delay by 0.2 each time the distance from the origin grows by at
 		// least one ring. Halving it here makes the other layers start midway through that
 		// stagger. For example, three floor rings give 0.6, so other layers start at 0.3.
-		num *= 0.5f;
+		delay *= 0.5f;
 		enumerator = dictionary.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
-			KeyValuePair<int, List<SceneObj>> current2 = enumerator.Current;
-			if (current2.Key == key)
+			KeyValuePair<int, List<SceneObj>> layerObjs = enumerator.Current;
+			if (layerObjs.Key == key)
 			{
 				continue;
 			}
-			float num3 = num;
-			num2 = 0;
-			for (int k = 0; k < current2.Value.Count; k++)
+			float layerDelay = delay;
+			lastRing = 0;
+			for (int k = 0; k < layerObjs.Value.Count; k++)
 			{
-				current2.Value[k].CurveCanvas(tileMap, num3, delegate(SceneObj obj)
+				layerObjs.Value[k].CurveCanvas(tileMap, layerDelay, delegate(SceneObj obj)
 				{
 					CreateSceneObj(obj);
 				});
-				int coordinateDistance3 = Utils.GetCoordinateDistance(current2.Value[k].xPos, xPos, current2.Value[k].yPos, yPos);
-				if (coordinateDistance3 - num2 >= 1)
+				int ring = Utils.GetCoordinateDistance(layerObjs.Value[k].xPos, xPos, layerObjs.Value[k].yPos, yPos);
+				if (ring - lastRing >= 1)
 				{
-					num += 0.2f;
-					num2 = coordinateDistance3;
+					delay += 0.2f;
+					lastRing = ring;
 				}
 			}
 		}
@@ -1400,15 +1400,15 @@ public class TileMapManager
 		for (int i = 0; i < closeArea.Count; i++)
 		{
 			int layer = GridMap.GetLayer(closeArea[i]);
-			List<SceneObj> value2;
+			List<SceneObj> layerList;
 			if (mDicSceneObj.TryGetValue(closeArea[i], out var value) && value.sceneObjs.Count > 0)
 			{
-				if (!dictionary.TryGetValue(layer, out value2))
+				if (!dictionary.TryGetValue(layer, out layerList))
 				{
-					value2 = new List<SceneObj>();
-					dictionary[layer] = value2;
+					layerList = new List<SceneObj>();
+					dictionary[layer] = layerList;
 				}
-				value2.AddRange(value.sceneObjs);
+				layerList.AddRange(value.sceneObjs);
 			}
 		}
 		foreach (KeyValuePair<int, List<SceneObj>> item in dictionary)
@@ -1419,18 +1419,18 @@ public class TileMapManager
 				return coordinateDistance.CompareTo(Utils.GetCoordinateDistance(b.xPos, xPos, b.yPos, yPos));
 			});
 		}
-		foreach (KeyValuePair<int, List<SceneObj>> item2 in dictionary)
+		foreach (KeyValuePair<int, List<SceneObj>> layerObjs in dictionary)
 		{
-			float num = 0f;
-			int num2 = 0;
-			for (int j = 0; j < item2.Value.Count; j++)
+			float delay = 0f;
+			int lastRing = 0;
+			for (int j = 0; j < layerObjs.Value.Count; j++)
 			{
-				item2.Value[j].Explode(num);
-				int coordinateDistance2 = Utils.GetCoordinateDistance(item2.Value[j].xPos, xPos, item2.Value[j].yPos, yPos);
-				if (coordinateDistance2 - num2 >= 1)
+				layerObjs.Value[j].Explode(delay);
+				int ring = Utils.GetCoordinateDistance(layerObjs.Value[j].xPos, xPos, layerObjs.Value[j].yPos, yPos);
+				if (ring - lastRing >= 1)
 				{
-					num += 0.2f;
-					num2 = coordinateDistance2;
+					delay += 0.2f;
+					lastRing = ring;
 				}
 			}
 		}
