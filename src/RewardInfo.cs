@@ -48,27 +48,27 @@ public class RewardInfo
 			mListAward = new List<IComonIconInfo>();
 			if (gold > 0)
 			{
-				PropertyIconInfo item = new PropertyIconInfo(PropertyName.Gold, gold);
-				mListAward.Add(item);
+				PropertyIconInfo goldIcon = new PropertyIconInfo(PropertyName.Gold, gold);
+				mListAward.Add(goldIcon);
 			}
 			if (exp > 0)
 			{
-				PropertyIconInfo item2 = new PropertyIconInfo(PropertyName.Exp, exp);
-				mListAward.Add(item2);
+				PropertyIconInfo expIcon = new PropertyIconInfo(PropertyName.Exp, exp);
+				mListAward.Add(expIcon);
 			}
 			if (money > 0)
 			{
-				PropertyIconInfo item3 = new PropertyIconInfo(PropertyName.Money, money);
-				mListAward.Add(item3);
+				PropertyIconInfo moneyIcon = new PropertyIconInfo(PropertyName.Money, money);
+				mListAward.Add(moneyIcon);
 			}
 			if (skillPoint > 0)
 			{
-				PropertyIconInfo item4 = new PropertyIconInfo(PropertyName.SkillPoint, skillPoint);
-				mListAward.Add(item4);
+				PropertyIconInfo skillPointIcon = new PropertyIconInfo(PropertyName.SkillPoint, skillPoint);
+				mListAward.Add(skillPointIcon);
 			}
-			foreach (ItemCount item5 in mAwardData.itemIdList)
+			foreach (ItemCount itemCount in mAwardData.itemIdList)
 			{
-				ItemInfo itemInfo = ItemInfo.NewItemInfo((int)item5.id, (int)item5.count, item5.quality);
+				ItemInfo itemInfo = ItemInfo.NewItemInfo((int)itemCount.id, (int)itemCount.count, itemCount.quality);
 				if (itemInfo != null)
 				{
 					if (itemInfo is EquipItemInfo)
@@ -80,9 +80,9 @@ public class RewardInfo
 			}
 			foreach (SlaveProfitCount profits in mAwardData.profitsList)
 			{
-				SlaveProfitInfo item6 = SlaveProfitInfo.NewProfitInfo(profits.id);
-				item6.count = (int)profits.count;
-				mListAward.Add(item6);
+				SlaveProfitInfo profitInfo = SlaveProfitInfo.NewProfitInfo(profits.id);
+				profitInfo.count = (int)profits.count;
+				mListAward.Add(profitInfo);
 			}
 		}
 		return mListAward;
@@ -145,52 +145,52 @@ public class RewardInfo
 		awardRate = _rate;
 		for (int i = 0; i < _count; i++)
 		{
-			int num = 0;
-			int num2 = 0;
-			int num3 = UnityEngine.Random.Range(0, 10000);
+			int pickedCount = 0;
+			int cumulative = 0;
+			int roll = UnityEngine.Random.Range(0, 10000);
 			for (int j = 0; j < mAwardData.itemIdList.Count; j++)
 			{
-				bool flag = false;
+				bool picked = false;
 				if (mAwardData.itemIdList[j].probability >= 10000)
 				{
-					flag = true;
+					picked = true;
 				}
-				else if (num <= 0)
+				else if (pickedCount <= 0)
 				{
 					// Only entries below 10000 add to the running total, so guaranteed drops do
 					// not shift the ranges of the others.
-					num2 += mAwardData.itemIdList[j].probability;
-					if (num3 < num2)
+					cumulative += mAwardData.itemIdList[j].probability;
+					if (roll < cumulative)
 					{
-						num++;
-						flag = true;
+						pickedCount++;
+						picked = true;
 					}
 				}
-				if (flag)
+				if (picked)
 				{
 					itemIdList.Add(mAwardData.itemIdList[j]);
 				}
 			}
-			num = 0;
-			num2 = 0;
-			num3 = UnityEngine.Random.Range(0, 10000);
+			pickedCount = 0;
+			cumulative = 0;
+			roll = UnityEngine.Random.Range(0, 10000);
 			for (int k = 0; k < mAwardData.profitsList.Count; k++)
 			{
-				bool flag2 = false;
+				bool picked = false;
 				if (mAwardData.profitsList[k].probability >= 10000)
 				{
-					flag2 = true;
+					picked = true;
 				}
-				else if (num <= 0)
+				else if (pickedCount <= 0)
 				{
-					num2 += mAwardData.profitsList[k].probability;
-					if (num3 < num2)
+					cumulative += mAwardData.profitsList[k].probability;
+					if (roll < cumulative)
 					{
-						num++;
-						flag2 = true;
+						pickedCount++;
+						picked = true;
 					}
 				}
-				if (flag2)
+				if (picked)
 				{
 					profitsList.Add(mAwardData.profitsList[k]);
 				}
