@@ -192,8 +192,8 @@ public class AbilityTab : UITabBase
 	protected void RefreshAbilityList()
 	{
 		Dictionary<int, AbilityInfo> abilitys = PlayerInfo.instance.GetAbilitys();
-		List<AbilityInfo> list = new List<AbilityInfo>();
-		List<AbilityInfo> list2 = new List<AbilityInfo>();
+		List<AbilityInfo> equipList = new List<AbilityInfo>();
+		List<AbilityInfo> unequipList = new List<AbilityInfo>();
 		using (Dictionary<int, AbilityInfo>.ValueCollection.Enumerator enumerator = abilitys.Values.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
@@ -203,11 +203,11 @@ public class AbilityTab : UITabBase
 				{
 					if (current.isEquip)
 					{
-						list.Add(current);
+						equipList.Add(current);
 					}
 					else
 					{
-						list2.Add(current);
+						unequipList.Add(current);
 					}
 				}
 			}
@@ -220,41 +220,41 @@ public class AbilityTab : UITabBase
 		}
 		// count is taken before padding, so the equip label reports real equipped abilities, not
 		// slots.
-		int count = list.Count;
+		int count = equipList.Count;
 		// Default selection prefers the first equipped ability, then the first unequipped one.
 		// Abilities at level 0 are not listed and cannot become the default.
-		if (list.Count > 0 && AbilityTab.curAbilityInfo == null)
+		if (equipList.Count > 0 && AbilityTab.curAbilityInfo == null)
 		{
-			AbilityTab.curAbilityInfo = list[0];
+			AbilityTab.curAbilityInfo = equipList[0];
 		}
-		else if (list2.Count > 0 && AbilityTab.curAbilityInfo == null)
+		else if (unequipList.Count > 0 && AbilityTab.curAbilityInfo == null)
 		{
-			AbilityTab.curAbilityInfo = list2[0];
+			AbilityTab.curAbilityInfo = unequipList[0];
 		}
 		// Pinned (isTop) entries sort first, then higher level first. Only the unequipped list is
 		// sorted; equipped entries keep dictionary order.
-		list2.Sort(delegate(AbilityInfo a, AbilityInfo b)
+		unequipList.Sort(delegate(AbilityInfo a, AbilityInfo b)
 		{
-			int num = (!a.isTop) ? 1 : 0;
-			int value = (!b.isTop) ? 1 : 0;
-			int num2 = num.CompareTo(value);
-			if (num2 == 0)
+			int aOrder = (!a.isTop) ? 1 : 0;
+			int bOrder = (!b.isTop) ? 1 : 0;
+			int order = aOrder.CompareTo(bOrder);
+			if (order == 0)
 			{
-				num2 = b.level.CompareTo(a.level);
+				order = b.level.CompareTo(a.level);
 			}
-			return num2;
+			return order;
 		});
 		// Pads the equipped list with nulls up to 6 so the owner scroll always shows six slots,
 		// with empty ones for unused capacity. If more than six are equipped, nothing is added.
 		for (int i = count; i < 6; i++)
 		{
-			list.Add(null);
+			equipList.Add(null);
 		}
 		this.mScrollOwner.ClearData();
-		this.mScrollOwner.AddItemList<AbilityInfo>(list);
+		this.mScrollOwner.AddItemList<AbilityInfo>(equipList);
 		this.mScrollOwner.ResetPosition();
 		this.mScrollAll.ClearData();
-		this.mScrollAll.AddItemList<AbilityInfo>(list2);
+		this.mScrollAll.AddItemList<AbilityInfo>(unequipList);
 		this.RefreshCurInfo();
 		this.mLabEquipName.text = LanguageManager.Instance.GetLanguage(2, new object[]
 		{
@@ -360,50 +360,50 @@ public class AbilityTab : UITabBase
 		else
 		{
 			// Exp needed to fill this level. Matching ability books are spent first and generic
-			// item 12 covers the rest, so the player never spends more than num in total.
-			int num = AbilityTab.curAbilityInfo.maxExp - AbilityTab.curAbilityInfo.exp;
-			if (num <= 0)
+			// item 12 covers the rest, so the player never spends more than expNeeded in total.
+			int expNeeded = AbilityTab.curAbilityInfo.maxExp - AbilityTab.curAbilityInfo.exp;
+			if (expNeeded <= 0)
 			{
 				return;
 			}
 			List<ItemInfo> itemList = BagManager.GetInst().GetItemList((ItemInfo a) => a.itemSubType == ItemSubType.ability && a.skillID == AbilityTab.curAbilityInfo.configId, false);
-			int num2 = 0;
+			int bookCount = 0;
 			if (itemList.Count > 0)
 			{
 				for (int i = 0; i < itemList.Count; i++)
 				{
-					num2 += itemList[i].count;
+					bookCount += itemList[i].count;
 				}
 				// Counts are summed over every matching stack, but all are removed through the
 				// first stack's configId. This relies on all matching items sharing one configId.
-				int num3 = Mathf.Min(num, num2);
-				if (num3 > 0)
+				int booksUsed = Mathf.Min(expNeeded, bookCount);
+				if (booksUsed > 0)
 				{
-					num -= num3;
-					if (BagManager.GetInst().RemoveItemByConfigId(itemList[0].configId, num3))
+					expNeeded -= booksUsed;
+					if (BagManager.GetInst().RemoveItemByConfigId(itemList[0].configId, booksUsed))
 					{
-						PlayerInfo.instance.LearnAbility(AbilityTab.curAbilityInfo.configId, num3);
+						PlayerInfo.instance.LearnAbility(AbilityTab.curAbilityInfo.configId, booksUsed);
 					}
 				}
 			}
-			// Item 12 is the generic exp source. It is read before the num check so the "nothing
-			// to use" notice below can test both sources.
+			// Item 12 is the generic exp source. It is read before the expNeeded check so the
+			// "nothing to use" notice below can test both sources.
 			int itemCount = BagManager.GetInst().GetItemCount(12);
-			if (num > 0)
+			if (expNeeded > 0)
 			{
-				int num4 = Mathf.Min(itemCount, num);
-				if (num4 > 0)
+				int genericUsed = Mathf.Min(itemCount, expNeeded);
+				if (genericUsed > 0)
 				{
-					num -= num4;
-					if (BagManager.GetInst().RemoveItemByConfigId(12, num4))
+					expNeeded -= genericUsed;
+					if (BagManager.GetInst().RemoveItemByConfigId(12, genericUsed))
 					{
-						PlayerInfo.instance.LearnAbility(AbilityTab.curAbilityInfo.configId, num4);
+						PlayerInfo.instance.LearnAbility(AbilityTab.curAbilityInfo.configId, genericUsed);
 					}
 				}
 			}
 			// The notice appears only when the player owns neither source, not when the exp is
 			// already filled.
-			if (num2 <= 0 && itemCount <= 0)
+			if (bookCount <= 0 && itemCount <= 0)
 			{
 				GameNotice.ShowNotcie(54, new string[0]);
 			}
