@@ -663,7 +663,7 @@ public class AbilityInfo
 				if(configId == 13002)
 				{
 					//统帅被动技能特殊判断
-					int extra = ((PlayerInfo)PlayerInfo.instance).GetAbilityParam(configId, SpecPropertyParamType.intParam);
+					int extra = PlayerInfo.instance.GetAbilityParam(configId, SpecPropertyParamType.intParam);
 					if (extra > 0)
 					{
 						ret += "(+" + extra.ToString() + ")";

@@ -147,7 +147,7 @@ public class AdsManager : GameDataBase
 
         int ptCount = Mathf.Min((int)IapManager.GetInst().sumViewAddCount, 1600); // 永久增加
 
-        int rewardGold = 100 + (int)ptCount;
+        int rewardGold = 100 + ptCount;
         if (UnityEngine.Random.Range(0, NumberConst.TENTHOUSAND) < PlayerInfo.instance.GetParam(SpecPropertyType.adGold, SpecPropertyParamType.probability) / coef)
             rewardGold += PlayerInfo.instance.GetParam(SpecPropertyType.adGold, SpecPropertyParamType.intParam);
         PlayerInfo.instance.gold += rewardGold;

@@ -43,7 +43,7 @@ public class ClearBuff : FloorBase
         {
             // Clamped at zero so the countdown never goes negative, and the tile is recoloured
             // only when the value changes.
-            int nv = (int)Mathf.Max(value, 0);
+            int nv = Mathf.Max(value, 0);
             if (sceneObjDynamic.intParam != nv)
             {
                 sceneObjDynamic.intParam = (ProtectInt)nv;

@@ -57,7 +57,7 @@ public class ClearBuffTower : TileAssembly
         }
         set
         {
-            int nv = (int)Mathf.Max(value, 0);
+            int nv = Mathf.Max(value, 0);
             if (sceneObjDynamic.intParam != nv)
             {
                 sceneObjDynamic.intParam = (ProtectInt)nv;

@@ -677,8 +677,8 @@ public class DetailWindow : MyWindow
                     // the removal succeeds. For example, 3 of a 2-stack at price 50 removes 2 and
                     // pays 100.
                     int resCut = Mathf.Min(_item.count, _count);
-                    if (BagManager.GetInst().RemoverItemCount(_item.instatceId, (int)resCut))
-                        PlayerInfo.instance.gold += (int)resCut * _item.price;
+                    if (BagManager.GetInst().RemoverItemCount(_item.instatceId, resCut))
+                        PlayerInfo.instance.gold += resCut * _item.price;
                 });
                 break;
             case ItemOpType.combin:
@@ -863,8 +863,8 @@ public class DetailWindow : MyWindow
                         // For example, a stack of 10 with 4 needed uses 4. A skill the player has
                         // not learned yet is measured from a fresh level-1 instance.
                         int curUseCount = Mathf.Min(mItemInfo.count, curAbility.GetMaxNeedExp());
-                        if (BagManager.GetInst().RemoverItemCount(mItemInfo.instatceId, (int)curUseCount))
-                            PlayerInfo.instance.LearnAbility(mItemInfo.skillID, (int)curUseCount);
+                        if (BagManager.GetInst().RemoverItemCount(mItemInfo.instatceId, curUseCount))
+                            PlayerInfo.instance.LearnAbility(mItemInfo.skillID, curUseCount);
                     }
                 }
                 else if (mItemInfo.itemSubType == ItemSubType.weaponProficiencyExp)
@@ -933,7 +933,7 @@ public class DetailWindow : MyWindow
                         GameNotice.ShowNotcie(GameNotice.notice53);
                     }
                     else if (BagManager.GetInst().RemoverItemCount(mItemInfo.instatceId, newCount * 4))
-                        BagManager.GetInst().AddItem(mItemInfo.matNextID, (int)newCount);
+                        BagManager.GetInst().AddItem(mItemInfo.matNextID, newCount);
                 }
                 break;
             case ItemOpType.qidao:

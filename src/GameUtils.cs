@@ -70,7 +70,7 @@ public class GameUtils
             // The name is parsed case-insensitively, and Enum.Parse throws on a name that is not
             // in PropertyType.
             PropertyType type = (PropertyType)(Enum.Parse(typeof(PropertyType), list[i].property, true));
-            if ((int)list[i].show > 0)
+            if (list[i].show > 0)
             {
                 showPropertyList.Add(type);
             }
@@ -454,7 +454,7 @@ public class GameUtils
     {
         // The divisor is at least 0.1 so a zero max cannot divide by zero. Example: now 85, max
         // 100 gives 0.85, which falls in the third band and returns qualityColor[5].
-        float rate = (float)_now / (float)System.Math.Max(0.1f, _max);
+        float rate = (float)_now / System.Math.Max(0.1f, _max);
         if (rate <= 0.7f)
             return qualityColor[1];
         if (rate <= 0.8f)
@@ -468,7 +468,7 @@ public class GameUtils
     {
         // This uses the same bands as GetQualityColorByRate: up to 0.7 gives 0, 0.8 gives 1, 0.9
         // gives 2, above that gives 3.
-        float rate = (float)_now / (float)System.Math.Max(0.1f, _max);
+        float rate = (float)_now / System.Math.Max(0.1f, _max);
         if (rate <= 0.7f)
             return 0;
         if (rate <= 0.8f)

@@ -49,7 +49,7 @@ public class HandbookManager : GameDataBase
             NFMsg.HandbookInfo info = new NFMsg.HandbookInfo();
             info.configId = e.Current.Value.configID;
             // Stored as 1 or 0 to match the reading in Init.
-            info.isNew = (int)(e.Current.Value.isNew ? 1 : 0);
+            info.isNew = e.Current.Value.isNew ? 1 : 0;
             data.handbooks.Add(info);
         }
         data.filenumber = MainGame.fileNumber;

@@ -708,9 +708,9 @@ public class IapManager : GameDataBase
             abilityAddCount += _info.abilityCount;
             hangupAddCount += _info.hangupCount;
             buffItemCount += _info.buffItemCount;
-            maxTripleExpCount += (int)_info.tripleExpCount;
+            maxTripleExpCount += _info.tripleExpCount;
             if (_info.tripleExpCount > 0)
-                PlayerInfo.instance.tripleExpCount += (int)_info.tripleExpCount;
+                PlayerInfo.instance.tripleExpCount += _info.tripleExpCount;
             if (_info.iapFlag > 0)
             {
                 SetFlag((IapFlagType)_info.iapFlag, true);

@@ -62,7 +62,7 @@ public class InvitationWindow : MyWindow
         mCode = _code;
         mCount = _count;
         // Reports the invite count towards an achievement that completes at three or more.
-        EventGenerator.FireEvent(GeneratorType.AchievementUpdate, AchievementType.thanksgiving, (int)_count, AchievementUpdateType.greaterEqual, (int)3);
+        EventGenerator.FireEvent(GeneratorType.AchievementUpdate, AchievementType.thanksgiving, _count, AchievementUpdateType.greaterEqual, 3);
 
         mLabCode.text = _code;
         mLabNum.text = _count.ToString();

@@ -513,7 +513,7 @@ public class ItemInfo : IComonIconInfo
 			int newcount = Mathf.Max(value, 0);
 			if (mCount != newcount)
 			{
-				PropertyValueParam param2 = new PropertyValueParam((int)newcount, (int)mCount);
+				PropertyValueParam param2 = new PropertyValueParam(newcount, (int)mCount);
 				param2.propertyName = PropertyName.OverlayCount;
 				mCount = (ProtectInt)newcount;
 				FireAttributeEvent(param2);

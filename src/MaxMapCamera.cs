@@ -168,8 +168,8 @@ public class MaxMapCamera : MonoBehaviour
     {
         // This converts the NGUI drag delta from UI units to screen pixels. With a 1280-wide UI on
         // a 1920-pixel screen, h is 0.667 and a 10-unit drag becomes 15 pixels.
-        float h = (float)UIManager.width / Screen.width;
-        float w = (float)UIManager.height / Screen.height;
+        float h = UIManager.width / Screen.width;
+        float w = UIManager.height / Screen.height;
         Vector3 tempV = new Vector3(delta.x / h, delta.y / w);
 
         Vector3 worldPos = mCam.ScreenToWorldPoint(Input.mousePosition);

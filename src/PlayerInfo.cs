@@ -518,7 +518,7 @@ public class PlayerInfo : ActorInfo
         {
             if (mWorkerCount != value)
             {
-                PropertyValueParam param = new PropertyValueParam(value, (int)this.mWorkerCount);
+                PropertyValueParam param = new PropertyValueParam(value, this.mWorkerCount);
                 param.propertyName = PropertyName.WorkerCount;
                 mWorkerCount = value;
                 this.FireAttributeEvent(param);

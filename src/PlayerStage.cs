@@ -610,9 +610,9 @@ public partial class PlayerStage : Stage
                         ChallengeLevelManger.GetInst().OpenChallengeLevel(levelAward.challengeLevel);
                     }
 
-                    if (levelAward.mobBuffID != 0 && !PlayerInfo.instance.mobAddBuffList.Contains((int)levelAward.mobBuffID))
+                    if (levelAward.mobBuffID != 0 && !PlayerInfo.instance.mobAddBuffList.Contains(levelAward.mobBuffID))
                     {
-                        PlayerInfo.instance.mobAddBuffList.Add((int)levelAward.mobBuffID);
+                        PlayerInfo.instance.mobAddBuffList.Add(levelAward.mobBuffID);
                     }
                 }
             }
@@ -1191,7 +1191,7 @@ public partial class PlayerStage : Stage
         LevelAwardData tileMapName = LoaderManager.Instance.GetStringConfigData<LevelAwardData>(this.tileMapName);
         if (tileMapName != null && tileMapName.nameLid != 0)
         {
-            return LanguageManager.Instance.GetLanguage((int)tileMapName.nameLid);
+            return LanguageManager.Instance.GetLanguage(tileMapName.nameLid);
         }
         // Language id 69 is the name used when the level has no name entry.
         return LanguageManager.Instance.GetLanguage(69);

@@ -575,7 +575,7 @@ public class SlaveInfo : ActorInfo
                 }
                 else
                 {
-                    mExp = (int)Mathf.Max(0, mExp + addExp);
+                    mExp = Mathf.Max(0, mExp + addExp);
                 }
             }
         }

@@ -1744,7 +1744,7 @@ public static class Utils
                     }
                     if (_infos[i].storyID != 0)
                     {
-                        StoryManager.GetInst().AddStory((int)_infos[i].storyID);
+                        StoryManager.GetInst().AddStory(_infos[i].storyID);
                     }
                 }
 

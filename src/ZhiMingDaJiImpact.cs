@@ -28,8 +28,8 @@ public class ZhiMingDaJiImpact : AbilityImpact
                 int[] otherAttackDir = new int[] { ((int)dir + 1) % 4, ((int)dir + 3) % 4 };
                 for (int i = 1; i <= 2; i++)
                 {
-                    int xpos = this.actor.tallyBook.curXpos + i * (int)FindPath.dX[(int)this.actor.moveDir];
-                    int ypos = this.actor.tallyBook.curYpos + i * (int)FindPath.dY[(int)this.actor.moveDir];
+                    int xpos = this.actor.tallyBook.curXpos + i * FindPath.dX[(int)this.actor.moveDir];
+                    int ypos = this.actor.tallyBook.curYpos + i * FindPath.dY[(int)this.actor.moveDir];
                     // The tile one step ahead is skipped, since the main hit already covers it.
                     if (i > 1)
                     {
