@@ -431,7 +431,7 @@ public class AudioSound : AudioBase
         }
         if (!t_bfindOne)
         {
-            t_audioSource = audioGo.AddComponent<AudioSource>() as AudioSource;
+            t_audioSource = audioGo.AddComponent<AudioSource>();
             mListAllLoopedAudioSources.Add(t_audioSource);
         }
         return t_audioSource;

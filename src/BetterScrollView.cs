@@ -70,7 +70,7 @@ public class BetterScrollView : MonoBehaviour
         bool created = false;
         while (mItems.size < mDatas.Count)
         {
-            GameObject go = Instantiate(itemPrefab) as GameObject;
+            GameObject go = Instantiate(itemPrefab);
             go.name = mItems.size.ToString();
             Utils.SetTransParent(go, mTrans);
             go.SetActive(true);

@@ -26,7 +26,7 @@ public class CriticaAddBuffImpact : BuffOverlayImpact
             {                
                 _addBuffNode.SetBuffInfo(_target, actor, abilityInfo.buffId);
                 // Tally properties are only added while below protectMaxOverlay.
-                if (_buffData != null && (int)_target.GetBuffOverlay(abilityInfo.buffId) < _buffData.protectMaxOverlay)
+                if (_buffData != null && _target.GetBuffOverlay(abilityInfo.buffId) < _buffData.protectMaxOverlay)
                 {
                     _target.tallyBook.AddBuffProperty(abilityInfo.buffId);
                 }

@@ -31,7 +31,7 @@ public class DuBaoImpact : BuffOverlayImpact
                 if (null != target)
                 {
                     node.SetBuffInfo(target, actor, this.abilityInfo.buffId, 1);
-                    if (null != buffData && (int)target.GetBuffOverlay(this.abilityInfo.buffId) < buffData.protectMaxOverlay)
+                    if (null != buffData && target.GetBuffOverlay(this.abilityInfo.buffId) < buffData.protectMaxOverlay)
                     {
                         target.tallyBook.AddBuffProperty(this.abilityInfo.buffId, 1);
                     }

@@ -36,7 +36,7 @@ public class HangUpInfo
     {
         get
         {
-            return ((int)mHangUpData.protectCD - (int)PlayerInfo.instance.GetParam(SpecPropertyType.hangupSubTime, SpecPropertyParamType.intParam));
+            return ((int)mHangUpData.protectCD - PlayerInfo.instance.GetParam(SpecPropertyType.hangupSubTime, SpecPropertyParamType.intParam));
         }
     }
     public int openLevel

@@ -202,7 +202,7 @@ public class HangUpManager : GameDataBase
                 // Turns earned = idle seconds / turn length, floored at 5 seconds to avoid a
                 // divide by zero, then capped by maxHangUpCount. For example, 3000 / (30 - 10) =
                 // 150 turns.
-                int maxcount = Math.Min(PlayerInfo.instance.maxHangUpCount, lefttime / Mathf.Max(5, ((int)hanginfo.protectCD - (int)PlayerInfo.instance.GetParam(SpecPropertyType.hangupSubTime, SpecPropertyParamType.intParam))));
+                int maxcount = Math.Min(PlayerInfo.instance.maxHangUpCount, lefttime / Mathf.Max(5, ((int)hanginfo.protectCD - PlayerInfo.instance.GetParam(SpecPropertyType.hangupSubTime, SpecPropertyParamType.intParam))));
                 AbilityInfo aInfo = PlayerInfo.instance.GetAbilityInfo(AbilityType.MaoXianJia);
                 AbilityRankData arData = null;
                 AbilityUpData upData = null;
@@ -437,7 +437,7 @@ public class HangUpManager : GameDataBase
             mNowAwardInfo.OnAward(mNowHangUpInfo.reward, 1, RewardFromType.hangUp);
         }
         mHangUpSettlementInfo.AddItemList(mNowAwardInfo.node);
-        int index = ((int)PlayerInfo.instance.maxHangUpCount - mLeftCount);
+        int index = (PlayerInfo.instance.maxHangUpCount - mLeftCount);
         // Same bonus key scheme as the offline path: area id * 10000 + turn number.
         HangUpExtraData extra = LoaderManager.Instance.GetConfigData<HangUpExtraData>(mNowHangUpInfo.configID * 10000 + index);
         if (null != extra)
@@ -607,7 +607,7 @@ public class HangUpManager : GameDataBase
     /// </summary>
     protected void ResetMeet()
     {
-        int meetlevel = (int)PlayerInfo.instance.GetParam(SpecPropertyType.meetLevel, SpecPropertyParamType.intParam) + 1;
+        int meetlevel = PlayerInfo.instance.GetParam(SpecPropertyType.meetLevel, SpecPropertyParamType.intParam) + 1;
         List<MeetData> temp = LoaderManager.Instance.GetAllConfigData<MeetData>();
         int num = 0;
         for (int i = 0; i < temp.Count; ++i)

@@ -60,7 +60,7 @@ public class HeroHurtImpact : BuffOverlayImpact
                     _addBuffNode.SetBuffInfo(actor, t.param2, abilityInfo.buffId);                    
                     // Tally properties are only added while the stack count is below
                     // protectMaxOverlay.
-                    if (_buffData != null && (int)actor.GetBuffOverlay(abilityInfo.buffId) < _buffData.protectMaxOverlay)
+                    if (_buffData != null && actor.GetBuffOverlay(abilityInfo.buffId) < _buffData.protectMaxOverlay)
                     {
                         actor.tallyBook.AddBuffProperty(abilityInfo.buffId);
                     }

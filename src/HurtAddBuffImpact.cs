@@ -36,7 +36,7 @@ public class HurtAddBuffImpact : BuffOverlayImpact
                 if (targetActor != null)
                 {
                     _addBuffNode.SetBuffInfo(targetActor, actor, abilityInfo.buffId);
-                    if (_buffData != null && (int)targetActor.GetBuffOverlay(abilityInfo.buffId) < _buffData.protectMaxOverlay)
+                    if (_buffData != null && targetActor.GetBuffOverlay(abilityInfo.buffId) < _buffData.protectMaxOverlay)
                     {
                         targetActor.tallyBook.AddBuffProperty(abilityInfo.buffId);
                     }

@@ -33,7 +33,7 @@ public class PreviewUtils : MonoBehaviour
             return result;
         }
 
-        GameObject go = Instantiate(Resources.Load<GameObject>("Preview/Preview")) as GameObject;
+        GameObject go = Instantiate(Resources.Load<GameObject>("Preview/Preview"));
         Preview retPre = go.GetComponent<Preview>();
         Utils.SetTransParent(retPre.gameObject, Instance.transform);
         retPre.transform.localPosition = new Vector3(GetFreeOffset(), 0, 0);

@@ -23,7 +23,7 @@ public class SpriteAnimCanvasPool : ObjectPool<SpriteAnimCanvas>
     protected override SpriteAnimCanvas OnCreateObject(string _path)
     {
         GameObject go = Resources.Load<GameObject>(_path);
-        return (Object.Instantiate(go) as GameObject).GetComponent<SpriteAnimCanvas>();
+        return Object.Instantiate(go).GetComponent<SpriteAnimCanvas>();
     }
 
     /// <summary>

@@ -26,7 +26,7 @@ public class SpriteCanvasPool : ObjectPool<SpriteCanvas>
 	protected override SpriteCanvas OnCreateObject(string _path)
     {
         string[] vals = _path.Split('#');
-        GameObject go = Object.Instantiate(Resources.Load<GameObject>(vals[0])) as GameObject;
+        GameObject go = Object.Instantiate(Resources.Load<GameObject>(vals[0]));
         tk2dSpriteCollectionData spriteCollectionData = tk2dSystem.LoadResourceByName<tk2dSpriteCollectionData>(vals[1]);
         int spriteId = 0;
         // A non-numeric third part is looked up by name; if the collection fails to load, the id

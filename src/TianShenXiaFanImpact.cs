@@ -15,7 +15,7 @@ public class TianShenXiaFanImpact : AbilityImpact
                 BuffData bData = LoaderManager.Instance.GetConfigData<BuffData>(this.abilityInfo.buffId);
                 AddBuffNode cBuffNode = NodePool.GetNode<AddBuffNode>();
                 cBuffNode.SetBuffInfo(actor, actor, bData.id, 1);
-                if ((int)this.actor.GetBuffOverlay(bData.id) < bData.protectMaxOverlay)
+                if (this.actor.GetBuffOverlay(bData.id) < bData.protectMaxOverlay)
                 {
                     actor.tallyBook.AddBuffProperty(bData.id, 1);
                 }

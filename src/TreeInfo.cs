@@ -63,7 +63,7 @@ public class TreeInfo
         {
             // Level config ids are treeId * 100 + level, so tree 12 at level 3 is 1203; this
             // assumes fewer than 100 levels.
-            mTreeLevelData = LoaderManager.Instance.GetConfigData<TreeLevelData>((int)(mTreeData.id * 100 + mLevel));
+            mTreeLevelData = LoaderManager.Instance.GetConfigData<TreeLevelData>(mTreeData.id * 100 + mLevel);
             if (mTreeLevelData != null)
             {
                 mSpecPropertyInfo = SpecPropertyInfo.NewSpecPropertyInfo(mTreeLevelData.specPropertyID);
@@ -84,7 +84,7 @@ public class TreeInfo
 
         // Conditions are read from the next level's row, so they describe what is needed to reach
         // level + 1.
-        TreeLevelData nLevel = LoaderManager.Instance.GetConfigData<TreeLevelData>((int)(mTreeData.id * 100 + mLevel + 1));
+        TreeLevelData nLevel = LoaderManager.Instance.GetConfigData<TreeLevelData>(mTreeData.id * 100 + mLevel + 1);
         if (nLevel != null)
         {
             // Parsed with ';' between entries and ',' between key and value.
@@ -155,7 +155,7 @@ public class TreeInfo
     {
         get
         {
-            TreeLevelData nLevel = LoaderManager.Instance.GetConfigData<TreeLevelData>((int)(mTreeData.id * 100 + mLevel + 1));
+            TreeLevelData nLevel = LoaderManager.Instance.GetConfigData<TreeLevelData>(mTreeData.id * 100 + mLevel + 1);
             if (nLevel != null)
             {
                 SpecPropertyInfo info = SpecPropertyInfo.NewSpecPropertyInfo(nLevel.specPropertyID);
@@ -292,7 +292,7 @@ public class TreeInfo
         {
             if (isMaxLevel)
                 return 0;
-            TreeLevelData nLevel = LoaderManager.Instance.GetConfigData<TreeLevelData>((int)(mTreeData.id * 100 + mLevel + 1));
+            TreeLevelData nLevel = LoaderManager.Instance.GetConfigData<TreeLevelData>(mTreeData.id * 100 + mLevel + 1);
             if (nLevel != null)
             {
                 return nLevel.proCost;

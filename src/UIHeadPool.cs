@@ -21,7 +21,7 @@ public class UIHeadPool : ObjectPool<UIHeadBase>
 	protected override UIHeadBase OnCreateObject(string _path)
 	{
 		GameObject go = Resources.Load(_path) as GameObject;
-		UIHeadBase headBase = (MonoBehaviour.Instantiate(go) as GameObject).GetComponent<UIHeadBase>();
+		UIHeadBase headBase = MonoBehaviour.Instantiate(go).GetComponent<UIHeadBase>();
 		if(headBase != null)
 		{
 			// Each head is given a callback that returns it to this pool under the path it was

@@ -30,7 +30,7 @@ public  class WeiSheImpact : BuffOverlayImpact
                 node.SetBuffInfo(target, actor, this.abilityInfo.buffId, 1);
                 // The stack count is only raised below protectMaxOverlay; the AddBuffNode is
                 // queued either way.
-                if (null != buffData && (int)target.GetBuffOverlay(this.abilityInfo.buffId) < buffData.protectMaxOverlay)
+                if (null != buffData && target.GetBuffOverlay(this.abilityInfo.buffId) < buffData.protectMaxOverlay)
                 {
                     target.tallyBook.AddBuffProperty(this.abilityInfo.buffId, 1);
                 }

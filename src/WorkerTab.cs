@@ -105,7 +105,7 @@ public class WorkerTab : UITabBase
             if (arg.param2 != 0)
             {
                 ResourcesAchieveWindow window =
-                    UIManager.Instance.OpenWindow<ResourcesAchieveWindow>() as ResourcesAchieveWindow;
+                    UIManager.Instance.OpenWindow<ResourcesAchieveWindow>();
                 window.ShowSlaveProfitAchieve(arg.param1, arg.param2, ItemQualityType.Green);
             }
         }

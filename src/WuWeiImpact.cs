@@ -61,7 +61,7 @@ public class WuWeiImpact : BuffOverlayImpact
             if (null != target)
             {
                 node.SetBuffInfo(target, actor, this.abilityInfo.buffId, 1);
-                if ((int)target.GetBuffOverlay(this.abilityInfo.buffId) < buffData.protectMaxOverlay)
+                if (target.GetBuffOverlay(this.abilityInfo.buffId) < buffData.protectMaxOverlay)
                 {
                     target.tallyBook.AddBuffProperty(this.abilityInfo.buffId, 1);
                 }
