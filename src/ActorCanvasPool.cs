@@ -23,8 +23,7 @@ public class ActorCanvasPool : ObjectPool<ActorCanvas>
         Object _object = Resources.Load<GameObject>(_path);
         if (_object != null)
         {
-            ActorCanvas _node = (Object.Instantiate(_object) as GameObject).GetComponent<ActorCanvas>();
-            return _node;
+            return (Object.Instantiate(_object) as GameObject).GetComponent<ActorCanvas>();
         }
 
         Debuger.LogError("Can not find the _path = " + _path);

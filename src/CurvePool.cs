@@ -61,8 +61,7 @@ public class CurvePool
         if (info.Count > 0)
         {
 
-            var r = info.Dequeue();
-            return r;
+            return info.Dequeue();
         }
         TimebasedCurveInfo ret =null;
         if (string.IsNullOrEmpty(_curveName))

@@ -653,8 +653,7 @@ public class GameUtils
         // _time is seconds since 1970-01-01. The DateTime's Kind is Unspecified, so no time zone
         // is applied.
         DateTime minTime = new DateTime(1970, 1, 1, 0, 0, 0);
-        DateTime getTime = minTime.AddSeconds(_time);
-        return getTime;
+        return minTime.AddSeconds(_time);
     }
 
     public static Color GetPropertyTypeColor(PropertyType _type)

@@ -66,9 +66,7 @@ public class LaunchWindow : MyWindow
     public void SetLoadProgress(float _cur, float _max, string _unit)
     {
         // _max must be non-zero; 0/0 gives NaN for the slider.
-        float v = _cur / _max;
-
-        slider.value = v;
+        slider.value = _cur / _max;
         Utils.SetActive(slider.transform, true);
         loadProgress.gameObject.SetActive(true);
         configTrans.gameObject.SetActive(false);

@@ -819,9 +819,7 @@ public class OneselfRound : RoundBase
 	private PerformNode	MoveTo(int _x, int _y)
 	{
 		EventGenerator.FireEvent<SceneObjType>(GeneratorType.ExecuteBehavior, SceneObjType.None);
-		PerformNode node = player.PerformMoveTo(_x, _y);
-
-		return node;
+		return player.PerformMoveTo(_x, _y);
 	}
 
 	// 攻击actor的动作

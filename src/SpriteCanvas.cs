@@ -177,8 +177,7 @@ public class SpriteCanvas:CanvasRender
     {
         // Name is resolved against the current collection, then goes through spriteId so flag bits
         // are decoded the same way.
-        int id = collectionData.GetSpriteIdByName(_spriteName);
-        spriteId = id;
+        spriteId = collectionData.GetSpriteIdByName(_spriteName);
     }
    
     /// <summary>
