@@ -810,7 +810,7 @@ public class Actor : ActorModel
                 // fvalue 1000, a 10% miss chance. When hit is at least dodge the attack can't
                 // miss.
                 int fvalue = _hurter.GetProperty(PropertyType.Dodge) - GetProperty(PropertyType.Hit);
-                if (fvalue > 0 && UnityEngine.Random.Range(0, 10000) < fvalue)
+                if (fvalue > 0 && UnityEngine.Random.Range(0, NumberConst.TENTHOUSAND) < fvalue)
                 {
                     //miss节点
                     HeadTextNode node = NodePool.GetNode<HeadTextNode>();
@@ -980,7 +980,7 @@ public class Actor : ActorModel
         if(weaponType == WeaponType.Hammer)
         {
             //锤子攻击时，眩晕敌方
-            if (!_hurter.tallyBook.isDeath && (ProtectInt)UnityEngine.Random.Range(0, 10000) < GameParamData.Instance.protectHammerXuanYunMobRate)
+            if (!_hurter.tallyBook.isDeath && (ProtectInt)UnityEngine.Random.Range(0, NumberConst.TENTHOUSAND) < GameParamData.Instance.protectHammerXuanYunMobRate)
             {
                 AddBuffNode node = NodePool.GetNode<AddBuffNode>();
                 node.SetBuffInfo(_hurter, this, 2101, 1);
@@ -988,7 +988,7 @@ public class Actor : ActorModel
                 _hurter.tallyBook.isImmobility = true;
             }
             //锤子攻击时，眩晕自己
-            if (!tallyBook.isDeath && (ProtectInt)UnityEngine.Random.Range(0, 10000) < GameParamData.Instance.protectHammerXuanYunSelfRate)
+            if (!tallyBook.isDeath && (ProtectInt)UnityEngine.Random.Range(0, NumberConst.TENTHOUSAND) < GameParamData.Instance.protectHammerXuanYunSelfRate)
             {
                 AddBuffNode node = NodePool.GetNode<AddBuffNode>();
                 node.SetBuffInfo(this, this, 2101, 1);
@@ -999,7 +999,7 @@ public class Actor : ActorModel
         //双手剑攻击时，概率为自己添加buff
         else if (weaponType == WeaponType.DoubleSword)
         {
-            if (!tallyBook.isDeath && (ProtectInt)UnityEngine.Random.Range(0, 10000) < GameParamData.Instance.protectDoubleSwordAddBuffRate)
+            if (!tallyBook.isDeath && (ProtectInt)UnityEngine.Random.Range(0, NumberConst.TENTHOUSAND) < GameParamData.Instance.protectDoubleSwordAddBuffRate)
             {
                 int buffid = PlayerInfo.instance.GetWeaponBuffParam(weaponType);
                 if (buffid != 0)

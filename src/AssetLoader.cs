@@ -875,7 +875,7 @@ public class AssetLoader : MonoBehaviour
             {
 				if(_text == "success")	
 				{
-					UploadData.SetUpLoadTime(DateTime.Now.Ticks / 10000000);
+					UploadData.SetUpLoadTime(DateTime.Now.Ticks / NumberConst.TENMILLION);
 					
 					if (_onComplete != null) _onComplete(EResult.Success);
 				}

@@ -157,13 +157,13 @@ public class DialogChoiceInfo
                 FunctionManager.GetInst().OpenFun(FuncType.strengthen);
                 // The strengthen function is opened even when the player lacks the five items
                 // below.
-                int itemcount = BagManager.GetInst().GetItemCount(17);
+                int itemcount = BagManager.GetInst().GetItemCount(BagManager.miJingStone);
                 if(5 > itemcount)
                 {
                     GameNotice.ShowNotcie(11);
                     return;
                 }
-                if(BagManager.GetInst().RemoveItemByConfigId(17,5))
+                if(BagManager.GetInst().RemoveItemByConfigId(BagManager.miJingStone,5))
                 {
                     // The stage only changes after the settlement window reports completion, so
                     // the change happens inside that callback and not right away.

@@ -223,7 +223,7 @@ public class EquipItemInfo : ItemInfo
             // Set weights are in ten-thousandths, walked as consecutive ranges. The check uses <=
             // at the upper edge, and the start only advances on misses, so a suit that fails to
             // load makes the next entry test against the same start.
-            int _rate = Random.Range(0, 10000);
+            int _rate = Random.Range(0, NumberConst.TENTHOUSAND);
             int _begin = 0;
             foreach (var item in suitDic)
             {

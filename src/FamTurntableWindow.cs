@@ -204,7 +204,7 @@ public class FamTurntableWindow : MyWindow
 
         // The second wheel spins only with a chance out of 10000 taken from the player's
         // double-turntable parameter.
-        if (UnityEngine.Random.Range(0, 10000) < PlayerInfo.instance.GetParam(SpecPropertyType.famTurntableDoubelRate, SpecPropertyParamType.probability))
+        if (UnityEngine.Random.Range(0, NumberConst.TENTHOUSAND) < PlayerInfo.instance.GetParam(SpecPropertyType.famTurntableDoubelRate, SpecPropertyParamType.probability))
         {
             this.mShowCount++;
             this.mTurntableUI2.StartTurntable();

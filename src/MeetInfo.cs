@@ -87,7 +87,7 @@ public class MeetInfo
 	public void OnGambling()
 	{
 		// rewardRate is out of 10000, so 2500 gives a 25% chance of success.
-		bool success = UnityEngine.Random.Range(0, 10000) < mMeetAwardData.rewardRate;
+		bool success = UnityEngine.Random.Range(0, NumberConst.TENTHOUSAND) < mMeetAwardData.rewardRate;
 		if (success)
 		{
 			RewardInfo reward = Utils.HarvestReward(rewardId, 1, 100);

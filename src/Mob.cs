@@ -747,7 +747,7 @@ public class Mob : Actor
                             int point = (int)mrList[i].protectPoint;
                             // The rate is out of 10000: a parameter of 2500 doubles the points on
                             // about a quarter of kills.
-                            if (Random.Range(0, 10000) < PlayerInfo.instance.GetParam(SpecPropertyType.famDoublePointRate, SpecPropertyParamType.probability))
+                            if (Random.Range(0, NumberConst.TENTHOUSAND) < PlayerInfo.instance.GetParam(SpecPropertyType.famDoublePointRate, SpecPropertyParamType.probability))
                             {
                                 point *= 2;
                             }
@@ -755,7 +755,7 @@ public class Mob : Actor
                             FamManager.GetInst().nowPoint += point;
                         }
                     }
-                    if (mobInfo.isSpec && Random.Range(0, 10000) < PlayerInfo.instance.GetParam(SpecPropertyType.famSpecMobAwardRate, SpecPropertyParamType.probability))
+                    if (mobInfo.isSpec && Random.Range(0, NumberConst.TENTHOUSAND) < PlayerInfo.instance.GetParam(SpecPropertyType.famSpecMobAwardRate, SpecPropertyParamType.probability))
                     {
                         BagManager.GetInst().AddItem(12);
                     }
@@ -814,16 +814,16 @@ public class Mob : Actor
                         if (mrList[i].protectPoint > 0)
                         {
                             int point = (int)mrList[i].protectPoint;
-                            if (Random.Range(0, 10000) < PlayerInfo.instance.GetParam(SpecPropertyType.towerDoublePointRate, SpecPropertyParamType.probability))
+                            if (Random.Range(0, NumberConst.TENTHOUSAND) < PlayerInfo.instance.GetParam(SpecPropertyType.towerDoublePointRate, SpecPropertyParamType.probability))
                             {
                                 point *= 2;
                             }
                             PlayerInfo.instance.towerPoint += point;
                         }
                     }
-                    if (mobInfo.isSpec && Random.Range(0, 10000) < PlayerInfo.instance.GetParam(SpecPropertyType.towerSpecMobAwardRate, SpecPropertyParamType.probability))
+                    if (mobInfo.isSpec && Random.Range(0, NumberConst.TENTHOUSAND) < PlayerInfo.instance.GetParam(SpecPropertyType.towerSpecMobAwardRate, SpecPropertyParamType.probability))
                     {
-                        BagManager.GetInst().AddItem(29);
+                        BagManager.GetInst().AddItem(BagManager.slaveExpBook);
                     }
                 }
             }

@@ -840,7 +840,7 @@ public class CaptureNode : PerformNode
                             // player's rate, so the rate is in parts per 10000. With a rate of
                             // 500, the chance is 5%. The roll is only made when specSlaveId is not
                             // 0.
-                            if (slaveIds.specSlaveId != 0 && Random.Range(0, 10000) < PlayerInfo.instance.GetParam(SpecPropertyType.slaveSpecRate, SpecPropertyParamType.probability))
+                            if (slaveIds.specSlaveId != 0 && Random.Range(0, NumberConst.TENTHOUSAND) < PlayerInfo.instance.GetParam(SpecPropertyType.slaveSpecRate, SpecPropertyParamType.probability))
                             {
                                 PlayerInfo.instance.AddSlaveInfo(slaveIds.specSlaveId);
                             }

@@ -32,7 +32,7 @@ public class OneselfRound : RoundBase
 		if (null != roundCheck && !roundCheck.Check()) return;
 
 		// 解除负面状态
-		if (UnityEngine.Random.Range(0, 10000) < PlayerInfo.instance.GetParam(SpecPropertyType.removeDebuff, SpecPropertyParamType.probability))
+		if (UnityEngine.Random.Range(0, NumberConst.TENTHOUSAND) < PlayerInfo.instance.GetParam(SpecPropertyType.removeDebuff, SpecPropertyParamType.probability))
 		{
 			player.RemoveDebuff();
 			// Immobility can outlast debuff removal, so the flag is refreshed from the remaining

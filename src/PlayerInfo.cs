@@ -1796,7 +1796,7 @@ public class PlayerInfo : ActorInfo
             // Probabilities are given out of 10000. A roll below the rate adds the bonus
             // experience on top of the base 1.
             int rate = GetWeaponParam(SpecPropertyType.proficiencyAdd, SpecPropertyParamType.probability);
-            if (UnityEngine.Random.Range(0, 10000) < rate)
+            if (UnityEngine.Random.Range(0, NumberConst.TENTHOUSAND) < rate)
             {
                 _addValue += GetWeaponParam(SpecPropertyType.proficiencyAdd, SpecPropertyParamType.intParam);
             }
@@ -1973,13 +1973,13 @@ public class PlayerInfo : ActorInfo
         {
             // Bonus rolls use the same out-of-10000 scale. A non-positive amount gets no bonus at
             // all.
-            if (UnityEngine.Random.Range(0, 10000) < instance.GetParam(SpecPropertyType.goldAdd, SpecPropertyParamType.probability))
+            if (UnityEngine.Random.Range(0, NumberConst.TENTHOUSAND) < instance.GetParam(SpecPropertyType.goldAdd, SpecPropertyParamType.probability))
             {
                 _getValue += instance.GetParam(SpecPropertyType.goldAdd, SpecPropertyParamType.intParam);
             }
             if (_type == RewardFromType.killMob)
             {
-                if (UnityEngine.Random.Range(0, 10000) < instance.GetParam(SpecPropertyType.killMobGoldAdd, SpecPropertyParamType.probability))
+                if (UnityEngine.Random.Range(0, NumberConst.TENTHOUSAND) < instance.GetParam(SpecPropertyType.killMobGoldAdd, SpecPropertyParamType.probability))
                 {
                     _getValue += instance.GetParam(SpecPropertyType.killMobGoldAdd, SpecPropertyParamType.intParam);
                 }
@@ -2004,13 +2004,13 @@ public class PlayerInfo : ActorInfo
         int _getValue = 0;
         if (_value > 0)
         {
-            if (UnityEngine.Random.Range(0, 10000) < instance.GetParam(SpecPropertyType.expAdd, SpecPropertyParamType.probability))
+            if (UnityEngine.Random.Range(0, NumberConst.TENTHOUSAND) < instance.GetParam(SpecPropertyType.expAdd, SpecPropertyParamType.probability))
             {
                 _getValue += instance.GetParam(SpecPropertyType.expAdd, SpecPropertyParamType.intParam);
             }
             if (_type == RewardFromType.killMob)
             {
-                if (UnityEngine.Random.Range(0, 10000) < instance.GetParam(SpecPropertyType.killMobExpAdd, SpecPropertyParamType.probability))
+                if (UnityEngine.Random.Range(0, NumberConst.TENTHOUSAND) < instance.GetParam(SpecPropertyType.killMobExpAdd, SpecPropertyParamType.probability))
                 {
                     // _onlyhero reports only the part of the bonus that comes from killing or
                     // idling. The hang-up bonus is multiplied by the number of runs.

@@ -147,7 +147,7 @@ public class RewardInfo
 		{
 			int pickedCount = 0;
 			int cumulative = 0;
-			int roll = UnityEngine.Random.Range(0, 10000);
+			int roll = UnityEngine.Random.Range(0, NumberConst.TENTHOUSAND);
 			for (int j = 0; j < mAwardData.itemIdList.Count; j++)
 			{
 				bool picked = false;
@@ -173,7 +173,7 @@ public class RewardInfo
 			}
 			pickedCount = 0;
 			cumulative = 0;
-			roll = UnityEngine.Random.Range(0, 10000);
+			roll = UnityEngine.Random.Range(0, NumberConst.TENTHOUSAND);
 			for (int k = 0; k < mAwardData.profitsList.Count; k++)
 			{
 				bool picked = false;

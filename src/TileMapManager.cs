@@ -1059,12 +1059,12 @@ public class TileMapManager
 				// The probability parameter is compared against Random.Range(0, 10000), so it is
 				// read in hundredths of a percent. For example, 2500 means a 25% chance of adding
 				// the bonus count.
-				if (UnityEngine.Random.Range(0, 10000) < PlayerInfo.instance.GetParam(SpecPropertyType.trainMobNum, SpecPropertyParamType.probability))
+				if (UnityEngine.Random.Range(0, NumberConst.TENTHOUSAND) < PlayerInfo.instance.GetParam(SpecPropertyType.trainMobNum, SpecPropertyParamType.probability))
 				{
 					num += PlayerInfo.instance.GetParam(SpecPropertyType.trainMobNum, SpecPropertyParamType.intParam);
 				}
 			}
-			else if (stringConfigData.isTrain == 2 && UnityEngine.Random.Range(0, 10000) < PlayerInfo.instance.GetParam(SpecPropertyType.slaveGrabNum, SpecPropertyParamType.probability))
+			else if (stringConfigData.isTrain == 2 && UnityEngine.Random.Range(0, NumberConst.TENTHOUSAND) < PlayerInfo.instance.GetParam(SpecPropertyType.slaveGrabNum, SpecPropertyParamType.probability))
 			{
 				num += PlayerInfo.instance.GetParam(SpecPropertyType.slaveGrabNum, SpecPropertyParamType.intParam);
 			}
@@ -1118,12 +1118,12 @@ public class TileMapManager
 		{
 			if (stringConfigData.isTrain == 1)
 			{
-				if (UnityEngine.Random.Range(0, 10000) < PlayerInfo.instance.GetParam(SpecPropertyType.trainMobNum, SpecPropertyParamType.probability))
+				if (UnityEngine.Random.Range(0, NumberConst.TENTHOUSAND) < PlayerInfo.instance.GetParam(SpecPropertyType.trainMobNum, SpecPropertyParamType.probability))
 				{
 					num += PlayerInfo.instance.GetParam(SpecPropertyType.trainMobNum, SpecPropertyParamType.intParam);
 				}
 			}
-			else if (stringConfigData.isTrain == 2 && UnityEngine.Random.Range(0, 10000) < PlayerInfo.instance.GetParam(SpecPropertyType.slaveGrabNum, SpecPropertyParamType.probability))
+			else if (stringConfigData.isTrain == 2 && UnityEngine.Random.Range(0, NumberConst.TENTHOUSAND) < PlayerInfo.instance.GetParam(SpecPropertyType.slaveGrabNum, SpecPropertyParamType.probability))
 			{
 				num += PlayerInfo.instance.GetParam(SpecPropertyType.slaveGrabNum, SpecPropertyParamType.intParam);
 			}

@@ -288,7 +288,7 @@ public class UploadData {
 	public static bool CanUpload()
 	{
 		// Ticks are 100ns, so dividing by 10,000,000 gives seconds; 600 is a 10-minute gap.
-		long curTime = (DateTime.Now.Ticks / 10000000);
+		long curTime = (DateTime.Now.Ticks / NumberConst.TENMILLION);
 		long lastUploadTime = LastUploadTime();
 		if ((curTime - lastUploadTime) >= 600)
 		{

@@ -789,7 +789,7 @@ public static class Utils
         // cumulative bands: gold first, then exp, then each item in list order. For example,
         // goldRate 3000 and expRate 2000 with a roll of 4000 gives 4000 - 3000 = 1000 < 2000, so
         // exp is granted.
-        int randomInt = UnityEngine.Random.Range(0, 10000);
+        int randomInt = UnityEngine.Random.Range(0, NumberConst.TENTHOUSAND);
         if (randomInt < data.goldRate)
         {
             // Random.Range with ints excludes the upper bound, so + 1 makes maxGold itself
@@ -2005,7 +2005,7 @@ public static class Utils
             // Each element rolls its own critical independently of _critical. The bonus adds
             // CriticalDamage as a fraction on top, so CriticalDamage 5000 turns 60 into 90.
             // Physical damage instead multiplies by 10000 + CriticalDamage.
-            if (UnityEngine.Random.Range(0, 10000) < fireCritical)
+            if (UnityEngine.Random.Range(0, NumberConst.TENTHOUSAND) < fireCritical)
             {
                 _damageValue.fireDamage += _damageValue.fireDamage * _attackBook.GetProperty(PropertyType.CriticalDamage) / 10000;
             }
@@ -2022,7 +2022,7 @@ public static class Utils
         int thunderCritical = _attackBook.GetProperty(PropertyType.ThunderCritical);
         if (thunderCritical > 0)
         {
-            if (UnityEngine.Random.Range(0, 10000) < thunderCritical)
+            if (UnityEngine.Random.Range(0, NumberConst.TENTHOUSAND) < thunderCritical)
             {
                 _damageValue.thunderDamage += _damageValue.thunderDamage * _attackBook.GetProperty(PropertyType.CriticalDamage) / 10000;
             }
@@ -2036,7 +2036,7 @@ public static class Utils
         int poisonCritical = _attackBook.GetProperty(PropertyType.PoisonCritical);
         if (poisonCritical > 0)
         {
-            if (UnityEngine.Random.Range(0, 10000) < poisonCritical)
+            if (UnityEngine.Random.Range(0, NumberConst.TENTHOUSAND) < poisonCritical)
             {
                 _damageValue.poisonDamage += _damageValue.poisonDamage * _attackBook.GetProperty(PropertyType.CriticalDamage) / 10000;
             }
@@ -2050,7 +2050,7 @@ public static class Utils
         int iceCritical = _attackBook.GetProperty(PropertyType.IceCritical);
         if (iceCritical > 0)
         {
-            if (UnityEngine.Random.Range(0, 10000) < iceCritical)
+            if (UnityEngine.Random.Range(0, NumberConst.TENTHOUSAND) < iceCritical)
             {
                 _damageValue.iceDamage += _damageValue.iceDamage * _attackBook.GetProperty(PropertyType.CriticalDamage) / 10000;
             }
