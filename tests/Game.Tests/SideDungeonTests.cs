@@ -66,14 +66,7 @@ public class SideDungeonTests
             return HandbookManager.GetInst().HasOpenHandBook(7);
         }, 30);
         Run("click MainWindow.OnClickAotoCombat");
-        Enter("scene2", 1, 10);
-        PlayerStage.ChangeStage("town2", new StageParam(2, 8) { isPass = true });
-        EnterTown();
-        Run("click MinMapWindow.OnClickChallenge");
-        See("label mScroll/0/mLabName: Rat Trial");
-        Run("click ChallengeWindow/mScroll/0 ChallengeLevelItemUI.OnClickChallenge");
-        TestGame.Until(() => Stage.curstage is ChallengeStage);
-        TestGame.InMap();
+        IntoRatTrial();
         Kill(10);
         Run("click ChallengeResultWindow.OnClickAward");
         EnterTown();
@@ -104,6 +97,19 @@ public class SideDungeonTests
     static void EnterTown()
     {
         TestGame.Until(() => Stage.curstage is TownStage);
+        TestGame.InMap();
+    }
+
+    // Floor 2 passed, River Town's challenges open and the Rat Trial is entered.
+    static void IntoRatTrial()
+    {
+        Enter("scene2", 1, 10);
+        PlayerStage.ChangeStage("town2", new StageParam(2, 8) { isPass = true });
+        EnterTown();
+        Run("click MinMapWindow.OnClickChallenge");
+        See("label mScroll/0/mLabName: Rat Trial");
+        Run("click ChallengeWindow/mScroll/0 ChallengeLevelItemUI.OnClickChallenge");
+        TestGame.Until(() => Stage.curstage is ChallengeStage);
         TestGame.InMap();
     }
 
@@ -153,14 +159,7 @@ public class SideDungeonTests
     public void AChallengeFailedOnItsRoundsStaysFailedWhenTheRatDiesAfter()
     {
         TestGame.NewPlayer();
-        Enter("scene2", 1, 10);
-        PlayerStage.ChangeStage("town2", new StageParam(2, 8) { isPass = true });
-        EnterTown();
-        Run("click MinMapWindow.OnClickChallenge");
-        See("label mScroll/0/mLabName: Rat Trial");
-        Run("click ChallengeWindow/mScroll/0 ChallengeLevelItemUI.OnClickChallenge");
-        TestGame.Until(() => Stage.curstage is ChallengeStage);
-        TestGame.InMap();
+        IntoRatTrial();
         Mob rat = At<Mob>(3, 7);
         while (rat.actorInfo.hp * 2 > rat.actorInfo.maxHp) Walk(1);
         int[] dx = { 0, 1, 0, -1 }, dy = { 1, 0, -1, 0 };
