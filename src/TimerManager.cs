@@ -26,7 +26,8 @@ public class TimerManager
 
     public static void Removers(long[] ids)
     {
-        // Outside a tick pass, drops entries directly, with no pooling; during a pass, queues them as Remover does.
+        // Outside a tick pass, drops entries directly, with no pooling; during a pass, queues them
+        // as Remover does.
         for (int i = 0; i < ids.Length; i++)
         {
             if (timerLock)
