@@ -70,6 +70,7 @@ public class AssetLoader : MonoBehaviour
     public bool useLocalAsset = true;
     public bool enableAssetBundleLocalCache;
     public string voiceIP;				// 语音IP;
+    public string upLoadURL;			// 上传地址;
     private string pathURL;
     private List<DownloadInfo> processingDownloads = new List<DownloadInfo>();
     private List<DownloadInfo> pendingDownloads = new List<DownloadInfo>();
@@ -288,7 +289,7 @@ public class AssetLoader : MonoBehaviour
     /// <param name="_onProgressUpdate">On progress update.</param>
     public Downloader UpLoad(byte[] datas, Action<WWW, EResult> _onComplete = null, Action<float> _onProgressUpdate = null)
     {
-		string _shortURL = "http://192.168.2.150/cl1/cl1_settime.php?account=60000&psw=123";
+		string _shortURL = upLoadURL;
         DownloadInfo info = new DownloadInfo(_shortURL, (float)datas.Length / (float)1024, datas, _onComplete, _onProgressUpdate);
 
         if (processingDownloads.Count < maxDownloads)
