@@ -501,6 +501,8 @@ public class AssetLoader : MonoBehaviour
     {
         if (_info.retry-- > 0)
         {
+            _info.www.Dispose();
+            _info.www = null;
             pendingDownloads.Add(_info);
             return;
         }
