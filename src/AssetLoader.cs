@@ -563,7 +563,7 @@ public class AssetLoader : MonoBehaviour
             string shortUrl = strArray[0];
             assetInfo.shortUrl = shortUrl;
             assetInfo.version = int.Parse(strArray[1]);
-            assetInfo.size = float.Parse(strArray[2]);
+            assetInfo.size = float.Parse(strArray[2], System.Globalization.CultureInfo.InvariantCulture);
             assetBundleVersions.Add(shortUrl, assetInfo);
         }
         stringReader.Close();
@@ -600,7 +600,7 @@ public class AssetLoader : MonoBehaviour
                 string shortUrl = strArray[0];
                 assetInfo.shortUrl = shortUrl;
                 assetInfo.version = int.Parse(strArray[1]);
-                assetInfo.size = float.Parse(strArray[2]);
+                assetInfo.size = float.Parse(strArray[2], System.Globalization.CultureInfo.InvariantCulture);
                 assetInfo.islocal = bool.Parse(strArray[3]);
                 assetBundleVersions.Add(shortUrl, assetInfo);
             }
@@ -627,7 +627,7 @@ public class AssetLoader : MonoBehaviour
                     {
                         assetInfo.version = localAssetVersion;
                         assetInfo.shortUrl = shortUrl;
-                        assetInfo.size = float.Parse(strArray[2]);
+                        assetInfo.size = float.Parse(strArray[2], System.Globalization.CultureInfo.InvariantCulture);
                         assetInfo.islocal = true;
                     }
                 }
@@ -636,7 +636,7 @@ public class AssetLoader : MonoBehaviour
                     assetInfo = new VersionNumInfo();
                     assetInfo.version = int.Parse(strArray[1]);
                     assetInfo.islocal = true;
-                    assetInfo.size = float.Parse(strArray[2]);
+                    assetInfo.size = float.Parse(strArray[2], System.Globalization.CultureInfo.InvariantCulture);
                     assetInfo.shortUrl = shortUrl;
                     assetBundleVersions.Add(shortUrl, assetInfo);
                 }
@@ -665,7 +665,7 @@ public class AssetLoader : MonoBehaviour
             string shortUrl = strArray[0];
             assetInfo.shortUrl = shortUrl;
             assetInfo.version = int.Parse(strArray[1]);
-            assetInfo.size = float.Parse(strArray[2]);
+            assetInfo.size = float.Parse(strArray[2], System.Globalization.CultureInfo.InvariantCulture);
             assetInfo.islocal = false;
             serverBundleVersion.Add(shortUrl, assetInfo);
         }
@@ -808,7 +808,7 @@ public class AssetLoader : MonoBehaviour
         StreamWriter sw = t.CreateText();
         foreach (KeyValuePair<string, VersionNumInfo> n in versionInfo) 
         {
-            string curAssetBundle = n.Value.shortUrl + "," + n.Value.version + "," + n.Value.size +"," + n.Value.islocal;
+            string curAssetBundle = n.Value.shortUrl + "," + n.Value.version + "," + n.Value.size.ToString(System.Globalization.CultureInfo.InvariantCulture) +"," + n.Value.islocal;
             sw.WriteLine(curAssetBundle);
         }
         sw.Close();
