@@ -966,6 +966,10 @@ public class AssetLoader : MonoBehaviour
                         {
                             if (_onComplete != null) _onComplete(EResult.Success, 0);
                         }
+                        else if (_onComplete != null)
+                        {
+                            _onComplete(EResult.Failed, 0);
+                        }
                         www.Dispose();
                     });
                     yield break;
