@@ -87,8 +87,8 @@ public class WebLoaderInfo{
             {
                 if (needVer)
                 {
-                    // A verified reply is "payload encryptedNonce". A mismatch fails. A single
-                    // token is accepted unverified.
+                    // A verified reply is "payload encryptedNonce". A mismatch fails, and so does a
+                    // reply without the nonce.
                     string[] datas = text.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                     if (datas.Length >= 2)
                     {
@@ -107,7 +107,7 @@ public class WebLoaderInfo{
                     }
                     else
                     {
-                        actionCallBack(WWWFormResult.Success, newWWW, text.Trim());
+                        actionCallBack(WWWFormResult.fail, newWWW, "");
                     }
                 }
                 else
