@@ -19,51 +19,61 @@ public class DamageMianYiImpact : BuffOverlayImpact
             int dValue = actor.maxHp * rateParam / 100;
             if (_damagValue.GetNormalDamage() > dValue)
             {
-                NodePool.GetNode<HeadTextNode>().SetHeadText(actor, "Immune", Color.white, _headDir, 44);
+                HeadTextNode headTextNode = NodePool.GetNode<HeadTextNode>();
+                headTextNode.SetHeadText(actor, "Immune", Color.white, _headDir, 44);
                 if (_immuneParallelNode == null)
                 {
                     _immuneParallelNode = NodePool.GetNode<ParallelNode>();
                 }      
+                _immuneParallelNode.AddNode(headTextNode);
                 _damagValue.physicalDamage = 1;
             }
 
             if (_damagValue.fireDamage > dValue)
             {
-                NodePool.GetNode<HeadTextNode>().SetHeadText(actor, "Immune", GameUtils.fireDamageColor, _headDir, 44);
+                HeadTextNode headTextNode = NodePool.GetNode<HeadTextNode>();
+                headTextNode.SetHeadText(actor, "Immune", GameUtils.fireDamageColor, _headDir, 44);
                 if (_immuneParallelNode == null)
                 {
                     _immuneParallelNode = NodePool.GetNode<ParallelNode>();
                 }
+                _immuneParallelNode.AddNode(headTextNode);
                 _damagValue.fireDamage = 0;
             }
 
             if (_damagValue.iceDamage > dValue)
             {
-                NodePool.GetNode<HeadTextNode>().SetHeadText(actor, "Immune", GameUtils.iceDamageColor, _headDir, 44);
+                HeadTextNode headTextNode = NodePool.GetNode<HeadTextNode>();
+                headTextNode.SetHeadText(actor, "Immune", GameUtils.iceDamageColor, _headDir, 44);
                 if (_immuneParallelNode == null)
                 {
                     _immuneParallelNode = NodePool.GetNode<ParallelNode>();
                 }
+                _immuneParallelNode.AddNode(headTextNode);
                 _damagValue.iceDamage = 0;
             }
 
             if (_damagValue.thunderDamage > dValue)
             {
-                NodePool.GetNode<HeadTextNode>().SetHeadText(actor, "Immune", GameUtils.thunderDamageColor, _headDir, 44);
+                HeadTextNode headTextNode = NodePool.GetNode<HeadTextNode>();
+                headTextNode.SetHeadText(actor, "Immune", GameUtils.thunderDamageColor, _headDir, 44);
                 if (_immuneParallelNode == null)
                 {
                     _immuneParallelNode = NodePool.GetNode<ParallelNode>();
                 }
+                _immuneParallelNode.AddNode(headTextNode);
                 _damagValue.thunderDamage = 0;
             }
 
             if (_damagValue.poisonDamage > dValue)
             {
-                NodePool.GetNode<HeadTextNode>().SetHeadText(actor, "Immune", GameUtils.poisonDamageColor, _headDir, 44);
+                HeadTextNode headTextNode = NodePool.GetNode<HeadTextNode>();
+                headTextNode.SetHeadText(actor, "Immune", GameUtils.poisonDamageColor, _headDir, 44);
                 if (_immuneParallelNode == null)
                 {
                     _immuneParallelNode = NodePool.GetNode<ParallelNode>();
                 }
+                _immuneParallelNode.AddNode(headTextNode);
                 _damagValue.poisonDamage = 0;
             }
 
