@@ -42,8 +42,8 @@ public class DropItemCtrl
     }
 
     /// <summary>
-    /// Shows one item icon every 0.5 seconds, index by index. Completion fires after the last icon
-    /// is launched, not after it lands.
+    /// Shows the item icon and the profit icon of one index every 0.5 seconds, index by index.
+    /// Completion fires after the last icon is launched, not after it lands.
     /// </summary>
     void FlyItem(int _index, float additionalValue)
     {
@@ -64,26 +64,28 @@ public class DropItemCtrl
             dropIcon.SetHighLayer(CanvasWeight.Weight0);
             Transform tr = PlayerStage.Instance.player.canvas.transform;
             dropIcon.Play(startVec, tr, item);
-
-            if (_index + 1 >= rewardInfo.itemIdList.Count)
+        }
+        if (rewardInfo.profitsList.Count > _index)
+        {
+            DropIcon profitIcon = UIHeadPool.Instance.GetUIHead<DropIcon>("Prefabs/UIHead/DropIcon");
+            profitIcon.SetHighLayer(CanvasWeight.Weight0);
+            profitIcon.Play(startVec, PlayerStage.Instance.player.canvas.transform, rewardInfo.profitsList[_index]);
+        }
+        if (_index + 1 >= rewardInfo.itemIdList.Count && _index + 1 >= rewardInfo.profitsList.Count)
+        {
+            if (dropItemComplete != null)
             {
-                if (dropItemComplete != null)
-                {
-                    dropItemComplete(this);
-                    return;
-                }
-            }
-            else
-            {
-                TimerManager.StartTimer(0.5f, TimeMode.Once, () =>
-                {
-                    FlyItem(_index + 1, additionalValue);
-                });
-            
+                dropItemComplete(this);
+                return;
             }
         }
-        
-        
+        else
+        {
+            TimerManager.StartTimer(0.5f, TimeMode.Once, () =>
+            {
+                FlyItem(_index + 1, additionalValue);
+            });
+        }
     }
 
     /// <summary>
