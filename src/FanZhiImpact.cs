@@ -21,16 +21,11 @@ public class FanZhiImpact : AbilityImpact {
                 mbIsFanji = true;
                 if (upIntParam > 0)
                 {
-                    // The hit bonus is cleared a few lines later, before the counterattack runs,
-                    // so it never applies to it.
+                    // The hit bonus holds for the counterattack and is cleared when it ends.
                     mAbilityInfo.abilityPropertys.SetAttributeValue(PropertyType.Hit, upIntParam * 100);
                 }
                 mAttacker = _attacker;
                 PlayerStage.tileMapMng.AddmSettlementActor(actor);
-                if (upIntParam > 0)
-                {
-                    mAbilityInfo.abilityPropertys.Clear();
-                }
                 actor.tallyBook.counterattack = true;
             }
         }
@@ -77,6 +72,10 @@ public class FanZhiImpact : AbilityImpact {
 
     public override void OnEndAttack()
     {
+        if (mbIsFanji && upIntParam > 0)
+        {
+            mAbilityInfo.abilityPropertys.Clear();
+        }
         mbIsFanji = false;
     }
 
@@ -86,6 +85,10 @@ public class FanZhiImpact : AbilityImpact {
         // the bonus.
         _performNode = null;
         //这里考虑到出现闪避后，处于睡眠无法进行回合结束的反击
+        if (mbIsFanji && upIntParam > 0)
+        {
+            mAbilityInfo.abilityPropertys.Clear();
+        }
         mbIsFanji = false;
     }
 }
