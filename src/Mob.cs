@@ -848,9 +848,9 @@ public class Mob : Actor
             PlayerInfo.instance.highestKillLevel = System.Math.Max(mobInfo.level, PlayerInfo.instance.highestKillLevel);
 
             //怪物死亡，如果关联位置上是门， 那么开门
-            int x = DraviLix.GridMap.GetX(sceneObjData.relevanceID);
-            int y = DraviLix.GridMap.GetY(sceneObjData.relevanceID);
-            int layer = DraviLix.GridMap.GetLayer(sceneObjData.relevanceID);
+            int x = DraviLix.GridMap.GetX(sceneObjData.triggerID);
+            int y = DraviLix.GridMap.GetY(sceneObjData.triggerID);
+            int layer = DraviLix.GridMap.GetLayer(sceneObjData.triggerID);
             SceneObj obj = PlayerStage.Instance.GetSceneObj(x, y, layer);
             if (obj != null)
             {
