@@ -51,6 +51,7 @@ public class SpriteAnimCanvasPool : ObjectPool<SpriteAnimCanvas>
         _object.triggerEnter = null;
         _object.triggerStay = null;
         _object.triggerExit = null;
+        _object.spriteChanged = null;
         _object.spriteAnimator.currentClip = null;
         _object.spriteAnimator.AnimationCompleted = null;
         _object.spriteAnimator.AnimationEventTriggered = null;

@@ -70,6 +70,7 @@ public class SpriteCanvasPool : ObjectPool<SpriteCanvas>
         _object.triggerEnter = null;
         _object.triggerStay = null;
         _object.triggerExit = null;
+        _object.spriteChanged = null;
 		_object.gameObject.layer = 0;
 		_object.ResetData();
     }
