@@ -37,7 +37,7 @@ public class AnimationTrigger
         }
     }
 
-    public void StartTimer(float _time)
+    public void StartTimer(TimerCtrl _timerCtrl, float _time)
     {
         // The timer ID is allocated once and reused for every restart of this trigger.
         if (mTimerID == 0)
@@ -45,8 +45,8 @@ public class AnimationTrigger
             mTimerID = TimerManager.GenerInstanceID();
         }
         // Fallback: when the timer elapses, both trigger and complete run even if no clip event
-        // arrived.
-        TimerManager.StartTimer(mTimerID, _time, TimeMode.Once, delegate()
+        // arrived. It runs on the canvas's timers, so ResetData stops it.
+        _timerCtrl.StartTimer(mTimerID, _time, TimeMode.Once, delegate()
         {
             ForceTrigger();
         });
@@ -435,7 +435,7 @@ public class ActorCanvas : CanvasRender
             {
                 // Fallback fires after clip length over speed, e.g. a 2 s clip at speed 2 fires
                 // after 1 s.
-                _mAnimationTrigger.StartTimer(_mAS.length / _mAS.speed);
+                _mAnimationTrigger.StartTimer(timerCtrl, _mAS.length / _mAS.speed);
             }
         }
     }
