@@ -53,10 +53,10 @@ public class UIScrollArrow : MonoBehaviour
             float ofs = v.z * 0.5f;
             if (ofs == 0f) ofs = Screen.width;
 
-            // right shows when content reaches past the clip region's left edge, and left when it
+            // left shows when content reaches past the clip region's left edge, and right when it
             // reaches past the right edge.
-            if (right != null) Utils.SetActive(right, (b.min.x < v.x - ofs));
-            if (left != null) Utils.SetActive(left, (b.max.x > v.x + ofs));
+            if (left != null) Utils.SetActive(left, (b.min.x < v.x - ofs));
+            if (right != null) Utils.SetActive(right, (b.max.x > v.x + ofs));
         }
         else if (type == BetterScrollView.Movement.Vertical)
         {
