@@ -380,6 +380,7 @@ public class GuideMobAttack : GuideBase
 
     protected override void OnShow()
     {
+        RegisterEvent(GeneratorType.ActorDeath, OnDie);
         mMob.ShowGunsight();
     }
 
@@ -393,8 +394,12 @@ public class GuideMobAttack : GuideBase
         mMob.HideGunsight();
     }
 
-    protected void OnDie(Actor _attack)
+    protected void OnDie(EventArgs _e)
     {
+        if ((_e as EventArgs<Actor>).param1 != mMob)
+        {
+            return;
+        }
         mHasDie = true;
         GuideManager.GetInst().UpdateGuide();
     }
