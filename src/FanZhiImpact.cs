@@ -85,10 +85,6 @@ public class FanZhiImpact : AbilityImpact {
         // the bonus.
         _performNode = null;
         //这里考虑到出现闪避后，处于睡眠无法进行回合结束的反击
-        if (mbIsFanji && upIntParam > 0)
-        {
-            mAbilityInfo.abilityPropertys.Clear();
-        }
-        mbIsFanji = false;
+        OnEndAttack();
     }
 }
